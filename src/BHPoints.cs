@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shared waypoint pool that animals take targets from; the static instance is the last one to run
+/// Awake.
+/// </summary>
+public class BHPoints : MonoBehaviour {
+
+    public static BHPoints instance;
+
+    private float DistancePoint;
+
+    public List<Transform> points = new List<Transform>();
+
+    void Awake() {
+        instance = this;
+    }
+    
+    public Transform GetPoints(Transform target, float distance) {
+        // The search point is target.forward times distance, which ignores the target's position,
+        // so it is measured from the world origin.
+        var pos = target.forward * distance;
+        Transform _point = null;
+        DistancePoint = 1000000;
+
+        for (int i = 0; i < points.Count; i++) {
+            var dist = pos - points[i].position;
+            float dist2 = dist.sqrMagnitude;
+            if (dist2 < DistancePoint) {
+                DistancePoint = dist2;
+                _point = points[i];
+                // Removing inside a forward loop skips the next element, and each closer match
+                // taken is lost from the pool, not just the final pick.
+                points.Remove(_point);
+            }
+        }
+
+        if (_point == null) {
+            // With an empty list Random.Range(0, 0) returns 0 and points[0] throws.
+            _point = GetRandomPoint();
+        }
+
+        return _point;
+    }
+
+    public void AddPoint(Transform target) {
+        points.Add(target);
+    }
+
+    public Transform GetRandomPoint() {
+        int i = Random.Range(0, points.Count);
+        Transform _point = points[i];
+        return _point;
+    }
+
+    /// <summary>
+    /// The RandomPoint argument is ignored; the result is an offset around the origin within
+    /// ±distance on x and z with y of 0.
+    /// </summary>
+    public Vector3 GetRandomPoint(Vector3 RandomPoint, float distance) {
+        Vector3 randomDirection = Vector3.zero;
+
+        randomDirection = new Vector3(
+            randomDirection.x + Random.Range(-distance, distance),
+            randomDirection.y,
+            randomDirection.z + Random.Range(-distance, distance)
+            );
+        return randomDirection;
+    }
+}

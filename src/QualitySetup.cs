@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty class with no members.
+/// </summary>
+public class QualitySetup
+{ 
+   
+
+
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RewardController : MonoBehaviour
+{
+    public NotificationReward NR;
+    public Button btnReward;
+
+    /// <summary>
+    /// Seconds after an ad closes during which Ready does not fire eventReady.
+    /// </summary>
+    public float pauseShow;
+
+        [Header("Видео готово к просмотру")]
+        public UnityEngine.Events.UnityEvent eventReady;
+        [Header("Начало показа рекламы")]
+        public UnityEngine.Events.UnityEvent eventStartShow;
+        [Header("Пользовател досмотрел видео до конца")]
+        public UnityEngine.Events.UnityEvent eventDone;
+        [Header("Пользователь закрыл видео после просмотра")]
+        public UnityEngine.Events.UnityEvent eventClose;
+        [Header("Вызов видео при отстутствии соединения")]
+        public UnityEngine.Events.UnityEvent eventNoConnect;
+        [Header("Конец паузы между просмотрами")]
+        public UnityEngine.Events.UnityEvent eventPauseEnd;
+        private bool isPause;
+
+
+        void Awake()
+        {
+            // Anonymous handlers; the -= calls in OnDisable build new delegates that do not match
+            // these.
+            AMEvents.Ad.RewardedVideo.Impression += delegate { eventStartShow.Invoke(); };
+            AMEvents.Ad.RewardedVideo.Ready += delegate {
+                if (!isPause) { eventReady.Invoke(); }
+            };
+            AMEvents.Ad.RewardedVideo.Success += delegate(int i){ eventDone.Invoke(); };
+
+            AMEvents.Ad.RewardedVideo.Closed += delegate
+            {
+                eventClose.Invoke();
+                isPause = true;
+                Invoke("PauseEnd", pauseShow);
+
+            };
+        }
+
+
+
+
+        public static bool IsReady()
+        {
+            return (AMEvents.Ad.RewardedVideo.IsReady());
+        }
+
+        public void Show()
+        {
+            // With no connection, eventNoConnect fires and no ad is shown.
+            if (AMUtils.AMNetwork.IsConnected()) AMEvents.Ad.RewardedVideo.Show();
+            else eventNoConnect.Invoke();
+        }
+
+        void PauseEnd()
+        {
+            eventPauseEnd.Invoke();
+            isPause = false;
+
+        }
+
+        public void Dekete(string s)
+        {
+            print(s);
+        }
+
+
+
+    public void OnEnableEnergyPanel()
+    {
+        btnReward.interactable = IsReady();
+    }
+
+    private void OnDisable()
+    {
+        AMEvents.Ad.RewardedVideo.Impression -= delegate { eventStartShow.Invoke(); };
+        AMEvents.Ad.RewardedVideo.Ready -= delegate {
+            if (!isPause) { eventReady.Invoke(); }
+        };
+        AMEvents.Ad.RewardedVideo.Success -= delegate (int i) { eventDone.Invoke(); };
+
+        AMEvents.Ad.RewardedVideo.Closed -= delegate
+        {
+            eventClose.Invoke();
+            isPause = true;
+            Invoke("PauseEnd", pauseShow);
+
+        };
+    }
+}

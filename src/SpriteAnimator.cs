@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Cycles the Image through sprite every switchOver seconds, wrapping to the first frame after the
+/// last.
+/// </summary>
+public class SpriteAnimator : MonoBehaviour {
+	
+	public Sprite[] sprite;
+	Image image;
+	public float switchOver;
+	public bool playToStart;
+
+    int i;
+    public bool loop;
+
+    void Start () {
+		image = GetComponent<Image>();
+		if(playToStart)
+			StartAnimation();
+	}
+	
+	public void StartAnimation()
+	{
+		// Calling this twice schedules a second repeat, which doubles the frame rate until
+		// StorAnimation cancels both.
+		InvokeRepeating("SwichImage", 0, switchOver);
+	}
+	
+	public void StorAnimation()
+	{
+		CancelInvoke("SwichImage");
+	}
+	
+	void SwichImage()
+	{
+		// With the index starting at 0, the first tick shows sprite[1], so frame 0 appears only
+		// after a wrap.
+		if(i == sprite.Length - 1)
+		{
+            i = 0;
+        }
+		else
+		{
+			i ++;
+		}
+		
+		image.sprite = sprite[i];
+	}
+}

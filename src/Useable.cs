@@ -1,0 +1,102 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public partial class Useable : MonoBehaviour {
+
+    /// <summary>
+    /// A pickup shown as a clickable icon, or used on E, while the gun holder is within Radius.
+    /// </summary>
+    protected bool hidden;
+    float minSize;
+    float maxSize;
+    public float scale;
+
+    public Texture2D Icon
+    {
+        get
+        {
+            if(Application.isMobilePlatform)
+                return iconMobile;
+            else
+                return iconStandalone;
+        }
+    }
+
+	public Texture2D iconMobile;
+	public Texture2D iconStandalone;
+	public float Radius;
+	public bool HideWhenUsed;
+    public bool UseAutoPickUp;
+    public UnityEvent onUse;
+
+	bool k;
+
+	void Awake()
+	{
+		// Icon size limits scale with screen height, 5% to 15%; with a 1080 px height that is 54
+		// to 162 px.
+		minSize = Screen.height * 0.05f;
+		maxSize = Screen.height * 0.15f;
+	}
+
+	void OnGUI()
+	{
+		// Nothing shows or fires while hidden, with no gun holder, or while time is paused.
+		if(!hidden && GunHanddle.instance && Time.timeScale > 0)
+		{
+            float r = Vector3.Distance(GunHanddle.instance.transform.position, transform.position);
+
+            if (r < Radius)
+			{
+                if (!UseAutoPickUp)
+                {
+                    Rect iconRect;
+                    if (TryGetRectByPosition(transform.position, r, out iconRect))
+                    {
+                        if (GUI.Button(iconRect, Icon, new GUIStyle()))
+                        {
+                            OnIconClick();
+                        }
+                    }
+                    // E triggers use even when the icon could not be placed on screen.
+                    if (Input.GetKeyDown(KeyCode.E))
+                    {
+                        OnIconClick();
+                    }
+                }
+                else
+                {
+                    // k makes auto pickup fire once per entry into range; leaving range clears it
+                    // so returning fires again.
+                    if (!k)
+                    {
+                        OnIconClick();
+                        k = true;
+                    }
+                }
+			}
+            else
+            {
+                if (k)
+                {
+                    k = false;
+                }
+            }
+		}
+	}
+
+    public virtual void OnIconClick()
+	{
+		OnUse();
+	}
+
+	public virtual void OnUse()
+	{
+        onUse.Invoke();
+		// Once hidden, OnGUI ignores the object for good, since nothing here clears hidden.
+		if(HideWhenUsed)
+		{
+			hidden = true;
+		}
+	}
+}
