@@ -34,8 +34,8 @@ public class BHBear : BHAnimalsLogic
     }
     void Update()
     {
-        // The bear thinks only while the menu is in GAME, so pausing freezes its state changes.
-        if (NGameMenu.Instance.State == NGameMenu.eState.GAME && state != State.Death)
+        // The bear thinks only while the menu is in Normal, so pausing freezes its state changes.
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal && state != State.Death)
         {
             Master();
             Flair();

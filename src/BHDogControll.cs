@@ -62,7 +62,7 @@ public class BHDogControll : MonoBehaviour
     void Update()
     {
         // The dog only moves and changes state while no menu is open.
-        if (NGameMenu.Instance.State == NGameMenu.StateMinu.Nothing)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             if (State.Normal == state)
             {

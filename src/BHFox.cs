@@ -171,7 +171,7 @@ public class BHFox : BHAnimalsLogic
 		if (state != State.Death)
 		{
 			state = State.Death;
-			Cap.gameObject.SetActive(false);
+			GQ.gameObject.SetActive(false);
 			anim.enabled = false;
 			GetComponentInChildren<NavMeshObstacle>().enabled = true;
 			agent.enabled = false;

@@ -128,7 +128,7 @@ public class BHGameLogic : MonoBehaviour
         }
         // Panels fade out at 0.2 alpha per frame (about five frames) when the game ends or a menu
         // is open.
-        if (gameEnd == true || NGameMenu.Instance.State != NGameMenu.StateMinu.Nothing)
+        if (gameEnd == true || NGameMenu.Instance.State != NGameMenu.NGameMenuState.Normal)
         {
             for (int i = 0; i < gamePanels.Count; i++)
             {
@@ -269,7 +269,7 @@ public class BHGameLogic : MonoBehaviour
 
     void TimerWork()
     {
-        if (NGameMenu.Instance.State == NGameMenu.StateMinu.Nothing)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             if (gameEnd == false)
             {

@@ -84,15 +84,15 @@ public class BHGameLogics : MonoBehaviour
 
 	void Update()
 	{
-		// The timer only ticks while the menu is in the Game state; timeoff stops it after it
+		// The timer only ticks while the menu is in the Normal state; timeoff stops it after it
 		// first reaches zero, so TimeOver is raised once.
-		if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Game)
+		if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
 		{
 			if(!timeoff)
 				TimerWork();			
 		}
-		// The HUD and game panel follow the menu state every frame, shown only during Game.
-		if (NGameMenu.Instance.State != NGameMenu.NGameMenuState.Game)
+		// The HUD and game panel follow the menu state every frame, shown only during Normal.
+		if (NGameMenu.Instance.State != NGameMenu.NGameMenuState.Normal)
 		{
 			if (panels.hud.activeSelf)
 				panels.hud.SetActive(false);
@@ -147,6 +147,7 @@ public class BHGameLogics : MonoBehaviour
 
 	void TimerWork()
 	{
+		timerWork.timeInSecondsP -= Time.deltaTime;
 		// Example: 125.7 seconds shows as 02:05.
 		timerWork.secondsP = (int)(timerWork.timeInSecondsP % 60);
 		timerWork.minutsP =  (int)(timerWork.timeInSecondsP / 60);

@@ -142,7 +142,7 @@ public class BHLevelSelectionPanel : MonoBehaviour {
     }
 
     private void OnMissionSelectionButton_Click(int index) {
-        BHTemplateSelectionUI.instance.OnMissionSelectButton_Click();
+        TemplateSelectionUI.instance.OnMissionButton_Click();
     }
 
     private void FallEvent() {

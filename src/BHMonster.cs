@@ -35,7 +35,7 @@ public class BHMonster : BHAnimalsLogic
     }
     void Update()
     {
-        if (NGameMenu.Instance.State == NGameMenu.States.Play && state != State.Death)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal && state != State.Death)
         {
             Master();
             Flair();

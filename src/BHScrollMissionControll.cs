@@ -12,7 +12,7 @@ public class BHScrollMissionControll : MonoBehaviour
     public Transform panel_5;
     public float offsetY;
     private bool touch;
-    public MissionPanelControll missionScript;
+    public BHMissionPanelControll missionScript;
 
     void OnEnable()
     {
@@ -26,7 +26,7 @@ public class BHScrollMissionControll : MonoBehaviour
 
     void Update()
     {
-        if (NMenu.Instance.State == NMenu.States.Normal)
+        if (NMenu.Instance.State == NMenu.NMenuState.Normal)
         {
             touch = Input.GetMouseButton(0);
             if (!this.touch)

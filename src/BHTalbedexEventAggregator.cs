@@ -55,9 +55,9 @@ public class BHEventAggregator : MonoBehaviour {
 	public void Death (Transform target) {
 		death.Invoke(target);
 		// Listeners hear the death before the level runs its loss and blood effects; both calls
-		// need BHRifleLevelLogic.instance to exist.
-		BHRifleLevelLogic.instance.On_Loss();
-		BHRifleLevelLogic.instance.Blood();
+		// need BHGameLogic.instance and BHDamage.instance to exist.
+		BHGameLogic.instance.GameLoss();
+		BHDamage.instance.OnDeath();
 	}
 
 	void Zoom (bool zoom) {

@@ -35,8 +35,8 @@ public class BH_Danger : MonoBehaviour
 	
 	void Update ()
     {
-        // Outside the Game state both the fade and the countdown are frozen.
-        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Game)
+        // Outside the Normal state both the fade and the countdown are frozen.
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             if (Danger)
             {

@@ -23,7 +23,7 @@ public class FPSInputMobileController : MonoBehaviour
     {
         // Stick input reaches the motor only while both states match. Otherwise aim and move are
         // zeroed every frame, so the player stops instead of keeping the last input.
-        if (BHWeaponEventAggregator.state == BHWeaponEventAggregator.State.Play && NGameMenu.Instance.State == NGameMenu.MenuState.Shop)
+        if (BHWeaponEventAggregator.state == BHWeaponEventAggregator.State.normal && NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal)
         {
             // Look axes are scaled down tenfold; a full deflection of 1 aims at 0.1.
             FPSmotor.Aim(new Vector2(CnControls.CnInputManager.GetAxis("HorizontalX") / 10, CnControls.CnInputManager.GetAxis("VerticalY") / 10));

@@ -17,7 +17,7 @@ public class LevelSelectionPanel : MonoBehaviour
         public string keyPlefsMap;
         public string keyBuyMap;
         public bool unlockItem;
-        public MissionPanelControll winterMissionPanelControll;
+        public BHMissionPanelControll winterMissionPanelControll;
         public string key;
     }
     public Location[] location;

@@ -10,7 +10,7 @@ public class PELLATORStoreAmazon : PELLATORStoreBase
     {
 
     }
-    public override void Init(PELLATORItemBase[] items)
+    public override void Init(DDDItemBase[] items)
     {
         service = AmazonIapV2Impl.Instance;
         service.AddPurchaseResponseListener(EventHandler);
@@ -23,14 +23,14 @@ public class PELLATORStoreAmazon : PELLATORStoreBase
 
         SkusInput skuInput = new SkusInput();
         skuInput.Skus = new List<string>();
-        foreach (PELLATORItemBase item in items)
+        foreach (DDDItemBase item in items)
         {
             skuInput.Skus.Add(item.idAmazon);
         }
         RequestOutput reqOutput = service.GetProductData(skuInput);
         Debug.Log("[DDDSTORE]: product data request id=" + reqOutput.RequestId);
     }
-    public override void Buy(PELLATORItemBase i, Action<PELLATORItemBase> c, Action<PELLATORItemBase> f)
+    public override void Buy(DDDItemBase i, Action<DDDItemBase> c, Action<DDDItemBase> f)
     {
         base.Buy(i, c, f);
 
@@ -46,7 +46,7 @@ public class PELLATORStoreAmazon : PELLATORStoreBase
         Debug.Log("[DDDSTORE]: Purchase complete request id=" + response.RequestId + " status=" + response.Status + " sku=" + response.PurchaseReceipt.Sku);
         if (response.Status == "SUCCESSFUL")
         {
-            Purchase(PELLATORStoreManager.Instance.FindItemByID(response.PurchaseReceipt.Sku));
+            Purchase(DDDStoreManager.Instance.FindItemByID(response.PurchaseReceipt.Sku));
             NotifyFulfillmentInput fInput = new NotifyFulfillmentInput();
             fInput.ReceiptId = response.PurchaseReceipt.ReceiptId;
             fInput.FulfillmentResult = "FULFILLED";
@@ -54,7 +54,7 @@ public class PELLATORStoreAmazon : PELLATORStoreBase
         }
         else
         {
-            PurchaseFailed(PELLATORStoreManager.Instance.FindItemByID(response.PurchaseReceipt.Sku));
+            PurchaseFailed(DDDStoreManager.Instance.FindItemByID(response.PurchaseReceipt.Sku));
         }
 
     }
@@ -67,11 +67,11 @@ public class PELLATORStoreAmazon : PELLATORStoreBase
         {
             foreach (KeyValuePair<string, ProductData> product in prodData)
             {
-                PELLATORItemBase item = PELLATORStoreManager.Instance.FindItemByID(product.Value.Sku);
+                DDDItemBase item = DDDStoreManager.Instance.FindItemByID(product.Value.Sku);
                 if (item != null)
                 {
                     Debug.Log("[DDDSTORE]: " + product.Key + " -- " + product.Value.Title + " - " + product.Value.Description + " - " + product.Value.Price);
-                    PELLATORStoreManager.Instance.UpdateItemInformation(item, product.Value.Title, product.Value.Description, product.Value.Price);
+                    DDDStoreManager.Instance.UpdateItemInformation(item, product.Value.Title, product.Value.Description, product.Value.Price);
                 }
             }
 
@@ -96,7 +96,7 @@ public class PELLATORStoreAmazon : PELLATORStoreBase
                     Debug.Log("restoring:" + recpit.Sku);
                     Debug.Log("purchase date " + recpit.PurchaseDate);
                     Debug.Log("cancel date" + recpit.CancelDate);
-                    PELLATORItemNonconsumable nitem = PELLATORStoreManager.Instance.FindItemByID(recpit.Sku) as PELLATORItemNonconsumable;
+                    DDDItemNonconsumable nitem = DDDStoreManager.Instance.FindItemByID(recpit.Sku) as DDDItemNonconsumable;
                     if (nitem == null) { continue; }
                     if (recpit.PurchaseDate > recpit.CancelDate) { nitem.bought = true; } else { nitem.bought = false; }
                 }

@@ -9,10 +9,10 @@ public class PELLATORStoreFake : PELLATORStoreBase
     {
 
     }
-    public override void Init(PELLATORItemBase[] items)
+    public override void Init(DDDItemBase[] items)
     {
         //get information about the items
-        foreach (PELLATORItemBase i in items)
+        foreach (DDDItemBase i in items)
         {
 
             i.Title = "test title";
@@ -21,7 +21,7 @@ public class PELLATORStoreFake : PELLATORStoreBase
         }
         Initialized();
     }
-    public override void Buy(PELLATORItemBase i, Action<PELLATORItemBase> c, Action<PELLATORItemBase> f)
+    public override void Buy(DDDItemBase i, Action<DDDItemBase> c, Action<DDDItemBase> f)
     {
         base.Buy(i, c, f);
         Debug.Log("[DDDSTORE]: fake buying " + i.id);

@@ -14,14 +14,14 @@ public class PELLATORStoreUIAP : PELLATORStoreBase, IStoreListener
 
     }
 
-    public override void Init(PELLATORItemBase[] items)
+    public override void Init(DDDItemBase[] items)
     {
 
 
         var asset_db = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 
         //I forloop this so I can easily implmenet changes in one singular location on publish
-        foreach (PELLATORItemBase i in items)
+        foreach (DDDItemBase i in items)
         {
             if (i.idGooglePlay != string.Empty)
             {
@@ -35,7 +35,7 @@ public class PELLATORStoreUIAP : PELLATORStoreBase, IStoreListener
         }
         UnityPurchasing.Initialize(this, asset_db);
     }
-    public override void Buy(PELLATORItemBase i, Action<PELLATORItemBase> c, Action<PELLATORItemBase> f)
+    public override void Buy(DDDItemBase i, Action<DDDItemBase> c, Action<DDDItemBase> f)
     {
         if (isPurchasing)
         {
@@ -81,14 +81,14 @@ public class PELLATORStoreUIAP : PELLATORStoreBase, IStoreListener
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
         //when this event is fired the item has already been bought, we need to set the buy keys
-        base.Purchase(PELLATORStoreManager.Instance.FindItemByID(e.purchasedProduct.definition.id));
+        base.Purchase(DDDStoreManager.Instance.FindItemByID(e.purchasedProduct.definition.id));
         isPurchasing = false;
         return PurchaseProcessingResult.Complete;
     }
     public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
     {
         isPurchasing = false;
-        PurchaseFailed(PELLATORStoreManager.Instance.FindItemByID(i.definition.id));
+        PurchaseFailed(DDDStoreManager.Instance.FindItemByID(i.definition.id));
     }
 
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
@@ -103,7 +103,7 @@ public class PELLATORStoreUIAP : PELLATORStoreBase, IStoreListener
         {
             if (p.availableToPurchase)
             {
-                PELLATORStoreManager.Instance.UpdateItemInformation(PELLATORStoreManager.Instance.FindItemByID(p.definition.id), p.metadata.localizedTitle, p.metadata.localizedDescription, p.metadata.localizedPriceString);
+                DDDStoreManager.Instance.UpdateItemInformation(DDDStoreManager.Instance.FindItemByID(p.definition.id), p.metadata.localizedTitle, p.metadata.localizedDescription, p.metadata.localizedPriceString);
             }
         }
 

@@ -85,6 +85,26 @@ public partial class Useable : MonoBehaviour {
 		}
 	}
 
+    /// <summary>
+    /// Places the icon over position in GUI coordinates (y counted from the top), centred on the
+    /// point: maxSize next to the gun holder, shrinking to minSize at Radius. False with no main
+    /// camera or when the point is behind it.
+    /// </summary>
+    bool TryGetRectByPosition(Vector3 position, float distance, out Rect rect)
+    {
+        rect = new Rect();
+        Camera cam = Camera.main;
+        if (cam == null)
+            return false;
+        Vector3 screen = cam.WorldToScreenPoint(position);
+        if (screen.z < 0)
+            return false;
+        float t = Radius > 0 ? Mathf.Clamp01(distance / Radius) : 0f;
+        float size = Mathf.Lerp(maxSize, minSize, t);
+        rect = new Rect(screen.x - size / 2, Screen.height - screen.y - size / 2, size, size);
+        return true;
+    }
+
     public virtual void OnIconClick()
 	{
 		OnUse();

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class LevelScene
+{
+	public static void MakePrefabs() { }
+	public static void Build() { }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts a fresh engine with its own prefs file, the game's scenes registered, and fails
+/// if the game logged an exception.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string prefsFile = Path.GetTempFileName();
+
+	protected GameTest()
+	{
+		Host.Reset();
+		Debug.Output = null;
+		PlayerPrefs.FilePath = prefsFile;
+		Application.isEditor = false;
+		Application.platform = RuntimePlatform.Android;
+		GameScenes.Register();
+	}
+
+	/// <summary>Loads a scene as the player would reach it and lets its first frames run.</summary>
+	protected static void Load(string scene, float seconds = 0.5f)
+	{
+		SceneManager.LoadScene(scene);
+		Host.Run(seconds);
+	}
+
+	protected static GameObject Find(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go, "no active object named " + name);
+		return go;
+	}
+
+	protected static void Click(string name, float seconds = 0.2f)
+	{
+		Assert.True(Host.Click(Find(name)), name + " did not take the click");
+		Host.Run(seconds);
+	}
+
+	/// <summary>Reads the prefs back from the file, as after a restart.</summary>
+	protected static void Restart()
+	{
+		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+		BraviLinetting.ReadPrefs();
+	}
+
+	public virtual void Dispose()
+	{
+		string[] failures = Debug.Logged.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();
+		File.Delete(prefsFile);
+		Assert.True(failures.Length == 0, string.Join("\n", failures));
+	}
+}
