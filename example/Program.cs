@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 ///   key KEY        press a key for one frame (a KeyCode name: E, Escape, Space, Mouse0, ...)
 ///   wait SECONDS   (or just a number) let that much real time pass
 ///   shoot          aim at the nearest living animal and fire the weapon in hand
+///   drag DX        drag the mouse DX pixels sideways (scrolls the shop lists a page)
 ///   walk TARGET    walk with the on-screen stick to the nearest animal ("animal") or to the object
 ///                  named TARGET, until within reach
 /// After each line it prints the screen or game state and the coins.
@@ -75,6 +76,17 @@ public static class Program
 				return null;
 			case "wait":
 				Host.Run(seconds);
+				return null;
+			case "drag":
+				float dx;
+				if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx)) return "no distance " + arg;
+				Host.MoveMouse(new Vector3(Screen.width / 2f, Screen.height / 2f));
+				Host.Hold(KeyCode.Mouse0);
+				Host.Step();
+				Host.MoveMouse(new Vector3(Screen.width / 2f + dx, Screen.height / 2f));
+				Host.Step();
+				Host.Release(KeyCode.Mouse0);
+				Host.Run(1f);
 				return null;
 			case "shoot":
 				return Shoot();
@@ -142,7 +154,13 @@ public static class Program
 			return "[" + scene + "] " + NGameMenu.Instance.State + " | tasks: " + tasks + " | animals alive " + animals + bag + coins;
 		}
 		if (TemplateMenuUI.Instance)
-			return "[" + scene + "] " + TemplateMenuUI.Instance.State + coins + " | energy " + PlayerPrefsHelper.GetInt("energy", 5);
+		{
+			string weapon = "";
+			WeaponSelectionController shop = WeaponSelectionController.Instance;
+			if (TemplateMenuUI.Instance.State == TemplateMenuUI.NMenuState.Weapon && shop)
+				weapon = " | weapon " + shop.name.text + (shop.selectWeapon.activeSelf ? " (equipped)" : shop.buyButton.gameObject.activeSelf ? " " + shop.priceLabel.text : " (owned)");
+			return "[" + scene + "] " + TemplateMenuUI.Instance.State + weapon + coins + " | energy " + PlayerPrefsHelper.GetInt("energy", 5);
+		}
 		return "[" + scene + "]" + coins;
 	}
 }

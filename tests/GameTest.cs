@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.FilePath = prefsFile;
 		Application.isEditor = false;
 		Application.platform = RuntimePlatform.Android;
+		BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.normal);
 		GameScenes.Register();
 	}
 
@@ -45,11 +46,33 @@ public abstract class GameTest : IDisposable
 		Host.Run(seconds);
 	}
 
+	/// <summary>From the main menu: choose the location and mission, press Play, and wait for the level.</summary>
+	protected static void PlayLevel(int location = 0, int mission = 0)
+	{
+		Load(GameScenes.Menu);
+		Click("Location" + location + "Button");
+		Click("Location" + location + "Mission" + mission + "Button");
+		Click("Location" + location + "PlayButton", 2f);
+		Assert.Equal(GameScenes.Level, SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>Drags the mouse sideways across the screen, as the player scrolls a list.</summary>
+	protected static void Drag(float dx)
+	{
+		Program.Play("drag " + dx.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
 	/// <summary>Reads the prefs back from the file, as after a restart.</summary>
 	protected static void Restart()
 	{
 		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
 		BraviLinetting.ReadPrefs();
+	}
+
+	/// <summary>The living animals of the level.</summary>
+	protected static BHAnimalsLogic[] Animals()
+	{
+		return UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>().Where(a => a.Health > 0).ToArray();
 	}
 
 	public virtual void Dispose()

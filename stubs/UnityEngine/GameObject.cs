@@ -109,12 +109,14 @@ namespace UnityEngine
                 if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(type) is Component c) return c;
             return null;
         }
-        IEnumerable<Component> InChildren(Type type, bool includeInactive)
+        // The object asked is always searched; below it, inactive objects only with includeInactive
+        // (the game reads the bones of a switched-off ragdoll and the labels of hidden panels this way).
+        IEnumerable<Component> InChildren(Type type, bool includeInactive, bool self = true)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
+            if (!self && !includeInactive && !activeSelf) yield break;
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
             foreach (Transform child in transform.Children)
-                foreach (Component c in child.gameObject.InChildren(type, includeInactive)) yield return c;
+                foreach (Component c in child.gameObject.InChildren(type, includeInactive, false)) yield return c;
         }
 
         public static GameObject Find(string name)
