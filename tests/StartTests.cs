@@ -37,11 +37,16 @@ public class StartTests : GameTest
 		Assert.Equal(100, BraviLinetting.Money);
 	}
 
+	static string SessionFile([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+	{
+		return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(here), "..", "example", "session.txt");
+	}
+
 	[Fact]
 	public void SessionPlaysFromTheMenuToAWonHunt()
 	{
 		Load(GameScenes.Menu);
-		foreach (string line in System.IO.File.ReadAllLines("../../../../example/session.txt").Where(l => l.Length > 0 && !l.StartsWith("#")))
+		foreach (string line in System.IO.File.ReadAllLines(SessionFile()).Where(l => l.Length > 0 && !l.StartsWith("#")))
 			Assert.Null(Program.Play(line));
 		Assert.Equal(NGameMenu.NGameMenuState.Win, NGameMenu.Instance.State);
 		Assert.Equal(100, BraviLinetting.Money);
