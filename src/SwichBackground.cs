@@ -14,13 +14,12 @@ public class SwichBackground : MonoBehaviour {
     public bool isMovingBackground;
     // Use this for initialization
     void Start () {
-	
+        twPos = GetComponent<TweenPosition>();
 	}
 
     public void ChangePoint()
     {
         lastPos = GetComponent<RectTransform>().transform.localPosition;
-        // twPos is never assigned in this class, so ChangePoint needs it set before use.
         twPos.ResetToBeginning();
         twPos.from = lastPos;
         // Any point can be picked, including the current one; points must not be empty.

@@ -69,6 +69,12 @@ public abstract class GameTest : IDisposable
 		BraviLinetting.ReadPrefs();
 	}
 
+	/// <summary>Vectors equal as Unity's == has it (within 1e-5).</summary>
+	protected static void AssertNear(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(expected == actual, "expected " + expected + ", got " + actual);
+	}
+
 	/// <summary>The living animals of the level.</summary>
 	protected static BHAnimalsLogic[] Animals()
 	{
