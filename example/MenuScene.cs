@@ -38,6 +38,7 @@ public static class MenuScene
 		template.CustomUI = true;
 		template.BannerSetter = template.gameObject.AddComponent<BannerSetup>();
 		template.BannerSetter.menuWidget = UI("BannerWidget", UI("BannerArea", templateRoot.transform).transform).transform;
+		template.backButton = UI("TemplateBackButton", templateRoot.transform, false);
 
 		var menu = new GameObject("MenuUI").AddComponent<TemplateMenuUI>();
 		var store = new GameObject("InAppStoreManager").AddComponent<BHInAppStoreManager>();

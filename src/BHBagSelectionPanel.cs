@@ -21,7 +21,8 @@ public class BHBagSelectionPanel : MonoBehaviour
     public GameObject buyButton;
 
     public Text priceLabel;
-    internal int bagIsSelected;
+    // The bag on show is the selected one (BraviLinetting.Bag), as ShowButton reads it.
+    internal int bagIsSelected { get { return BraviLinetting.Bag; } }
 
     private void OnEnable()
     {

@@ -86,17 +86,6 @@ public class BHGameLogic : MonoBehaviour
         {
             ZombieKillInit();
         }
-        if (BraviLinetting.TutorialComplite == true)
-        {
-
-
-
-            // Spawning started here; Update's gameStart check then starts it once more, giving two
-            // repeating schedules.
-            InvoceSpawn();
-        }
-
-
     }
 
     void InvoceSpawn()
@@ -161,8 +150,7 @@ public class BHGameLogic : MonoBehaviour
         normalPoints.Clear();
 
 
-        // The last entry in points is never checked.
-        for (int i = 0; i < spawnLogic.points.Length-1; i++)
+        for (int i = 0; i < spawnLogic.points.Length; i++)
         {
             Vector3 playerDistance = spawnLogic.points[i].position - player.position;
             float sqrPlayerDistance = playerDistance.sqrMagnitude;

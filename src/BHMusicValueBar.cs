@@ -21,6 +21,8 @@ public class BHMusicValueBar : MonoBehaviour {
 		bar.onValueChanged.AddListener((float a) =>{ OnValueChange(); });
 		UserSettings.MusicChanged += HandleMusicChanged;
 	}
+
+	void OnDestroy() { UserSettings.MusicChanged -= HandleMusicChanged; }
 	
 	public void HandleMusicChanged() {
 		if (UserSettings.MusicEnabled) {

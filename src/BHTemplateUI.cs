@@ -197,9 +197,9 @@ public class BHTemplateUI : MonoBehaviour {
 
 	public void WinEnabled()
 	{
-		// The seconds counted by the timer are subtracted from the level limit in seconds.
-		// Example: a 3-minute limit with 100 s counted gives 80.
-		time = BHLevelInfo.instance.location[BraviLinetting.Map].mission [BraviLinetting.ThisLevel].parametersLevel.time * 60 - (int)BHGameLogic.instance.timerWork.timeInSecondsP;
+		// The mission timer counts down from the level limit, so the limit in seconds minus the
+		// seconds left is the time played. Example: a 3-minute limit with 100 s left gives 80.
+		time = BHLevelInfo.instance.location[BraviLinetting.Map].mission [BraviLinetting.ThisLevel].parametersLevel.time * 60 - (int)BHGameLogics.instance.timerWork.timeInSecondsP;
 		Voronki.MissionDone (lvl, mission, time);
 		// The panel is shown only while this component is enabled.
 		WinPanel.SetActive(this.enabled);
@@ -208,7 +208,7 @@ public class BHTemplateUI : MonoBehaviour {
 
 	public void LossEnabled()
 	{
-		time = BHLevelInfo.instance.location[BraviLinetting.Map].mission [BraviLinetting.ThisLevel].parametersLevel.time * 60 - (int)BHGameLogic.instance.timerWork.timeInSecondsP;
+		time = BHLevelInfo.instance.location[BraviLinetting.Map].mission [BraviLinetting.ThisLevel].parametersLevel.time * 60 - (int)BHGameLogics.instance.timerWork.timeInSecondsP;
 		Voronki.MissionFailed (lvl, mission, time);
 		LossPanel.SetActive(this.enabled);
         ammoBackGround.SetActive(false);

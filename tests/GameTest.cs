@@ -22,7 +22,10 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.FilePath = prefsFile;
 		Application.isEditor = false;
 		Application.platform = RuntimePlatform.Android;
+		// A fresh start of the game: its static state as a new process has it.
 		BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.normal);
+		typeof(Localizator).GetField("inited", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		NMenu.InitComplete = false;
 		GameScenes.Register();
 	}
 

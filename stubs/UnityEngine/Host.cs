@@ -10,7 +10,8 @@ namespace UnityEngine
         /// <summary>The length of one frame, in real seconds.</summary>
         public const float FrameTime = 1f / 60f;
 
-        /// <summary>Forget every object, scene, resource, key and clock, for a fresh start (a new test).</summary>
+        /// <summary>Forget every object (ended first with OnDisable and OnDestroy, as at quit), scene, resource, key
+        /// and clock, for a fresh start (a new test).</summary>
         public static void Reset()
         {
             World.Reset(); SceneManager.Reset(); Resources.registered.Clear();

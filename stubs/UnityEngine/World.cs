@@ -24,6 +24,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // The previous run ends as a quitting player's does: its objects get OnDisable and OnDestroy.
+            foreach (GameObject go in gameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             foreach (GameObject go in gameObjects.ToArray()) go.destroyed = true;
             foreach (GameObject go in gameObjects) foreach (Component c in go.components) c.destroyed = true;
             gameObjects.Clear(); pendingDestroy.Clear(); deferred.Clear(); timers.Clear(); coroutines.Clear();

@@ -1,0 +1,361 @@
+using System.Linq;
+using RootMotion.FinalIK;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The zombie mode (by time or kills) on a small zombie level; the tutorial on the forest level.</summary>
+public class ZombieAndTutorialTests : GameTest
+{
+	const string Zombies = "Zombies", Tutorial = "Tutorial";
+	static GameObject zombie;
+	static int maxEnemy;
+	static float timeSpawn;
+
+	public ZombieAndTutorialTests()
+	{
+		// The game's static events keep the listeners of earlier scenes: start them empty.
+		ZombieControl.damageEvent.RemoveAllListeners();
+		BHEventAggregator.exp.RemoveAllListeners();
+		BHEventAggregator.coin.RemoveAllListeners();
+		BHEventAggregator.resourceHarvested.RemoveAllListeners();
+		Host.Build(() => zombie = MakeZombie());
+		Host.RegisterScene(Zombies, BuildZombies);
+		Host.RegisterScene(Tutorial, () => { LevelScene.Build(); BuildTutorial(); });
+	}
+
+	static BHGameLogic Logic => BHGameLogic.instance;
+	static BHDamageControll Health => BHDamageControll.instance;
+	static ZombieControl Zombie(int i = 0) => Logic.enemyScene[i].GetComponent<ZombieControl>();
+	static string Text(string name) => Find(name).GetComponent<Text>().text;
+	static string[] Sounds(Component c) => c.GetComponent<AudioSource>().Played.Select(p => p.name).ToArray();
+	static NGameMenu.NGameMenuState State => NGameMenu.Instance.State;
+
+	/// <summary>From the main menu, with the level type, parameter and reward saved.</summary>
+	static void PlayZombies(int type, int parameter, int max = 3, float every = 5f)
+	{
+		Load(GameScenes.Menu);
+		BraviLinetting.Tutorial(true);
+		BraviLinetting.SetTypeLevel(type);
+		BraviLinetting.SetParameterLevel(parameter);
+		BraviLinetting.SetWinMonyLevel(150);
+		maxEnemy = max;
+		timeSpawn = every;
+		Load(Zombies);
+	}
+
+	/// <summary>A bullet's hit on the zombie's hit part, as a weapon hands it.</summary>
+	static void Shoot(ZombieControl z) => z.GetComponentInChildren<Hit_Normal>().OnHit(default, Vector3.forward, null, 100f);
+
+	[Fact]
+	public void ModeComesFromTheSavedLevelType()
+	{
+		PlayZombies(0, 90);
+		Assert.Equal(("01:30", ZombieControl.ZombieTypeLogic.GoPlayer, "time"), (Text("TimerLabel"), Zombie().zombieTypeLogic, Logic.iconLevel.icon[0].sprite.name));
+		PlayZombies(1, 12);
+		Assert.Equal(("0/12", ZombieControl.ZombieTypeLogic.PlayerToDistance, "kills"), (Text("TimerLabel"), Zombie().zombieTypeLogic, Logic.iconLevel.icon[0].sprite.name));
+	}
+
+	[Fact]
+	public void ZombiesSpawnEveryTimeSpawnAtPointsBetweenTheSpawnDistancesUpToMaxEnemy()
+	{
+		PlayZombies(1, 12, max: 3, every: 4f);
+		Assert.Single(Logic.enemyScene);
+		Assert.True(Vector3.Distance(new Vector3(0f, 0f, 10f), Zombie().transform.position) < 1.1f);
+		Host.Run(4f);
+		Assert.Equal(2, Logic.enemyScene.Count);
+		Host.Run(8f);
+		Assert.Equal(3, Logic.enemyScene.Count);
+	}
+
+	[Fact]
+	public void ZombieChasesThePlayerAndAttacksWithinReach()
+	{
+		PlayZombies(0, 90);
+		ZombieControl z = Zombie();
+		Animator anim = z.AC.animator;
+		Host.Run(1f);
+		Assert.True(z.transform.position.z < 9f && anim.GetFloat("Speed") > 0.5f);
+		Assert.False(anim.GetBool("attack1") || anim.GetBool("attack2"));
+		Host.Run(4f);
+		Assert.True(z.transform.position.magnitude < 1f && (anim.GetBool("attack1") || anim.GetBool("attack2")));
+	}
+
+	[Fact]
+	public void AttackTakesPowerAttackOffTheHealthWithBarColourAndHurtSoundAtMostOnceASecond()
+	{
+		PlayZombies(0, 90);
+		ZombieControl z = Zombie();
+		Host.Run(1f);
+		z.PlayerDamage();
+		Assert.Equal(100f, Health.health);
+
+		z.transform.position = new Vector3(0f, 0f, 1f);
+		Host.Step();
+		z.PlayerDamage();
+		Assert.Equal((90f, 0.9f, 1f), (Health.health, Health.healthBar.value, Health.damage.alpha));
+		Assert.Equal(Health.healthBarGradient.Evaluate(0.9f), Health.healthBarForeground.color);
+		Host.Run(0.5f);
+		z.PlayerDamage();
+		Assert.Equal(80f, Health.health);
+		Assert.Single(Sounds(Health), "hurt");
+		Host.Run(1f);
+		z.PlayerDamage();
+		Assert.Equal(2, Sounds(Health).Count(s => s == "hurt"));
+		Assert.Contains("bite", Sounds(z));
+	}
+
+	[Fact]
+	public void KilledZombieCountsAndOneLeftFarBehindIsRemovedWithoutCounting()
+	{
+		PlayZombies(1, 12, max: 2, every: 1f);
+		Host.Run(1f);
+		ZombieControl shot = Zombie(0), behind = Zombie(1);
+		Shoot(shot);
+		Shoot(shot);
+		Assert.Equal("1/12", Text("TimerLabel"));
+		Assert.DoesNotContain(shot.gameObject, Logic.enemyScene);
+		Assert.False(shot.AC.animator.enabled || shot.GetComponentInChildren<Rigidbody>().isKinematic);
+
+		behind.transform.position = new Vector3(0f, 0f, -40f);
+		Host.Step();
+		Assert.DoesNotContain(behind.gameObject, Logic.enemyScene);
+		Host.Run(3f);
+		Assert.True(shot == null && behind == null);
+		Shoot(Zombie());
+		Assert.Equal("2/12", Text("TimerLabel"));
+	}
+
+	[Fact]
+	public void ReachingTheKillCountExactlyWinsAndPaysTheWinMoney()
+	{
+		PlayZombies(1, 2, max: 3, every: 1f);
+		Host.Run(2f);
+		Shoot(Zombie());
+		Assert.Equal(("1/2", false), (Text("CompleteLabel"), Logic.gameEnd));
+		ZombieControl last = Zombie(1);
+		Shoot(Zombie());
+		Assert.True(Logic.gameEnd);
+		Assert.Equal(ZombieControl.ZombieState.Death, last.zombieState);
+		Assert.Contains("win", Sounds(SoundPlayer.Instance));
+		Host.Run(2.6f);
+		Assert.Equal(NGameMenu.NGameMenuState.Win, State);
+		Assert.Equal(("2/2", "150", 150), (Text("WinLabel"), Text("WinMoneyLabel"), BraviLinetting.Money));
+		Assert.False(Logic.gamePanels[0].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SurvivingTheCountdownWinsAndPaysTheWinMoney()
+	{
+		PlayZombies(0, 3);
+		NGameMenu.Instance.OnPauseButton_Click();
+		Host.Run(0.2f);
+		Assert.Null(GameObject.Find("ZombieHud"));
+		NGameMenu.Instance.OnPlayBackButton_Click();
+		Host.Run(0.2f);
+		Assert.True(Find("ZombieHud").activeSelf);
+		Host.Run(2f);
+		Assert.Equal((false, "1"), (Logic.gameEnd, Text("CompleteLabel")));
+		Host.Run(0.5f);
+		Assert.True(Logic.gameEnd);
+		Host.Run(2.6f);
+		Assert.Equal(NGameMenu.NGameMenuState.Win, State);
+		Assert.Equal(("00:03/00:03", 150), (Text("WinLabel"), BraviLinetting.Money));
+	}
+
+	[Fact]
+	public void HealthAtZeroLosesOnceAndStopsThePlayer()
+	{
+		PlayZombies(1, 12);
+		ZombieControl z = Zombie();
+		z.PowerAttack = 100;
+		z.transform.position = new Vector3(0f, 0f, 1f);
+		Host.Run(1f);
+		z.PlayerDamage();
+		Assert.True(Logic.gameEnd);
+		z.PlayerDamage();
+		Assert.Equal(0f, Health.health);
+		Assert.Equal(new[] { "lose" }, Sounds(SoundPlayer.Instance).Where(s => s == "lose" || s == "win"));
+		Assert.Single(Sounds(Health), "player_death");
+		Host.Run(2.6f);
+		Assert.Equal(NGameMenu.NGameMenuState.Loss, State);
+		Assert.Equal(("0/12", false, 0), (Text("LossLabel"), Logic.death.FPS.enabled, BraviLinetting.Money));
+	}
+
+	[Fact]
+	public void MedSetsHealthTo100AndPickupsComeBackAfterActiveTime()
+	{
+		PlayZombies(1, 12);
+		Health.SetHealth(30f);
+		GameObject med = Find("Med"), ammo = Find("Ammo");
+		med.transform.position = ammo.transform.position = Vector3.zero;
+		Host.Run(0.1f);
+		Assert.False(med.activeSelf || ammo.activeSelf);
+		Assert.Equal(100f, Health.health);
+		Assert.Equal(2, Sounds(SoundPlayer.Instance).Count(s => s == "bonus"));
+		Find("Player").transform.position = new Vector3(0f, 0f, -3f);
+		Host.Run(2.7f);
+		Assert.False(med.activeSelf);
+		Host.Run(0.4f);
+		Assert.True(med.activeSelf && ammo.activeSelf);
+	}
+
+	[Fact]
+	public void AggregatorDeathLosesTheZombieLevelAndShowsTheBlood()
+	{
+		PlayZombies(1, 12);
+		Transform heard = null;
+		BHWeaponEventAggregator.State weapon = BHWeaponEventAggregator.State.normal;
+		BHEventAggregator.death.AddListener(t => heard = t);
+		BHWeaponEventAggregator.stateEvent.AddListener(s => weapon = s);
+		BHEventAggregator.instance.Death(Find("Player").transform);
+		Assert.Equal(("Player", 1f, BHWeaponEventAggregator.State.death, true), (heard.name, BHDamage.instance.blood.alpha, weapon, Logic.gameEnd));
+		Assert.Equal(new[] { "blood" }, Sounds(BHDamage.instance));
+		Host.Run(2.6f);
+		Assert.Equal(NGameMenu.NGameMenuState.Loss, State);
+	}
+
+	[Fact]
+	public void TutorialCountsCoinsAndExperienceAndAHarvestWinsAndSavesThemTwoSecondsLater()
+	{
+		Load(GameScenes.Menu);
+		BraviLinetting.SetMoney(100);
+		BraviLinetting.SetExpirience(50);
+		Load(Tutorial);
+		BHTutorialLevelLogic tutorial = Object.FindObjectOfType<BHTutorialLevelLogic>();
+		BHEventAggregator.instance.Coin(15);
+		BHEventAggregator.instance.Coin(5);
+		BHEventAggregator.instance.Exp(7);
+		Assert.Equal((20, "5!", 7, "+7!"), (tutorial.coin.coins, Text("CoinLabel"), tutorial.experience.experience, Text("ExpLabel")));
+		Host.Run(0.6f);
+		AssertNear(tutorial.coin.CoinsAnim.to, Find("CoinLabel").transform.localPosition);
+		AssertNear(tutorial.experience.ExperienceAnim.to, Find("ExpLabel").transform.localPosition);
+
+		BHEventAggregator.instance.ResourceHarvested(tutorial.gameObject);
+		Host.Run(1.9f);
+		Assert.Equal(NGameMenu.NGameMenuState.Normal, State);
+		Host.Run(0.2f);
+		Assert.True(State == NGameMenu.NGameMenuState.Win && Find("WinPanel").activeSelf && tutorial.back.color.a > 0f);
+		Restart();
+		Assert.Equal((20, 7, 120, 57, true), (BraviLinetting.MoneyLevel, BraviLinetting.ExpirienceLevel, BraviLinetting.Money, BraviLinetting.Expirience, BraviLinetting.TutorialComplite));
+	}
+
+	// ---- the scenes ----
+
+	static void BuildTutorial()
+	{
+		new GameObject("EventAggregator").AddComponent<BHEventAggregator>();
+		BHTutorialLevelLogic t = new GameObject("TutorialLogic").AddComponent<BHTutorialLevelLogic>();
+		t.coin.CoinsAnim = Tween(t.coin.CoinLabel = Add<Text>("CoinLabel", null));
+		t.experience.ExperienceAnim = Tween(t.experience.ExpLabel = Add<Text>("ExpLabel", null));
+		t.back = Add<Image>("Back", null);
+		t.back.color = new Color(1f, 1f, 1f, 0f);
+	}
+
+	static TweenPosition Tween(Component label)
+	{
+		TweenPosition tween = label.gameObject.AddComponent<TweenPosition>();
+		tween.to = new Vector3(0f, 80f, 0f);
+		tween.duration = 0.5f;
+		tween.enabled = false;
+		return tween;
+	}
+
+	static void BuildZombies()
+	{
+		GameObject player = new GameObject("Player") { tag = "Player" };
+		player.AddComponent<SphereCollider>().center = Vector3.up;
+		player.AddComponent<BonusSelection>();
+		DeathControll death = player.AddComponent<DeathControll>();
+		death.camera = Part("Camera", player.transform).transform;
+		death.WeaponCamera = Add<Camera>("WeaponCamera", death.camera);
+		death.FPS = player.AddComponent<FPSController>();
+
+		NGameMenu menu = new GameObject("GameMenu").AddComponent<NGameMenu>();
+		Transform root = (menu.TemplateRoot = new GameObject("UI Root").AddComponent<UIRoot>()).transform;
+		menu.TemplateWidget = Add<UIWidget>("TemplateWidget", root);
+		menu.UserWidget = Add<UIWidget>("UserWidget", root);
+		menu.BannerSetter = menu.gameObject.AddComponent<BannerSetup>();
+		menu.BannerSetter.menuWidget = Part("Banner", root).transform;
+		menu.pauseButton = Part("PauseButton", root);
+		menu.controlWidget = Part("Controls", root);
+		menu.notifyWidget = Part("Notify", root);
+		Transform win = (menu.winPanel = Part("WinPanel", root)).transform;
+		menu.lossLabel = Part("LossPanel", root);
+
+		BHGameLogic logic = new GameObject("ZombieLogic").AddComponent<BHGameLogic>();
+		logic.player = player.transform;
+		logic.death = death;
+		BHGameLogic.SpawnLogic spawn = logic.spawnLogic;
+		spawn.objects = new[] { zombie };
+		spawn.points = new[] { 2f, 40f, 10f }.Select(z => Part("SpawnPoint", null, new Vector3(0f, 0f, z)).transform).ToArray();
+		// Between 5 and 20 m (the distances are compared with squared lengths).
+		(spawn.MinSpawnDistance, spawn.MaxSpawnDistance, spawn.MaxEnemy, spawn.timeSpawn) = (25f, 400f, maxEnemy, timeSpawn);
+		Transform hud = Part("ZombieHud", root).transform;
+		logic.gamePanels.Add(hud.gameObject.AddComponent<CanvasGroup>());
+		logic.iconLevel.iconLevel = new[] { Icon("time"), Icon("kills") };
+		logic.iconLevel.icon = new[] { Add<Image>("ModeIcon", hud), Add<Image>("WinIcon", win) };
+		logic.timerWork.Label = Add<Text>("TimerLabel", hud);
+		logic.compliteText = Add<Text>("CompleteLabel", hud);
+		logic.WinText = Add<Text>("WinLabel", win);
+		logic.WinTexyMoney = Add<Text>("WinMoneyLabel", win);
+		logic.LossText = Add<Text>("LossLabel", menu.lossLabel.transform);
+
+		BHDamageControll health = Add<BHDamageControll>("HealthBar", hud);
+		health.health = 100f;
+		health.healthAnimator = health.gameObject.AddComponent<Animator>();
+		health.healthBar = health.gameObject.AddComponent<Slider>();
+		health.healthBarForeground = Add<Image>("Fill", hud);
+		health.damage = Add<CanvasGroup>("Flash", hud);
+		health.healthBarGradient = new Gradient();
+		health.healthBarGradient.SetKeys(new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.green, 1f) }, new[] { new GradientAlphaKey(1f, 0f) });
+		health.audio = new BHDamageControll.Audio { source = health.gameObject.AddComponent<AudioSource>(), damage = Clip("hurt"), death = Clip("player_death") };
+
+		BHDamage blood = Add<BHDamage>("Blood", root);
+		blood.blood = blood.gameObject.AddComponent<CanvasGroup>();
+		(blood.source = blood.gameObject.AddComponent<AudioSource>()).playOnAwake = false;
+		blood.source.clip = Clip("blood");
+		new GameObject("EventAggregator").AddComponent<BHEventAggregator>();
+		foreach (string tag in new[] { "Med", "Ammo" })
+		{
+			GameObject bonus = Part(tag, null, new Vector3(tag == "Med" ? 6f : -6f, 0f, 0f));
+			bonus.tag = tag;
+			bonus.AddComponent<HBBonus>().ActiveTime = 3f;
+			SphereCollider area = bonus.AddComponent<SphereCollider>();
+			(area.isTrigger, area.center) = (true, Vector3.up);
+		}
+	}
+
+	static GameObject MakeZombie()
+	{
+		GameObject root = Host.Prefab("Zombie");
+		ZombieControl z = root.AddComponent<ZombieControl>();
+		(z.agent = root.AddComponent<NavMeshAgent>()).speed = 2f;
+		z.AC = root.AddComponent<BHAnimalsAnimatorController>();
+		z.AC.agent = z.agent;
+		z.AC.animator = root.AddComponent<Animator>();
+		z.ragdollUtility = root.AddComponent<RagdollUtility>();
+		z.ik = root.AddComponent<FullBodyBipedIK>();
+		GameObject body = Part("Body", root.transform, Vector3.up);
+		body.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1.6f, 0.3f);
+		body.AddComponent<Hit_Normal>();
+		body.AddComponent<Rigidbody>().isKinematic = true;
+		z.audio = new ZombieControl.Audio { source = root.AddComponent<AudioSource>(), damage = new[] { Clip("fall") }, death = new[] { Clip("pain") }, attack = new[] { Clip("bite") } };
+		// Reach about 2 m, sight 20 m, left behind past 30 m (the settings are compared with squared lengths / 10).
+		(z.attackDistance, z.seeDistance, z.deathDistance, z.PowerAttack, z.Health) = (0.4f, 40f, 90f, 10, 100f);
+		return root;
+	}
+
+	static GameObject Part(string name, Transform parent, Vector3 at = default)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = at;
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent) where T : Component => Part(name, parent).AddComponent<T>();
+	static Sprite Icon(string name) => Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), Vector2.one / 2f);
+	static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
+}
