@@ -226,7 +226,7 @@ public static class LevelScene
 		fpsCamera.AddComponent<Camera>();
 		Child("NormalWeaponPosition", fpsCamera, Vector3.zero);
 		Child("WeaponCamera", fpsCamera, Vector3.zero).AddComponent<Camera>().fieldOfView = 40f;
-		gunHanddle.guns = new Weapon[] { MakeRifle(fpsCamera) };
+		gunHanddle.guns = new Weapon[] { MakeRifle(rig) };
 
 		// Where the deer appear and the points they run between.
 		for (int i = 0; i < 3; i++)
@@ -362,9 +362,9 @@ public static class LevelScene
 	}
 
 	// The rifle (GunHanddle's weapon 0) under the player's camera.
-	static Weapon MakeRifle(GameObject fpsCamera)
+	static Weapon MakeRifle(GameObject holder)
 	{
-		GameObject rifle = Child("Rifle", fpsCamera, new Vector3(0.25f, -0.25f, 0.5f));
+		GameObject rifle = Child("Rifle", holder, new Vector3(0.25f, -0.25f, 0.5f));
 		WeaponController gun = rifle.AddComponent<WeaponController>();
 		Child("RifleModel", rifle, Vector3.zero).AddComponent<Animator>();
 		gun.bolt = true;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -119,7 +120,7 @@ public static class MenuScene
 					missionNumber = m, button = button.gameObject, starsPrice = starPrices[l][m],
 					lockPanel = UI(mn + "Lock", button.transform, false),
 					starPriceLabel = Label(mn + "StarPrice", button.transform, ""),
-					starsImage = new[] { UI(mn + "Star1", button.transform, false), UI(mn + "Star2", button.transform, false), UI(mn + "Star3", button.transform, false) },
+					starsImage = Enumerable.Range(1, 5).Select(k => UI(mn + "Star" + k, button.transform, false)).ToArray(),
 					playerPref = l == 0 ? LevelScene.StarKeys[m] : "winter_stars_" + (m + 1), key = names[l] + "_" + m,
 					money = known ? Label(mn + "Money", button.transform, "") : null,
 					time = known ? Label(mn + "Time", button.transform, "") : null,

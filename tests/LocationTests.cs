@@ -161,7 +161,7 @@ public class LocationTests : GameTest
 		Assert.Equal(3, panel.stars);
 		Assert.Equal(new[] { false, false, true }, panel.mission.Select(m => m.lockPanel.activeSelf));
 		Assert.Equal("6", panel.mission[2].starPriceLabel.text);
-		Assert.Equal(new[] { true, true, false, true, false, false }, panel.mission.Take(2).SelectMany(m => m.starsImage).Select(s => s.activeSelf));
+		Assert.Equal(new[] { true, true, false, true, false, false }, panel.mission.Take(2).SelectMany(m => m.starsImage.Take(3)).Select(s => s.activeSelf));
 		Assert.Equal(("150", "5"), (TextOf("Location1Mission1Money"), TextOf("Location1Mission1Time")));
 
 		Click("Location1Mission2Button");

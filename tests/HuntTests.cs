@@ -1,0 +1,493 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using G = Weapon.GunState;
+using M = NGameMenu.NGameMenuState;
+using S = BHAnimalsLogic.State;
+using W = BHWeaponEventAggregator;
+
+/// <summary>Hunting: weapons fire and reload, animals live, flee, attack and die, missions are won and lost.</summary>
+public class HuntTests : GameTest
+{
+	BowController bow;
+	BHScope scope;
+	BHAimControll aim;
+
+	static WeaponController Rifle => (WeaponController)GunHanddle.instance.guns[0];
+	static Transform Player => GunHanddle.instance.transform;
+	static string Ammo => Find("AmmoLabel").GetComponent<Text>().text;
+	static string[] Tasks => Logic.missionSlot.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+	static BHGameLogics Logic => BHGameLogics.instance;
+	static M Menu => NGameMenu.Instance.State;
+
+	static void Aim(Vector3 at) { Camera.main.transform.LookAt(at); Host.Step(); }
+	static void Shoot(BHAnimalsLogic a, string part = "Torso")
+	{
+		Aim(a.GetComponentsInChildren<Collider>().First(c => c.name == part).transform.position);
+		GunHanddle.instance.Shoot();
+	}
+	static void Kill(BHAnimalsLogic a) => a.OnHit(new RaycastHit(), Vector3.forward, 1000f, false);
+	static void Stand(BHAnimalsLogic a) => a.SpeedRun = a.SpeedWalk = a.agent.speed = 0f;
+	static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+	static T Add<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
+	static void EnterDoor(string door)
+	{
+		Player.position = Vector3.zero;
+		Host.Run(0.1f);
+		Player.position = Find(door).transform.position;
+		Host.Run(0.1f);
+	}
+
+	/// <summary>The level with a bow as weapon 1 and, on the HUD, scope (rifle only), crosshair, zoom slider
+	/// (rifle 2 steps, bow none) and mobile buttons; <paramref name="gun"/> chosen in the menu.</summary>
+	void PlayArmed(int gun)
+	{
+		Host.Reset();
+		LevelScene.MakePrefabs();
+		Host.RegisterScene(GameScenes.Menu, MenuScene.Build);
+		Host.RegisterScene(GameScenes.Level, () => { LevelScene.Build(); Arm(); });
+		BraviLinetting.SetGun(gun);
+		PlayLevel();
+	}
+
+	void Arm()
+	{
+		GunHanddle hands = UnityEngine.Object.FindObjectOfType<GunHanddle>();
+		GameObject b = Child(hands.GetComponentsInChildren<Camera>().First(c => c.name == "FPSCamera").gameObject, "Bow");
+		bow = b.AddComponent<BowController>();
+		Add<Animator>(b, "BowModel");
+		bow.arrow = Child(b, "Arrow");
+		bow.Bullet = Host.Prefab("ArrowShot");
+		bow.animation = new BowController.Animation { idle = "bow_idle", startShot = "bow_draw", endShot = "bow_loose" };
+		bow.audio.audioSource = b.AddComponent<AudioSource>();
+		bow.ammo.ammo = 3;
+		hands.guns = hands.guns.Append(bow).ToArray();
+
+		GameObject hud = UnityEngine.Object.FindObjectOfType<BHGameLogics>().panels.hud;
+		scope = Add<BHScope>(hud, "Scope");
+		scope.enable.enableScope = new[] { true, false };
+		scope.cieco = Add<CanvasGroup>(hud, "Dark");
+		scope.scope = Add<CanvasGroup>(hud, "ScopeView");
+		scope.aim = Add<CanvasGroup>(hud, "Crosshair");
+		aim = scope.aim.gameObject.AddComponent<BHAimControll>();
+		aim.hitImage = Add<CanvasGroup>(hud, "HitMark");
+		aim.aims = new[] { Cross(), Cross() };
+		BHZoomSlider slider = Add<BHZoomSlider>(hud, "ZoomSlider");
+		slider.Slider = slider.transform;
+		slider.count = new[] { 2, 0 };
+		slider.zoomButton = new[] { Button(hud, "Zoom0"), Button(hud, "Zoom1"), Button(hud, "Zoom2") };
+		foreach (Button z in slider.zoomButton) Add<Text>(z.gameObject, "Step");
+		SubscriptionButtonsEvent mobile = Add<SubscriptionButtonsEvent>(hud, "MobileButtons");
+		mobile.shot = Button(hud, "MobileShot");
+		mobile.reload = Button(hud, "MobileReload");
+		mobile.zoom = Button(hud, "MobileZoom");
+	}
+
+	BHAimControll.Aims Cross() => new BHAimControll.Aims { aim = new[] { new BHAimControll.Aim { aim = Child(scope.aim.gameObject, "Piece").transform } } };
+
+	static Button Button(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<RectTransform>();
+		go.AddComponent<Image>();
+		return go.AddComponent<Button>();
+	}
+
+	/// <summary>An animal made as the level makes its deer (hit parts, ragdoll, grounder, shadow, skin), with its own logic.</summary>
+	static T Animal<T>(Vector3 at, float see = 0f, float reach = 0f) where T : BHAnimalsLogic
+	{
+		T a = null;
+		Host.Build(() =>
+		{
+			BHDeer deer = Deer(at);
+			GameObject go = deer.gameObject;
+			UnityEngine.Object.DestroyImmediate(deer);
+			a = go.AddComponent<T>();
+			foreach (var f in typeof(BHAnimalsLogic).GetFields()) f.SetValue(a, f.GetValue(deer));
+			a.name = typeof(T).Name.Substring(2);
+			a.key = a.name.ToLower();
+			foreach (var f in new (string, object)[] { ("body", deer.deer), ("deadbody", deer.deadbody), ("seeDistance", see), ("attackDistance", reach) })
+				typeof(T).GetField(f.Item1)?.SetValue(a, f.Item2);
+		});
+		return a;
+	}
+
+	static BHDeer Deer(Vector3 at)
+	{
+		BHDeer deer = UnityEngine.Object.Instantiate(LevelScene.Deer, at, Quaternion.identity).GetComponent<BHDeer>();
+		deer.name = "Deer";
+		return deer;
+	}
+
+	[Fact]
+	public void WeaponChosenInTheMenuIsInHandAndScopeCrosshairAndZoomButtonsFollowIt()
+	{
+		PlayArmed(1);
+		Assert.True(bow.gameObject.activeSelf);
+		Assert.False(Rifle.gameObject.activeSelf);
+		Assert.Equal(1, scope.weaponIndex);
+		Assert.Equal(1, aim.weaponIndex);
+		Assert.Null(GameObject.Find("Zoom0"));
+
+		FPSInputMobileController.SwichGun();
+		Host.Run(0.2f);
+		Assert.True(Rifle.gameObject.activeSelf);
+		Assert.Equal(0, scope.weaponIndex);
+		Assert.Equal(0, aim.weaponIndex);
+		Assert.NotNull(GameObject.Find("Zoom1"));
+		Assert.Null(GameObject.Find("Zoom2"));
+	}
+
+	[Fact]
+	public void FireShootsAfterTheShotDelayThenBoltsAndAnEmptyMagazineReloadsFromTheSpareRounds()
+	{
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		PlayArmed(0);
+		WeaponController rifle = Rifle;
+		AudioSource sound = rifle.audio.audioSource;
+		BennelliReload model = rifle.animator.gameObject.AddComponent<BennelliReload>();
+		model.gameObject.AddComponent<AudioSource>();
+		model.reload = Clip("model_reload");
+		Animator.SetStateEvent("rifle_reload", 0.5f, "Reloads");
+		rifle.shotDelay = 0.25f;
+		rifle.ammo.ammo = 2;
+		rifle.ammo.ClipSize = 3;
+		Aim(new Vector3(0f, 50f, 10f));
+		Host.Press(KeyCode.Mouse0);
+		Host.Run(0.2f);
+		Assert.Equal(2, rifle.ammo.ammo);
+		Host.Run(0.1f);
+		Assert.Equal("1 / 3", Ammo);
+		Assert.Contains(rifle.audio.shot, sound.Played);
+		Host.Run(0.3f);
+		Assert.Equal(G.bolt, rifle.state);
+		Host.Run(0.9f);
+		Assert.Equal(G.idle, rifle.state);
+
+		Click("MobileShot", 0.6f);
+		Assert.Equal(G.reload, rifle.state);
+		Assert.Equal("3 / 0", Ammo);
+		Host.Run(1.2f);
+		Assert.Equal(G.reload, rifle.state);
+		Host.Run(1f);
+		Assert.Equal(G.idle, rifle.state);
+		Assert.Contains(rifle.audio.reload, sound.Played);
+		Assert.Contains(model.reload, model.GetComponent<AudioSource>().Played);
+		rifle.ammo.ClipSize = 10;
+		Click("MobileReload", 2.5f);
+		Assert.Equal("5 / 8", Ammo);
+	}
+
+	[Fact]
+	public void ZoomNarrowsTheViewToTheSliderStepAndShowsTheScope()
+	{
+		PlayArmed(0);
+		Click("Zoom1");
+		Click("MobileZoom", 1.5f);
+		Assert.True(Rifle.Zooming);
+		Assert.InRange(Camera.main.fieldOfView, 14.9f, 15.2f);
+		Assert.False(Rifle.WeaponCamera.enabled);
+		Assert.Equal(1f, scope.scope.alpha);
+		Assert.Equal(0f, scope.aim.alpha);
+
+		Click("MobileZoom", 1.5f);
+		Assert.InRange(Camera.main.fieldOfView, 59.8f, 60f);
+		Assert.True(Rifle.WeaponCamera.enabled);
+		Assert.Equal(0f, scope.scope.alpha);
+		Assert.Equal(1f, scope.aim.alpha);
+	}
+
+	[Fact]
+	public void BowLoosesAnArrowOnlyAfterASecondsDraw()
+	{
+		PlayArmed(1);
+		Host.Run(0.5f);
+		Click("MobileShot", 0.1f);
+		Assert.Equal(2, bow.ammo.ammo);
+		Assert.NotNull(GameObject.Find("ArrowShot(Clone)"));
+		Assert.False(bow.arrow.activeSelf);
+		Host.Run(1.2f);
+		Assert.Equal(G.reload, bow.state);
+		Assert.True(bow.arrow.activeSelf);
+		Click("MobileShot", 0.1f);
+		Assert.Equal(G.reload, bow.state);
+		Host.Run(0.8f);
+		Click("MobileShot", 0.1f);
+		Assert.Equal(1, bow.ammo.ammo);
+	}
+
+	[Fact]
+	public void HitWithinTheBulletCamerasDistancesIsFollowedAndLandsAndTimeScaleComesBackTo1()
+	{
+		PlayLevel();
+		BH_Bullet bullet = Rifle.Bullet = Add<BH_Bullet>(Rifle.gameObject, "BulletCam");
+		bullet.bullets = new[] { new BH_Bullet.Bullets { bulletObj = Child(bullet.gameObject, "Round"), minimumDistanceOfDefeat = 5f, maximumDistanceOfDefeat = 100f } };
+		bullet.bulletCamera = new GameObject("BulletCamera");
+		bullet.bulletCamera.AddComponent<Camera>();
+		bullet.bulletCamera.SetActive(false);
+		BHDeer deer = Deer(new Vector3(-30f, 0f, 0f));
+		Stand(deer);
+		Shoot(deer);
+		Host.Run(0.1f);
+		Assert.Equal(W.State.action, W.state);
+		Assert.True(Time.timeScale < 1f);
+		Assert.True(bullet.bulletCamera.activeSelf);
+		Host.Run(14f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(W.State.normal, W.state);
+		Assert.False(bullet.bulletCamera.activeSelf);
+		Assert.True(deer.Health <= 0f);
+	}
+
+	[Fact]
+	public void HitTakesTheDamageAfterTheDistanceDelayAndAtZeroTheAnimalDiesOnce()
+	{
+		PlayLevel();
+		Rifle.ammo.Damage = 60f;
+		BHDeer deer = Deer(new Vector3(-150f, 0f, 0f));
+		Stand(deer);
+		Shoot(deer, "Head");
+		Host.Run(0.2f);
+		Assert.Equal(100f, deer.Health);
+		Host.Run(0.3f);
+		Assert.Equal(40f, deer.Health);
+		Assert.Equal(S.Damage, deer.state);
+		Host.Run(1.5f);
+		Shoot(deer, "Head");
+		Host.Run(1f);
+		Assert.False(deer.deer.activeSelf);
+		Assert.False(deer.GetComponentInChildren<bl_Hud>().HudInfo.Hide);
+		Assert.Equal(1, PlayerPrefs.GetInt("HeadshotDeer"));
+		Assert.Equal(1f, PlayerPrefs.GetFloat("Deer"));
+		Kill(deer);
+		Assert.Equal(1, PlayerPrefs.GetInt("DeathDeer"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AllDeath"));
+		Assert.Equal("1/1", Tasks[0]);
+	}
+
+	[Fact]
+	public void AMissCountsAMissAndTheShotWakesTheAnimalsOnItsLine()
+	{
+		PlayLevel();
+		BHDeer deer = Deer(new Vector3(-40f, 0f, 0f));
+		Stand(deer);
+		var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+		rock.transform.position = new Vector3(-20f, 1f, 0f);
+		rock.size = new Vector3(1f, 4f, 4f);
+		Host.Step();
+		deer.OnNormal();
+		AchivementsControll.instance.Event("accuracy", 2);
+		Shoot(deer);
+		Host.Run(0.5f);
+		Assert.Equal(100f, deer.Health);
+		Assert.Equal(0f, PlayerPrefs.GetFloat("accuracy"));
+		Assert.Equal(0, PlayerPrefs.GetInt("onhit"));
+		Assert.NotNull(GameObject.Find("ParticleHit(Clone)"));
+		Assert.Equal(S.Normal, deer.state);
+		Host.Run(0.7f);
+		Assert.Equal(S.Escape, deer.state);
+	}
+
+	[Fact]
+	public void DeerBoarAndFoxRunBetweenWaypointsAndFleeWhenThePlayerComesWithinSight()
+	{
+		PlayLevel();
+		BHAnimalsLogic[] grazers = { Deer(new Vector3(20f, 0f, 20f)), Animal<BHBoar>(new Vector3(20f, 0f, 28f), 1f), Animal<BHFox>(new Vector3(20f, 0f, 36f), 1f) };
+		Host.Run(12f);
+		foreach (BHAnimalsLogic a in grazers)
+		{
+			Assert.Equal(S.Normal, a.state);
+			Assert.Contains(BHPoints.instance.points, p => (p.position - a.transform.position).sqrMagnitude < 250f);
+		}
+		foreach (BHAnimalsLogic a in grazers)
+		{
+			Player.position = a.transform.position + new Vector3(3f, 0f, 0f);
+			Host.Step();
+			Assert.Equal(S.Escape, a.state);
+			Host.Run(0.5f);
+			Assert.True(a.agent.speed > 2f);
+			Assert.True(a.anim.GetFloat("Speed") > 1f);
+			Kill(a);
+			Assert.False(a.GQ.gameObject.activeSelf);
+			Assert.True(a.GetComponentInChildren<Useable>().enabled);
+		}
+	}
+
+	[Fact]
+	public void BearWolfAndLynxChargeAndKillThePlayerWithinReach()
+	{
+		var at = new Vector3(15f, 0f, 0f);
+		foreach (Func<BHAnimalsLogic> make in new Func<BHAnimalsLogic>[] { () => Animal<BHBear>(at, 4f, 9f), () => Animal<BHWolf>(at, 4f, 9f), () => Animal<BHLynx>(at, 4f, 9f) })
+		{
+			PlayLevel();
+			BHAnimalsLogic predator = make();
+			Host.Step();
+			(predator as BHWolf)?.OnAttack();
+			(predator as BHLynx)?.OnAttack();
+			Host.Run(0.5f);
+			Assert.Equal(S.Attack, predator.state);
+			Assert.True(BH_Danger.instance.Danger);
+			Host.Run(4f);
+			Assert.True((predator.transform.position - Player.position).sqrMagnitude < 9f);
+			Assert.Equal(1f, BHDamage.instance.blood.alpha);
+			Host.Run(1.5f);
+			Assert.False(Player.gameObject.activeSelf);
+			Host.Run(2f);
+			Assert.Equal(M.Loss, Menu);
+		}
+	}
+
+	[Fact]
+	public void DangerShowsWhileAnAnimalAttacksAndAfterTenSecondsItGivesUpAndEscapes()
+	{
+		PlayLevel();
+		BHBear bear = Animal<BHBear>(new Vector3(60f, 0f, 0f), 0f, 9f);
+		bear.Health = 1000f;
+		Stand(bear);
+		Host.Step();
+		Shoot(bear);
+		Host.Run(3f);
+		Assert.Equal(S.Attack, bear.state);
+		Assert.True(BH_Danger.instance.Danger);
+		Assert.Equal(1f, BH_Danger.instance.dangerIndicator.alpha);
+		Host.Run(9f);
+		Assert.False(BH_Danger.instance.Danger);
+		Assert.Equal(S.Escape, bear.state);
+		Host.Run(0.5f);
+		Assert.Equal(0f, BH_Danger.instance.dangerIndicator.alpha);
+	}
+
+	[Fact]
+	public void LevelSpawnsTheMissionsAnimalsAndTrophyAtRespawnPointsAndShowsEachTaskAsValueOverCount()
+	{
+		Load(GameScenes.Menu);
+		BHLevelInfo.instance.location[0].mission[0].trophyObject.trophyObject = LevelScene.Deer;
+		Click("Location0Button");
+		Click("Location0Mission0Button");
+		Click("Location0PlayButton", 0f);
+		while (SceneManager.GetActiveScene().name != GameScenes.Level) Host.Step();
+		Host.Run(0.05f);
+		BHAnimalsLogic[] spawned = Logic.spawnSlot.GetComponentsInChildren<BHAnimalsLogic>();
+		Assert.Equal(3, spawned.Length);
+		foreach (BHAnimalsLogic a in spawned)
+			Assert.Contains(GameObject.FindGameObjectsWithTag("Respawn"), r => Vector3.Distance(r.transform.position, a.transform.position) < 2f);
+		BHAnimalsLogic trophy = Assert.Single(spawned, a => a.trophy);
+		Assert.Same(trophy.trophySetting.icon, trophy.GetComponentInChildren<bl_Hud>().HudInfo.m_Icon);
+		Assert.Equal(new[] { "0/1", "0/1" }, Tasks);
+	}
+
+	[Fact]
+	public void TimeCountsDownAndRunningOutLosesTheMission()
+	{
+		PlayLevel();
+		var timer = Logic.timerWork;
+		float left = timer.timeInSecondsP;
+		Host.Run(1f);
+		Assert.Equal(left - 1f, timer.timeInSecondsP, 2);
+		Assert.Equal(string.Format("04:{0:00}", (int)(left - 1f) % 60), timer.Label.text);
+		timer.timeInSecondsP = 5.5f;
+		Host.Step();
+		Assert.True(timer.Label2.gameObject.activeSelf);
+		Assert.Equal("00:05", timer.Label2.text);
+		Host.Run(6f);
+		Assert.Equal(M.Normal, Menu);
+		Host.Run(1.5f);
+		Assert.Equal(M.Loss, Menu);
+	}
+
+	[Fact]
+	public void LeftDoorWithEveryTaskDoneWinsCoinsRewardAndStarsByTimeLeftPlusBonusAtMostFiveOnlyBetterSaved()
+	{
+		Load(GameScenes.Menu);
+		Task skin = BHLevelInfo.instance.location[0].mission[0].mission.task[1];
+		AudioSource sounds = SoundPlayer.Instance.GetComponent<AudioSource>();
+		int[] secondsLeft = { 90, 10, 290 }, bonus = { 0, 0, 4 }, saved = { 2, 2, 5 };
+		for (int i = 0; i < 3; i++)
+		{
+			PlayLevel();
+			skin.additionallyStars = bonus[i];
+			Logic.Scoring("deer", 1);
+			EnterDoor("LeftDoor");
+			Assert.Equal(M.Normal, Menu);
+			Assert.Equal(0f, Logic.panels.missionPanel.alpha);
+			Assert.Equal("no", sounds.Played.Last().name);
+			Logic.Scoring("skin", 1);
+			Host.Run(5f);
+			Logic.timerWork.timeInSecondsP = secondsLeft[i];
+			EnterDoor("LeftDoor");
+			Assert.Equal(M.Win, Menu);
+			Assert.Equal(100 * (i + 1), BraviLinetting.Money);
+			Assert.Equal("100 G", Logic.parameters.Tmoney.text);
+			Assert.Equal(saved[i], PlayerPrefs.GetInt(LevelScene.StarKeys[0]));
+		}
+	}
+
+	[Fact]
+	public void ClickingADeadAnimalsSkinIconPutsItInTheBackpackScoresSkinAndWalksTheCameraToIt()
+	{
+		PlayLevel();
+		BHAnimalsLogic deer = Animals()[0];
+		deer.trophy = true;
+		Kill(deer);
+		Transform skin = deer.GetComponentInChildren<Useable>().transform;
+		Player.position = skin.position + new Vector3(0f, 0f, -2.5f);
+		Aim(skin.position);
+		Vector3 icon = Camera.main.WorldToScreenPoint(skin.position);
+		Host.ClickGUI(new Vector2(icon.x, Screen.height - icon.y));
+		Host.Step();
+		Assert.Equal("1 / 3", BHBagControll.instance.capacityText.text);
+		Assert.Equal("1/1", Tasks[1]);
+		Assert.Equal(1, PlayerPrefs.GetInt("AllSkin"));
+		Assert.Equal("deer", PlayerPrefs.GetString("trophy_deer"));
+		Assert.Equal(W.State.addToBackpack, W.state);
+		CameraAnimation walk = Player.GetComponentInChildren<CameraAnimation>();
+		Host.Run(1f);
+		Assert.True(walk.animator.GetCurrentAnimatorStateInfo(0).IsName("camera_backpack"));
+		Assert.Contains(walk.clip, walk.source.Played);
+		Host.Run(1f);
+		Assert.False(deer);
+	}
+
+	[Fact]
+	public void BackpackHoldsThreePlusBagSlotsWhenFullSaysSoAndLeavesTheSkinAndTheBackDoorEmptiesIt()
+	{
+		BraviLinetting.SetBag(1);
+		PlayLevel();
+		BHBagControll bag = BHBagControll.instance;
+		Assert.Equal(4f, bag.slots);
+		bag.items = 3f;
+		BHAnimalsLogic[] deer = Animals();
+		foreach (BHAnimalsLogic d in deer)
+		{
+			Stand(d);
+			Kill(d);
+			Player.position = d.transform.position + new Vector3(0f, 0f, -2f);
+			Host.Press(KeyCode.E);
+			Host.Run(d == deer[0] ? 3f : 1.6f);
+		}
+		Assert.Equal(4f, bag.items);
+		Assert.True(bag.BagDoneMassage.activeSelf);
+		Assert.False(bag.PickUpMassage.activeSelf);
+		Assert.Equal(1f, bag.backpackInterface.backpack.alpha);
+		Assert.Equal("1/1", Tasks[1]);
+		Assert.False(deer[0]);
+		Assert.True(deer[1]);
+
+		EnterDoor("BackDoor");
+		Assert.Equal(0f, bag.items);
+		Assert.Equal(4f, bag.doneItem);
+		Assert.True(GameObject.Find("BackDoorOpen"));
+		Host.Run(4.5f);
+		Assert.Null(GameObject.Find("BackDoorOpen"));
+		Assert.Equal(W.State.normal, W.state);
+	}
+}
