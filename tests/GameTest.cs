@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
 		BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.normal);
 		typeof(Localizator).GetField("inited", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		NMenu.InitComplete = false;
+		BraviLinetting.ReadPrefs();
 		GameScenes.Register();
 	}
 

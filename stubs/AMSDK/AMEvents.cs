@@ -8,7 +8,6 @@
 //       setting a rewarded video to loaded raises Ready.
 //   AMUtils.AMNetwork.Connected                      - connectivity (default true).
 //   Ad.Banner.Visible                                 - whether the banner is on screen (read only).
-//   Ad.CrossEnabled                                   - what the game last passed to EnableCross.
 //   Ad.ClickCross()                                   - the player clicks the banner's cross.
 //   AMEvents.RaisePause(), AMEvents.RaiseResume()     - the app goes to the background / comes back.
 // Ads removed with Banner.DisableAd() stay removed across restarts (kept in PlayerPrefs).
@@ -53,10 +52,7 @@ namespace AMEvents
         /// <summary>The player clicked the banner's cross.</summary>
         public static event Action CrossClicked;
 
-        /// <summary>What the game last asked of the banner's cross (host reads it).</summary>
-        public static bool CrossEnabled { get; private set; } = true;
-
-        public static void EnableCross(bool enable) { CrossEnabled = enable; }
+        public static void EnableCross(bool enable) { }
 
         /// <summary>Host: the player clicks the cross of the banner (only while the banner shows).</summary>
         public static void ClickCross()

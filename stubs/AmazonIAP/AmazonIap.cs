@@ -72,7 +72,7 @@ namespace com.amazon.device.iap.cpt
             foreach (string sku in skusInput?.Skus ?? new List<string>())
                 if (!string.IsNullOrEmpty(sku))
                     map[sku] = new ProductData { Sku = sku, Title = sku, Description = "", Price = FakeAmazonStore.Price };
-            productDataListeners?.Invoke(new GetProductDataResponse { RequestId = output.RequestId, Status = "SUCCESSFUL", ProductDataMap = map });
+            productDataListeners?.Invoke(new GetProductDataResponse { ProductDataMap = map });
             return output;
         }
 
@@ -82,7 +82,7 @@ namespace com.amazon.device.iap.cpt
             var output = new RequestOutput { RequestId = NewRequestId() };
             purchaseUpdatesListeners?.Invoke(new GetPurchaseUpdatesResponse
             {
-                RequestId = output.RequestId, Status = "SUCCESSFUL", Receipts = FakeAmazonStore.receipts.ToList()
+                Status = "SUCCESSFUL", Receipts = FakeAmazonStore.receipts.ToList()
             });
             return output;
         }
@@ -113,12 +113,7 @@ namespace com.amazon.device.iap.cpt
             return output;
         }
 
-        /// <summary>Records how the game fulfilled a receipt.</summary>
-        public void NotifyFulfillment(NotifyFulfillmentInput notifyFulfillmentInput)
-        {
-            PurchaseReceipt receipt = FakeAmazonStore.receipts.FirstOrDefault(r => r.ReceiptId == notifyFulfillmentInput?.ReceiptId);
-            if (receipt != null) receipt.FulfillmentResult = notifyFulfillmentInput.FulfillmentResult;
-        }
+        public void NotifyFulfillment(NotifyFulfillmentInput notifyFulfillmentInput) { }
     }
 
     public class RequestOutput { public string RequestId { get; set; } }
@@ -146,8 +141,6 @@ namespace com.amazon.device.iap.cpt
         /// <summary>Milliseconds since 1970 (UTC); 0 when never.</summary>
         public long PurchaseDate { get; set; }
         public long CancelDate { get; set; }
-        /// <summary>What the game reported through NotifyFulfillment (null until then).</summary>
-        public string FulfillmentResult { get; set; }
 
         public override string ToString() { return "PurchaseReceipt " + Sku + " " + ReceiptId; }
     }
@@ -161,14 +154,11 @@ namespace com.amazon.device.iap.cpt
 
     public class GetProductDataResponse
     {
-        public string RequestId { get; set; }
-        public string Status { get; set; }
         public Dictionary<string, ProductData> ProductDataMap { get; set; }
     }
 
     public class GetPurchaseUpdatesResponse
     {
-        public string RequestId { get; set; }
         public string Status { get; set; }
         public List<PurchaseReceipt> Receipts { get; set; }
     }

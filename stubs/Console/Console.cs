@@ -4,8 +4,5 @@ using UnityEngine;
 
 public class Console : MonoBehaviour
 {
-    /// <summary>True once the console has been opened.</summary>
-    public bool IsVisible { get; private set; }
-
-    public void ShowConsole() { IsVisible = true; }
+    public void ShowConsole() { }
 }

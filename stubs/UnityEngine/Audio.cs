@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's audio (UnityEngine, UnityEngine.Audio): clips with a length, sources
-// that remember every clip they were asked to play and count as playing until it has run out, and
-// mixers that keep their parameter values and groups. No sound is made.
+// Stand-in for the Unity engine's audio (UnityEngine, UnityEngine.Audio): clips, sources that remember
+// every clip they were asked to play, and mixers that keep their parameter values and groups. No sound is made.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Audio;
@@ -11,16 +10,10 @@ namespace UnityEngine
     {
         AudioClip() { }
 
-        int samples, frequency;
-
-        /// <summary>Seconds: samples / frequency.</summary>
-        public float length { get { return frequency > 0 ? samples / (float)frequency : 0f; } }
-
-        /// <summary>A clip of the given name and length (lengthSamples / frequency seconds); also how a
-        /// host makes the clips it hands to the game.</summary>
+        /// <summary>A clip of the given name; also how a host makes the clips it hands to the game.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+            return new AudioClip { name = name };
         }
     }
 
@@ -29,33 +22,14 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         internal readonly List<AudioClip> played = new List<AudioClip>();
-        bool clipPlaying;
-        float clipEnds;
-        readonly List<float> oneShotEnds = new List<float>();
 
         /// <summary>Host API (not Unity's): every clip this source started, by Play or PlayOneShot,
         /// oldest first.</summary>
         public IReadOnlyList<AudioClip> Played { get { return played; } }
-
-        /// <summary>True while its clip (looping, or until its length has run out in real time at this
-        /// pitch) or a one-shot sound is playing.</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                if (!enabled || !gameObject.IsLive) return false;
-                float now = Time.realtimeSinceStartup;
-                if (clipPlaying && (loop || now < clipEnds)) return true;
-                return oneShotEnds.Any(end => now < end);
-            }
-        }
-
-        float EndOf(AudioClip c) { return pitch == 0f ? float.PositiveInfinity : Time.realtimeSinceStartup + c.length / Mathf.Abs(pitch); }
 
         bool CanPlay()
         {
@@ -69,14 +43,6 @@ namespace UnityEngine
         {
             if (clip == null || !CanPlay()) return;
             played.Add(clip);
-            clipPlaying = true;
-            clipEnds = EndOf(clip);
-        }
-        /// <summary>Stops the clip and the one-shot sounds.</summary>
-        public void Stop()
-        {
-            clipPlaying = false;
-            oneShotEnds.Clear();
         }
         /// <summary>Plays a clip once over whatever is playing, without touching the source's clip.</summary>
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
@@ -85,11 +51,9 @@ namespace UnityEngine
             if (clip == null) { Debug.LogWarning("PlayOneShot was called with a null AudioClip."); return; }
             if (!CanPlay()) return;
             played.Add(clip);
-            oneShotEnds.Add(EndOf(clip));
         }
 
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
-        void OnDisable() { Stop(); }
     }
 }
 

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (UnityEngine): lookups
 // through the owning GameObject, enabled firing OnEnable/OnDisable, Invoke and coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -19,11 +18,8 @@ namespace UnityEngine
         public bool CompareTag(string value) { return owner.tag == value; }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
@@ -49,8 +45,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         public void Invoke(string methodName, float time) { World.AddTimer(this, Time.time + time, methodName, 0f); }
@@ -58,13 +52,10 @@ namespace UnityEngine
         {
             World.AddTimer(this, Time.time + time, methodName, repeatRate);
         }
-        public void CancelInvoke() { World.CancelTimers(this, null); }
         public void CancelInvoke(string methodName) { World.CancelTimers(this, methodName); }
-        public bool IsInvoking(string methodName) { return World.HasTimer(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { World.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { World.StopCoroutines(this, c => true); }
     }
 }

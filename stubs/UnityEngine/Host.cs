@@ -52,6 +52,7 @@ namespace UnityEngine
         /// <summary>Click a UI object as a player would (through the EventSystem, Canvas, CanvasGroups and
         /// the nearest Button at or above it); false when nothing could take the click.</summary>
         public static bool Click(GameObject uiObject) { return EventSystems.EventSystem.Click(uiObject); }
+        /// <summary>Set an input axis ("Horizontal", "Vertical", "Mouse X", ...) until set again.</summary>
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void MoveMouse(Vector3 screenPosition) { Input.mousePosition = screenPosition; }
         /// <summary>Click at a screen point during the next frame's OnGUI (GUI.Button under it answers true).</summary>

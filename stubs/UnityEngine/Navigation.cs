@@ -70,22 +70,17 @@ namespace UnityEngine.AI
     /// <summary>An obstacle agents would steer around; nothing is carved here, it is a switch.</summary>
     public class NavMeshObstacle : Behaviour { }
 
-    public struct NavMeshHit
-    {
-        public Vector3 position { get; set; }
-        public float distance { get; set; }
-        public bool hit { get; set; }
-    }
+    public struct NavMeshHit { }
 
     public static class NavMesh
     {
         public const int AllAreas = -1;
 
         /// <summary>Traces along the mesh from source to target. No obstacles or edges are modelled, so
-        /// nothing is in the way: false, with the hit at the target.</summary>
+        /// nothing is in the way: false.</summary>
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
         {
-            hit = new NavMeshHit { position = targetPosition, distance = Vector3.Distance(sourcePosition, targetPosition), hit = false };
+            hit = new NavMeshHit();
             return false;
         }
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return anchorMinValue; } set { anchorMinValue = value; } }
         public Vector2 anchorMax { get { return anchorMaxValue; } set { anchorMaxValue = value; } }
         public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
-        public Vector2 pivot { get { return pivotValue; } set { pivotValue = value; } }
 
         public Vector2 anchoredPosition
         {

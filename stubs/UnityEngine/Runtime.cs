@@ -46,22 +46,16 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> pressOnce = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return Mathf.Round(GetAxis(axisName)); }
-        public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
 
         internal static void Press(KeyCode key, bool hold)
         {
@@ -69,15 +63,15 @@ namespace UnityEngine
             held.Add(key);
             if (!hold) pressOnce.Add(key);
         }
-        internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
+        internal static void Release(KeyCode key) { held.Remove(key); }
         internal static void BeginFrame() { }
         internal static void EndFrame()
         {
-            down.Clear(); up.Clear();
-            foreach (KeyCode k in pressOnce) { held.Remove(k); up.Add(k); }
+            down.Clear();
+            foreach (KeyCode k in pressOnce) held.Remove(k);
             pressOnce.Clear();
         }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); pressOnce.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); down.Clear(); pressOnce.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
     }
 
     public static class Debug
@@ -100,11 +94,7 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
@@ -121,8 +111,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static bool isEditor { get; set; }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool quitRequested { get; private set; }
-        public static void Quit() { quitRequested = true; }
+        public static void Quit() { }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
         public static bool CanStreamedLevelBeLoaded(int levelIndex) { return SceneManagement.SceneManager.Exists(levelIndex); }
@@ -131,7 +120,7 @@ namespace UnityEngine
         public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -198,13 +187,10 @@ namespace UnityEngine
             return v != null && v[0] == 's' ? v.Substring(1) : defaultValue;
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
         }
-        /// <summary>Forget what is in memory; the next read comes from the file again, as after a restart.</summary>
-        internal static void Reload() { values = null; }
     }
 }

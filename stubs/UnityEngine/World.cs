@@ -156,7 +156,6 @@ namespace UnityEngine
         {
             timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
         }
-        internal static bool HasTimer(MonoBehaviour owner, string method) { return timers.Any(t => t.owner == (object)owner && t.method == method); }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {

@@ -55,8 +55,7 @@ namespace UnityEngine.Purchasing
 
     class GooglePlayConfiguration : IGooglePlayConfiguration
     {
-        internal string publicKey;
-        public void SetPublicKey(string key) { publicKey = key; }
+        public void SetPublicKey(string key) { }
     }
 
     /// <summary>A product's ids in particular stores: { { "id", "GooglePlay" } }.</summary>
