@@ -16,6 +16,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using RootMotion.FinalIK;
+using static SceneParts;
 
 /// <summary>
 /// The hunting level "Forest" as the editor would hold it: the player with the rifle, the deer and
@@ -423,30 +424,6 @@ public static class LevelScene
 		GameObject open = Child(name + "Open", door, Vector3.zero);
 		open.SetActive(false);
 		return open;
-	}
-
-	static GameObject Child(string name, GameObject parent, Vector3 localPosition)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
-	static GameObject UI(string name, Transform parent, bool active = true)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(parent, false);
-		go.SetActive(active);
-		return go;
-	}
-
-	static Text Label(string name, Transform parent, string text)
-	{
-		Text label = UI(name, parent).AddComponent<Text>();
-		label.text = text;
-		return label;
 	}
 
 	static Image Img(string name, Transform parent)

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static SceneParts;
 
 /// <summary>
 /// The main-menu scene "MainMenu" as the Unity editor would hold it: the screens of TemplateMenuUI
@@ -276,15 +276,6 @@ public static class MenuScene
 		};
 	}
 
-	static GameObject UI(string name, Transform parent, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		if (parent != null) go.transform.SetParent(parent, false);
-		go.SetActive(active);
-		return go;
-	}
-
 	static Canvas NewCanvas(string name, Transform parent)
 	{
 		return UI(name, parent).AddComponent<Canvas>();
@@ -305,24 +296,8 @@ public static class MenuScene
 		return panel;
 	}
 
-	static Text Label(string name, Transform parent, string text)
-	{
-		var label = UI(name, parent).AddComponent<Text>();
-		label.text = text;
-		return label;
-	}
-
 	static Image Img(string name, Transform parent)
 	{
 		return UI(name, parent).AddComponent<Image>();
-	}
-
-	static Button Btn(string name, Transform parent, UnityAction onClick)
-	{
-		GameObject go = UI(name, parent);
-		go.AddComponent<Image>();
-		var button = go.AddComponent<Button>();
-		if (onClick != null) button.onClick.AddListener(onClick);
-		return button;
 	}
 }

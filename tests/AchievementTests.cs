@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 using Xunit;
 
 /// <summary>Achievements, the statistics screen and the monster bestiary.</summary>
@@ -9,14 +10,6 @@ public class AchievementTests : GameTest
 	static AchivementsControll.Achivements Achivement(string key)
 	{
 		return AchivementsControll.instance.achivements.Single(a => a.key == key);
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(parent, false);
-		return go;
 	}
 
 	/// <summary>The level's weapon fires at a wall away from the animals.</summary>
@@ -102,19 +95,19 @@ public class AchievementTests : GameTest
 		AchivementsUnlock unlock = null;
 		Host.Build(() =>
 		{
-			GameObject go = Child("Achivement", TemplateMenuUI.Instance.statisticPanel.transform);
+			GameObject go = UI("Achivement", TemplateMenuUI.Instance.statisticPanel.transform);
 			unlock = go.AddComponent<AchivementsUnlock>();
 			unlock.key = key;
 			unlock.count = count;
 			unlock.value = prize;
 			unlock.DoneColor = Color.green;
-			unlock.DesableObject = Child("Lock", go.transform);
-			unlock.Progress = Child("Progress", go.transform).AddComponent<Text>();
-			unlock.ProgressBar = Child("Bar", go.transform).AddComponent<Image>();
-			unlock.getPrize = Child("PrizeButton", go.transform).AddComponent<Button>();
+			unlock.DesableObject = UI("Lock", go.transform);
+			unlock.Progress = UI("Progress", go.transform).AddComponent<Text>();
+			unlock.ProgressBar = UI("Bar", go.transform).AddComponent<Image>();
+			unlock.getPrize = UI("PrizeButton", go.transform).AddComponent<Button>();
 			unlock.getPrize.onClick.AddListener(unlock.GetPrize);
-			Child("PrizeIcon", unlock.getPrize.transform);
-			Child("PrizePrice", unlock.getPrize.transform).AddComponent<Text>();
+			UI("PrizeIcon", unlock.getPrize.transform);
+			UI("PrizePrice", unlock.getPrize.transform).AddComponent<Text>();
 		});
 		return unlock;
 	}
@@ -189,10 +182,10 @@ public class AchievementTests : GameTest
 		Host.Build(() =>
 		{
 			Transform panel = TemplateMenuUI.Instance.statisticPanel.transform;
-			shown = Child("Accuracy", panel).AddComponent<accuracy>();
-			shown.text = Child("AccuracyText", shown.transform).AddComponent<Text>();
-			shown.fill = Child("AccuracyFill", shown.transform).AddComponent<Image>();
-			skins = Child("Skins", panel).AddComponent<ReadPlayerPrefs>();
+			shown = UI("Accuracy", panel).AddComponent<accuracy>();
+			shown.text = UI("AccuracyText", shown.transform).AddComponent<Text>();
+			shown.fill = UI("AccuracyFill", shown.transform).AddComponent<Image>();
+			skins = UI("Skins", panel).AddComponent<ReadPlayerPrefs>();
 			skins.uiText = skins.gameObject.AddComponent<Text>();
 			skins.playerPrefs = "AllSkin";
 		});
@@ -238,16 +231,16 @@ public class AchievementTests : GameTest
 		Text head = null, info = null;
 		Host.Build(() =>
 		{
-			Transform canvas = Child("BestiaryCanvas", null).AddComponent<Canvas>().transform;
+			Transform canvas = UI("BestiaryCanvas", null).AddComponent<Canvas>().transform;
 			Bestiariy book = canvas.gameObject.AddComponent<Bestiariy>();
-			Button next = Child("NextButton", canvas).AddComponent<Button>(), back = Child("BackButton", canvas).AddComponent<Button>();
+			Button next = UI("NextButton", canvas).AddComponent<Button>(), back = UI("BackButton", canvas).AddComponent<Button>();
 			next.onClick.AddListener(book.PressLeft);
 			back.onClick.AddListener(book.PressRight);
 			Set(book, "btnR", next);
 			Set(book, "btnL", back);
-			Set(book, "imMonster", picture = Child("Picture", canvas).AddComponent<Image>());
-			Set(book, "textHead", head = Child("Head", canvas).AddComponent<Text>());
-			Set(book, "textInfo", info = Child("Info", canvas).AddComponent<Text>());
+			Set(book, "imMonster", picture = UI("Picture", canvas).AddComponent<Image>());
+			Set(book, "textHead", head = UI("Head", canvas).AddComponent<Text>());
+			Set(book, "textInfo", info = UI("Info", canvas).AddComponent<Text>());
 			book.masMonsters = new[] { Monster(TypeMonster.Yeti), Monster(TypeMonster.Bigfoot), Monster(TypeMonster.Chupacabra) };
 		});
 		Host.Step();

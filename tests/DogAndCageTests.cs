@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
+using static SceneParts;
 using Xunit;
 using Object = UnityEngine.Object;
 using AnimalState = BHAnimalsLogic.State;
@@ -356,14 +357,6 @@ public class DogAndCageTests : GameTest
 	}
 
 	static GameObject Named(string name) => Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
-
-	static GameObject Child(string name, GameObject parent, Vector3 localPosition)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		go.transform.localPosition = localPosition;
-		return go;
-	}
 
 	static Sprite Icon(string name) => Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
 

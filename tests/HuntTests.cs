@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static SceneParts;
 using Xunit;
 using G = Weapon.GunState;
 using M = NGameMenu.NGameMenuState;
@@ -32,13 +33,7 @@ public class HuntTests : GameTest
 	static void Kill(BHAnimalsLogic a) => a.OnHit(new RaycastHit(), Vector3.forward, 1000f, false);
 	static void Stand(BHAnimalsLogic a) => a.SpeedRun = a.SpeedWalk = a.agent.speed = 0f;
 	static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-	static T Add<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
+	static T Add<T>(GameObject parent, string name) where T : Component => Child(name, parent).AddComponent<T>();
 	static void EnterDoor(string door)
 	{
 		Player.position = Vector3.zero;
@@ -62,10 +57,10 @@ public class HuntTests : GameTest
 	void Arm()
 	{
 		GunHanddle hands = UnityEngine.Object.FindObjectOfType<GunHanddle>();
-		GameObject b = Child(hands.GetComponentsInChildren<Camera>().First(c => c.name == "FPSCamera").gameObject, "Bow");
+		GameObject b = Child("Bow", hands.GetComponentsInChildren<Camera>().First(c => c.name == "FPSCamera").gameObject);
 		bow = b.AddComponent<BowController>();
 		Add<Animator>(b, "BowModel");
-		bow.arrow = Child(b, "Arrow");
+		bow.arrow = Child("Arrow", b);
 		bow.Bullet = Host.Prefab("ArrowShot");
 		bow.animation = new BowController.Animation { idle = "bow_idle", startShot = "bow_draw", endShot = "bow_loose" };
 		bow.audio.audioSource = b.AddComponent<AudioSource>();
@@ -84,23 +79,15 @@ public class HuntTests : GameTest
 		BHZoomSlider slider = Add<BHZoomSlider>(hud, "ZoomSlider");
 		slider.Slider = slider.transform;
 		slider.count = new[] { 2, 0 };
-		slider.zoomButton = new[] { Button(hud, "Zoom0"), Button(hud, "Zoom1"), Button(hud, "Zoom2") };
+		slider.zoomButton = new[] { Btn("Zoom0", hud.transform), Btn("Zoom1", hud.transform), Btn("Zoom2", hud.transform) };
 		foreach (Button z in slider.zoomButton) Add<Text>(z.gameObject, "Step");
 		SubscriptionButtonsEvent mobile = Add<SubscriptionButtonsEvent>(hud, "MobileButtons");
-		mobile.shot = Button(hud, "MobileShot");
-		mobile.reload = Button(hud, "MobileReload");
-		mobile.zoom = Button(hud, "MobileZoom");
+		mobile.shot = Btn("MobileShot", hud.transform);
+		mobile.reload = Btn("MobileReload", hud.transform);
+		mobile.zoom = Btn("MobileZoom", hud.transform);
 	}
 
-	BHAimControll.Aims Cross() => new BHAimControll.Aims { aim = new[] { new BHAimControll.Aim { aim = Child(scope.aim.gameObject, "Piece").transform } } };
-
-	static Button Button(GameObject parent, string name)
-	{
-		GameObject go = Child(parent, name);
-		go.AddComponent<RectTransform>();
-		go.AddComponent<Image>();
-		return go.AddComponent<Button>();
-	}
+	BHAimControll.Aims Cross() => new BHAimControll.Aims { aim = new[] { new BHAimControll.Aim { aim = Child("Piece", scope.aim.gameObject).transform } } };
 
 	/// <summary>An animal made as the level makes its deer (hit parts, ragdoll, grounder, shadow, skin), with its own logic.</summary>
 	static T Animal<T>(Vector3 at, float see = 0f, float reach = 0f) where T : BHAnimalsLogic
@@ -230,7 +217,7 @@ public class HuntTests : GameTest
 	{
 		PlayLevel();
 		BH_Bullet bullet = Rifle.Bullet = Add<BH_Bullet>(Rifle.gameObject, "BulletCam");
-		bullet.bullets = new[] { new BH_Bullet.Bullets { bulletObj = Child(bullet.gameObject, "Round"), minimumDistanceOfDefeat = 5f, maximumDistanceOfDefeat = 100f } };
+		bullet.bullets = new[] { new BH_Bullet.Bullets { bulletObj = Child("Round", bullet.gameObject), minimumDistanceOfDefeat = 5f, maximumDistanceOfDefeat = 100f } };
 		bullet.bulletCamera = new GameObject("BulletCamera");
 		bullet.bulletCamera.AddComponent<Camera>();
 		bullet.bulletCamera.SetActive(false);

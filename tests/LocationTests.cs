@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static SceneParts;
 using Xunit;
 
 /// <summary>Locations and missions: buying maps, star locks, choosing a mission, the mission's info before play.</summary>
@@ -52,12 +53,12 @@ public class LocationTests : GameTest
 			selection.LevelSelectionPanel = UI("LevelGroup", c).AddComponent<CanvasGroup>();
 			selection.MissionSelectionPanel = UI("MissionGroup", c).AddComponent<CanvasGroup>();
 			selection.WeaponSelectionPanel = UI("WeaponGroup", c).AddComponent<CanvasGroup>();
-			selection.backButton = Btn("Back", c);
-			selection.playButton = Btn("Play", c);
+			selection.backButton = Btn("Back", c).gameObject;
+			selection.playButton = Btn("Play", c).gameObject;
 			selection.SelectLocationButtons = selection.SelectMissionButtons = new GameObject[0];
 			c.gameObject.AddComponent<BHLevelSelectionPanel>().location = Enumerable.Range(0, 2).Select(i => new BHLevelSelectionPanel.Location
 			{
-				nextButton = Btn("Next" + i, c), next = Btn("Photo" + i, c), buyButton = Btn("Buy" + i, c), castle = UI("Castle" + i, c),
+				nextButton = Btn("Next" + i, c).gameObject, next = Btn("Photo" + i, c).gameObject, buyButton = Btn("Buy" + i, c).gameObject, castle = UI("Castle" + i, c),
 				price = 700, pliceLabel = Label("Price" + i, c), keyPlefsMap = "bhmap" + i, keyBuyMap = "v2", unlockItem = i == 0,
 			}).ToArray();
 		});
@@ -129,8 +130,8 @@ public class LocationTests : GameTest
 			choose = c.gameObject.AddComponent<ChooseLocation>();
 			choose.mapCount = 2;
 			choose.scrollSpeed = 1f;
-			choose.Left = Btn("Left", c).GetComponent<Button>();
-			choose.Right = Btn("Right", c).GetComponent<Button>();
+			choose.Left = Btn("Left", c);
+			choose.Right = Btn("Right", c);
 			choose.panel = UI("Maps", c).transform;
 			choose.dot = UI("Dot", c).transform;
 			choose.position = new[] { Vector3.zero, new Vector3(-800f, 0f, 0f), new Vector3(-1600f, 0f, 0f) };
@@ -229,7 +230,7 @@ public class LocationTests : GameTest
 			panel.cap.sprite = Sprite();
 			panel.caps = new[] { Sprite(), Sprite() };
 			panel.capTitle = Label("CapTitle", panel.infoPanel.transform);
-			panel.backButton = new[] { Btn("InfoBack", panel.infoPanel.transform).GetComponent<Button>() };
+			panel.backButton = new[] { Btn("InfoBack", panel.infoPanel.transform) };
 		});
 		Host.Step();
 		Assert.Equal("hint 0 0", panel.hintText.text);
@@ -297,23 +298,4 @@ public class LocationTests : GameTest
 	}
 
 	static Sprite Sprite() { return UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero); }
-
-	static GameObject UI(string name, Transform parent = null, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		if (parent) go.transform.SetParent(parent, false);
-		go.SetActive(active);
-		return go;
-	}
-
-	static Text Label(string name, Transform parent) { return UI(name, parent).AddComponent<Text>(); }
-
-	static GameObject Btn(string name, Transform parent)
-	{
-		GameObject go = UI(name, parent);
-		go.AddComponent<Image>();
-		go.AddComponent<Button>();
-		return go;
-	}
 }

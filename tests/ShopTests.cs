@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 using Xunit;
 
 /// <summary>Weapon and bag shops, coin offers, coin labels and the free coin bonus.</summary>
@@ -14,16 +15,7 @@ public class ShopTests : GameTest
 		return SoundPlayer.Instance.GetComponent<AudioSource>().Played.Count(c => c.name == clip);
 	}
 
-	static GameObject UI(Transform parent, string name = "UI", bool active = true)
-	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		if (parent) go.transform.SetParent(parent, false);
-		go.SetActive(active);
-		return go;
-	}
-
-	static T Add<T>(Transform parent, string name = "UI") where T : Component { return UI(parent, name).AddComponent<T>(); }
+	static T Add<T>(Transform parent, string name = "UI") where T : Component { return UI(name, parent).AddComponent<T>(); }
 
 	/// <summary>Which of the objects are shown, as 1s and 0s.</summary>
 	static string Shown(params UnityEngine.Object[] objects)
@@ -101,7 +93,7 @@ public class ShopTests : GameTest
 		return new WeaponSelectionPanel.WeaponSelect
 		{
 			name = name, price = price, keyPlefsGun = "weapon_" + name, keyBuyGun = "bought", pawer = power, capacity = capacity,
-			accuracy = accuracy, unlockItem = price == 0, weapon = UI(t), chooser = UI(t), bought = UI(t),
+			accuracy = accuracy, unlockItem = price == 0, weapon = UI("UI", t), chooser = UI("UI", t), bought = UI("UI", t),
 			weaponButton = Add<Button>(t), priceText = Add<Text>(t), nameText = Add<Text>(t),
 		};
 	}
@@ -122,7 +114,7 @@ public class ShopTests : GameTest
 				Tpawer = Add<Text>(t), Tcapacity = Add<Text>(t), Taccuracy = Add<Text>(t),
 			};
 			list.buyButton = Add<Button>(t).gameObject;
-			list.startButton = UI(t);
+			list.startButton = UI("UI", t);
 			list.priceLabel = Add<Text>(t);
 			list.name = Add<Text>(t);
 			list.speedUpdateParameter = 0.05f;
@@ -156,7 +148,7 @@ public class ShopTests : GameTest
 		Host.Build(() =>
 		{
 			made = Add<T>(null);
-			typeof(T).GetField("Content").SetValue(made, content = (RectTransform)UI(made.transform).transform);
+			typeof(T).GetField("Content").SetValue(made, content = (RectTransform)UI("UI", made.transform).transform);
 			for (int i = 1; i <= slots; i++) typeof(T).GetField("panel_" + i).SetValue(made, Add<CanvasGroup>(content).transform);
 		});
 		carousel = made;
@@ -211,10 +203,10 @@ public class ShopTests : GameTest
 			shop.buyButton = Add<Button>(t, "BagBuyButton");
 			shop.priceLabel = Add<Text>(t);
 			shop.selectButton = Add<Button>(t, "BagSelectButton");
-			shop.selectBag = UI(t);
+			shop.selectBag = UI("UI", t);
 			var scroll = Add<ScrollSnapRectBag>(t);
-			scroll.content = (RectTransform)UI(scroll.transform).transform;
-			foreach (int page in bagPrices) UI(scroll.content);
+			scroll.content = (RectTransform)UI("UI", scroll.transform).transform;
+			foreach (int page in bagPrices) UI("UI", scroll.content);
 		});
 		Host.Run(0.2f);
 		return shop;
@@ -271,7 +263,7 @@ public class ShopTests : GameTest
 
 		BraviLinetting.SetBag(2);
 		Assert.Equal("800", panel.priceLabel.text);
-		NMenu.Instance.backButton = UI(null, "TemplateBackButton", false);
+		NMenu.Instance.backButton = UI("TemplateBackButton", null, false);
 		AssertRefused(() => Assert.True(Host.Click(panel.buyButton)), 0);
 		Assert.Equal(NMenu.NMenuState.InApp, NMenu.Instance.State);
 		Assert.True(NMenu.Instance.backButton.activeSelf);
@@ -285,7 +277,7 @@ public class ShopTests : GameTest
 		{
 			offers = Add<NotificationPurchase>(null);
 			offers.root = offers.gameObject;
-			Transform t = (offers.itemTemp = UI(offers.transform, "OfferTemplate", false)).transform;
+			Transform t = (offers.itemTemp = UI("OfferTemplate", offers.transform, false)).transform;
 			Add<Button>(t, "Buy"); Add<Button>(t, "Exit"); Add<Text>(t, "Title"); Add<Text>(t, "Price"); Add<Image>(t, "Icon");
 			offers.items = new[]
 			{
@@ -375,7 +367,7 @@ public class ShopTests : GameTest
 		Host.Build(() =>
 		{
 			bonus = Add<FreeBonus>(null);
-			bonus.bonusPanel = UI(bonus.transform);
+			bonus.bonusPanel = UI("UI", bonus.transform);
 			bonus.prizeButton = Add<Button>(bonus.bonusPanel.transform);
 			bonus.prizeButton.onClick.AddListener(bonus.GetPrize);
 			bonus.ButtonTimerText = Add<Text>(bonus.prizeButton.transform);

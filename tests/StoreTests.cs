@@ -2,11 +2,11 @@ using System.Linq;
 using AMEvents;
 using com.amazon.device.iap.cpt;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static SceneParts;
 using Xunit;
 
 /// <summary>The in-app store (unpaid unless the test pays), the remove-ads banner, the no-connection
@@ -386,23 +386,5 @@ public class StoreTests : GameTest
 	{
 		foreach (RestartEnergyButton b in buttons) { b.gameObject.SetActive(false); b.gameObject.SetActive(true); }
 		return string.Join(" ", buttons.Select(b => string.Join("+", b.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name))));
-	}
-
-	static GameObject UI(string name, Transform parent, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		if (parent != null) go.transform.SetParent(parent, false);
-		go.SetActive(active);
-		return go;
-	}
-
-	static Button Btn(string name, Transform parent, UnityAction onClick)
-	{
-		GameObject go = UI(name, parent);
-		go.AddComponent<Image>();
-		var button = go.AddComponent<Button>();
-		button.onClick.AddListener(onClick);
-		return button;
 	}
 }
