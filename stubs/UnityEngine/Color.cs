@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Color, Color32 and Gradient (UnityEngine): plain C#, Unity's semantics.
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -68,8 +69,6 @@ namespace UnityEngine
         }
     }
 
-    public enum GradientMode { Blend = 0, Fixed = 1 }
-
     public struct GradientColorKey
     {
         public Color color;
@@ -85,83 +84,51 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public class Gradient : IEquatable<Gradient>
+    public class Gradient
     {
         [SerializeField] private GradientColorKey[] m_ColorKeys =
             { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] private GradientAlphaKey[] m_AlphaKeys =
             { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public GradientMode mode = GradientMode.Blend;
-
+        /// <summary>Keeps the keys with their times clamped to 0..1, in time order (a stable sort).</summary>
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
-            GradientColorKey[] c = colorKeys != null ? (GradientColorKey[])colorKeys.Clone() : new GradientColorKey[0];
-            GradientAlphaKey[] al = alphaKeys != null ? (GradientAlphaKey[])alphaKeys.Clone() : new GradientAlphaKey[0];
-            for (int i = 0; i < c.Length; i++) c[i].time = Mathf.Clamp01(c[i].time);
-            for (int i = 0; i < al.Length; i++) al[i].time = Mathf.Clamp01(al[i].time);
-            // Stable sort by time.
-            for (int i = 1; i < c.Length; i++)
-                for (int j = i; j > 0 && c[j - 1].time > c[j].time; j--) { var t = c[j]; c[j] = c[j - 1]; c[j - 1] = t; }
-            for (int i = 1; i < al.Length; i++)
-                for (int j = i; j > 0 && al[j - 1].time > al[j].time; j--) { var t = al[j]; al[j] = al[j - 1]; al[j - 1] = t; }
-            m_ColorKeys = c;
-            m_AlphaKeys = al;
+            m_ColorKeys = (colorKeys ?? new GradientColorKey[0]).Select(k => new GradientColorKey(k.color, Mathf.Clamp01(k.time))).OrderBy(k => k.time).ToArray();
+            m_AlphaKeys = (alphaKeys ?? new GradientAlphaKey[0]).Select(k => new GradientAlphaKey(k.alpha, Mathf.Clamp01(k.time))).OrderBy(k => k.time).ToArray();
         }
 
+        /// <summary>Blends the colour keys and the alpha keys on either side of the time (white, opaque without keys).</summary>
         public Color Evaluate(float time)
         {
             time = Mathf.Clamp01(time);
+            int a, b;
+            float t;
             Color c = Color.white;
-            int n = m_ColorKeys.Length;
-            if (n > 0)
+            if (m_ColorKeys.Length > 0)
             {
-                int i = 0;
-                while (i < n && m_ColorKeys[i].time < time) i++;
-                if (i == 0) c = m_ColorKeys[0].color;
-                else if (i == n) c = m_ColorKeys[n - 1].color;
-                else if (mode == GradientMode.Fixed) c = m_ColorKeys[i].color;
-                else
-                {
-                    GradientColorKey k0 = m_ColorKeys[i - 1], k1 = m_ColorKeys[i];
-                    float span = k1.time - k0.time;
-                    float t = span > 0f ? (time - k0.time) / span : 1f;
-                    c = Color.LerpUnclamped(k0.color, k1.color, t);
-                }
+                Between(m_ColorKeys.Length, i => m_ColorKeys[i].time, time, out a, out b, out t);
+                c = Color.LerpUnclamped(m_ColorKeys[a].color, m_ColorKeys[b].color, t);
             }
-            float alpha = 1f;
-            int m = m_AlphaKeys.Length;
-            if (m > 0)
+            c.a = 1f;
+            if (m_AlphaKeys.Length > 0)
             {
-                int i = 0;
-                while (i < m && m_AlphaKeys[i].time < time) i++;
-                if (i == 0) alpha = m_AlphaKeys[0].alpha;
-                else if (i == m) alpha = m_AlphaKeys[m - 1].alpha;
-                else if (mode == GradientMode.Fixed) alpha = m_AlphaKeys[i].alpha;
-                else
-                {
-                    GradientAlphaKey k0 = m_AlphaKeys[i - 1], k1 = m_AlphaKeys[i];
-                    float span = k1.time - k0.time;
-                    float t = span > 0f ? (time - k0.time) / span : 1f;
-                    alpha = k0.alpha + (k1.alpha - k0.alpha) * t;
-                }
+                Between(m_AlphaKeys.Length, i => m_AlphaKeys[i].time, time, out a, out b, out t);
+                c.a = m_AlphaKeys[a].alpha + (m_AlphaKeys[b].alpha - m_AlphaKeys[a].alpha) * t;
             }
-            c.a = alpha;
             return c;
         }
 
-        public bool Equals(Gradient other)
+        // The keys on either side of time and how far it lies from the first to the second; before the
+        // first key or after the last, both are that key.
+        static void Between(int n, Func<int, float> timeOf, float time, out int a, out int b, out float t)
         {
-            if (ReferenceEquals(other, null)) return false;
-            if (ReferenceEquals(this, other)) return true;
-            if (mode != other.mode || m_ColorKeys.Length != other.m_ColorKeys.Length || m_AlphaKeys.Length != other.m_AlphaKeys.Length) return false;
-            for (int i = 0; i < m_ColorKeys.Length; i++)
-                if (!m_ColorKeys[i].color.Equals(other.m_ColorKeys[i].color) || m_ColorKeys[i].time != other.m_ColorKeys[i].time) return false;
-            for (int i = 0; i < m_AlphaKeys.Length; i++)
-                if (m_AlphaKeys[i].alpha != other.m_AlphaKeys[i].alpha || m_AlphaKeys[i].time != other.m_AlphaKeys[i].time) return false;
-            return true;
+            int i = 0;
+            while (i < n && timeOf(i) < time) i++;
+            a = Math.Max(i - 1, 0);
+            b = Math.Min(i, n - 1);
+            float span = timeOf(b) - timeOf(a);
+            t = span > 0f ? (time - timeOf(a)) / span : 1f;
         }
-        public override bool Equals(object obj) { return Equals(obj as Gradient); }
-        public override int GetHashCode() { return base.GetHashCode(); }
     }
 }
