@@ -7,9 +7,13 @@
 //   EnergyButton     pause, win and loss: the energy screen; EnergyBackButton leaves it
 //   NextLevelButton  win panel: the next mission
 //   FireButton, ReloadButton, ZoomButton   the on-screen weapon controls
+//   DogButton        the dog: search for the nearest animal, or back to the player
+//   CageButton       places the cage (shows near the cage spot once it comes up; E does the same)
 // Places for `walk`: animal, LeftDoor (the car's driver door: ends a mission whose tasks are done),
-// BackDoor (the car's boot: empties the backpack).
+// BackDoor (the car's boot: empties the backpack), CageSpot, HunterSign (where the monster is awaited),
+// CageCentre (the caught monster).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Events;
@@ -20,15 +24,17 @@ using static SceneParts;
 
 /// <summary>
 /// The hunting level "Forest" as the editor would hold it: the player with the rifle, the deer and
-/// the places they walk between, the car with its doors, the mission logic and the level's UI; also
-/// the level data (Levels, BHLevelInfo) that lives on from the main menu.
+/// the places they walk between, the car with its doors, the dog, the cage spot, the ground, the
+/// mission logic and the level's UI; also the level data (Levels, BHLevelInfo) that lives on from the
+/// main menu.
 /// </summary>
 public static class LevelScene
 {
 	/// <summary>Missions of the one location; Levels.level and the stars keys follow the same order.</summary>
 	public const int Missions = 5;
 	/// <summary>The prefs key of each mission's stars (BHMissionPanelControll.Mission.playerPref).</summary>
-	public static readonly string[] StarKeys = { "forest_stars_1", "forest_stars_2", "forest_stars_3", "forest_stars_4", "forest_stars_5" };
+	public static readonly string[] StarKeys = StarKeysOf("Forest");
+	public static string[] StarKeysOf(string location) { return Enumerable.Range(1, Missions).Select(i => location.ToLowerInvariant() + "_stars_" + i).ToArray(); }
 	/// <summary>Levels.Level.LogicPrefabsName: the on-screen controls BHLogicLoader loads.</summary>
 	public const string ControlsPrefab = "HuntControls";
 
@@ -54,6 +60,7 @@ public static class LevelScene
 			BulletHole = Host.Prefab("ParticleHit");
 			BulletHole.AddComponent<ParticleSystem>();
 			HuntControls = MakeControls();
+			DogAndCage.MakePrefabs();
 		});
 		Host.RegisterResource("Interface/new/" + ControlsPrefab, HuntControls);
 	}
@@ -164,7 +171,7 @@ public static class LevelScene
 		Levels levels = new GameObject("Levels").AddComponent<Levels>();
 		levels.level = new Levels.Level[Missions];
 		BHLevelInfo.Missions[] forest = new BHLevelInfo.Missions[Missions], winter = new BHLevelInfo.Missions[Missions];
-		int[] deer = { 1, 2, 2, 3, 3 }, skins = { 1, 1, 2, 2, 3 }, spawn = { 2, 3, 3, 4, 4 }, minutes = { 5, 5, 6, 6, 7 };
+		int[] deer = { 1, 1, 2, 3, 3 }, skins = { 1, 1, 2, 2, 3 }, spawn = { 2, 3, 3, 4, 4 }, minutes = { 5, 5, 6, 6, 7 };
 		for (int i = 0; i < Missions; i++)
 		{
 			levels.level[i] = new Levels.Level
@@ -188,6 +195,9 @@ public static class LevelScene
 		Mission mission = new Mission();
 		mission.task.Add(new Task { key = "deer", count = deer });
 		mission.task.Add(new Task { key = "skin", count = skins });
+		// The second mission ends with the monster: the cage spot comes up once the deer and skins are done.
+		if (i == 1)
+			mission.task.AddRange(new[] { new Task { key = "cage", count = 1 }, new Task { key = "monster", count = 1 }, new Task { key = "trophyMonster", count = 1, additionally = true } });
 		return new BHLevelInfo.Missions
 		{
 			mission = mission,
@@ -201,33 +211,9 @@ public static class LevelScene
 	public static void Build()
 	{
 		new GameObject("EventSystem").AddComponent<EventSystem>();
-
-		// The player: motor, mobile and desktop input, the rifle, cameras and the camera animation.
-		GameObject player = new GameObject("Player") { tag = "Player" };
-		player.AddComponent<FPSController>();
-		player.AddComponent<FPSInputMobileController>();
-		player.AddComponent<FPSInputController>();
-		GunHanddle gunHanddle = player.AddComponent<GunHanddle>();
-		SphereCollider body = player.AddComponent<SphereCollider>();
-		body.center = new Vector3(0f, 1f, 0f);
-		body.radius = 0.8f;
-		GameObject rig = Child("CameraRig", player, new Vector3(0f, 1.6f, 0f));
-		CameraAnimation cameraAnimation = rig.AddComponent<CameraAnimation>();
-		cameraAnimation.animator = rig.AddComponent<Animator>();
-		cameraAnimation.animator.enabled = false;
-		cameraAnimation.source = rig.AddComponent<AudioSource>();
-		cameraAnimation.clip = Clip("backpack_throw", 0.8f);
-		cameraAnimation.animation.backpack = "camera_backpack";
-		cameraAnimation.animation.death = "camera_death";
-		cameraAnimation.player = player.transform;
-		cameraAnimation.speedMove = 2f;
-		cameraAnimation.delay = 0.3f;
-		GameObject fpsCamera = Child("FPSCamera", rig, Vector3.zero);
-		fpsCamera.tag = "MainCamera";
-		fpsCamera.AddComponent<Camera>();
-		Child("NormalWeaponPosition", fpsCamera, Vector3.zero);
-		Child("WeaponCamera", fpsCamera, Vector3.zero).AddComponent<Camera>().fieldOfView = 40f;
-		gunHanddle.guns = new Weapon[] { MakeRifle(rig) };
+		GameObject player = MakePlayer();
+		// The ground, where a missed shot lands.
+		new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(400f, 0.1f, 400f);
 
 		// Where the deer appear and the points they run between.
 		for (int i = 0; i < 3; i++)
@@ -296,7 +282,7 @@ public static class LevelScene
 		Text energy = Label("EnergyLabel", ui.energyPanel.transform, "");
 		energy.gameObject.AddComponent<EnergyControll>().energyLabel = energy;
 		ui.energyPlayBackButton = new[] { Btn("EnergyBackButton", ui.energyPanel.transform, null).gameObject };
-		ui.playerPref = StarKeys;
+		ui.playerPref = StarKeysOf(BHLevelInfo.instance.location[BraviLinetting.Map].name);
 		GameObject notify = UI("NotifyWidget", canvas.transform);
 		GameObject controls = UI("Controls", canvas.transform);
 		controls.AddComponent<BHLogicLoader>();
@@ -350,16 +336,40 @@ public static class LevelScene
 		logic.panels.missionPanel = missionPanel;
 		logic.missionSlot = missionSlot;
 		logic.missionSpecimen = MissionPanel;
-		logic.missionSprite = new[] { Icon("task_deer"), Icon("task_skin") };
+		logic.missionSprite = new[] { "deer", "skin", "cage", "monster", "trophyMonster" }.Select(t => Icon("task_" + t)).ToArray();
 		logic.spawnSlot = spawnSlot;
+		DogAndCage.Build(player, car, hud, cageButton);
+	}
 
-		// No monster cage on this level: the cage spot counts as used, so E places nothing.
-		GameObject cage = new GameObject("CageSpot");
-		cage.transform.position = new Vector3(25f, 0f, 10f);
-		cage.AddComponent<bl_Hud>();
-		CageCreater cageCreater = cage.AddComponent<CageCreater>();
-		cageCreater.objButton = cageButton;
-		cageCreater.isCageSet = true;
+	/// <summary>The player (tag Player): motor, mobile and desktop input, the rifle, cameras and the camera animation.</summary>
+	public static GameObject MakePlayer()
+	{
+		GameObject player = new GameObject("Player") { tag = "Player" };
+		player.AddComponent<FPSController>();
+		player.AddComponent<FPSInputMobileController>();
+		player.AddComponent<FPSInputController>();
+		GunHanddle gunHanddle = player.AddComponent<GunHanddle>();
+		SphereCollider body = player.AddComponent<SphereCollider>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.radius = 0.8f;
+		GameObject rig = Child("CameraRig", player, new Vector3(0f, 1.6f, 0f));
+		CameraAnimation cameraAnimation = rig.AddComponent<CameraAnimation>();
+		cameraAnimation.animator = rig.AddComponent<Animator>();
+		cameraAnimation.animator.enabled = false;
+		cameraAnimation.source = rig.AddComponent<AudioSource>();
+		cameraAnimation.clip = Clip("backpack_throw", 0.8f);
+		cameraAnimation.animation.backpack = "camera_backpack";
+		cameraAnimation.animation.death = "camera_death";
+		cameraAnimation.player = player.transform;
+		cameraAnimation.speedMove = 2f;
+		cameraAnimation.delay = 0.3f;
+		GameObject fpsCamera = Child("FPSCamera", rig, Vector3.zero);
+		fpsCamera.tag = "MainCamera";
+		fpsCamera.AddComponent<Camera>();
+		Child("NormalWeaponPosition", fpsCamera, Vector3.zero);
+		Child("WeaponCamera", fpsCamera, Vector3.zero).AddComponent<Camera>().fieldOfView = 40f;
+		gunHanddle.guns = new Weapon[] { MakeRifle(rig) };
+		return player;
 	}
 
 	// The rifle (GunHanddle's weapon 0) under the player's camera.
@@ -439,8 +449,4 @@ public static class LevelScene
 		if (onClick != null) button.onClick.AddListener(onClick);
 		return button;
 	}
-
-	static Texture2D Texture(string name) { return new Texture2D(1, 1) { name = name }; }
-	static Sprite Icon(string name) { return Sprite.Create(Texture(name), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f)); }
-	static AudioClip Clip(string name, float seconds) { return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false); }
 }

@@ -19,7 +19,10 @@ using static SceneParts;
 ///   weapons: WeaponBuyButton, WeaponSelectButton (the list scrolls by dragging the mouse)
 ///   settings: SoundOffButton, SoundOnButton, MusicOffButton, MusicOnButton (and MusicVolumeSlider, a Slider)
 ///   store: Coins0BuyButton, Coins1BuyButton, Coins2BuyButton, UnlimitedEnergyBuyButton, FullBuyButton,
-///          NoAdsButton, RestoreButton, SpecialOfferBuyButton, SpecialOfferCloseButton, NoConnectCloseButton
+///          NoAdsButton, RestoreButton, SpecialOfferBuyButton, SpecialOfferCloseButton, NoConnectCloseButton,
+///          GoldVideoButton (a video for coins)
+///   energy: EnergyVideoButton (a video for energy)
+///   after a video: RewardTakeButton (takes the coins or energy)
 /// </summary>
 public static class MenuScene
 {
@@ -198,7 +201,8 @@ public static class MenuScene
 		store.removeADSButton = Btn("NoAdsButton", shop, store.Noads).gameObject;
 		store.NoConnect = UI("StoreNoConnect", shop);
 		store.energyCost = energyCost.ToArray();
-		store.needActivateAfterBuyInapp = new[] { UI("EnergyVideoOffer", menu.energyPanel.transform) };
+		GameObject energyVideoOffer = UI("EnergyVideoOffer", menu.energyPanel.transform);
+		store.needActivateAfterBuyInapp = new[] { energyVideoOffer };
 		store.specialOfferButton = Btn("SpecialOfferButton", up.transform, store.OpenPanel).gameObject;
 		store.specialOfferPanel = UI("SpecialOfferPanel", root, false);
 		store.specialOfferPrice = Label("SpecialOfferPrice", store.specialOfferPanel.transform, "");
@@ -207,6 +211,26 @@ public static class MenuScene
 		var noConnect = UI("NoConnect", root).AddComponent<NoConnectPanel>();
 		noConnect.noConnectPanel = UI("NoConnectWindow", noConnect.transform, false);
 		Btn("NoConnectCloseButton", noConnect.noConnectPanel.transform, () => noConnect.TreatmentNoConnect(false));
+
+		// Rewarded videos: the energy offer (Space presses it too) and the gold offer in the store; the ad
+		// controllers hand a watched video to NotificationReward, whose panel gives the reward.
+		var reward = UI("Rewards", root).AddComponent<NotificationReward>();
+		reward.RC = reward.gameObject.AddComponent<RewardController>();
+		reward.RCG = reward.gameObject.AddComponent<RewardControllerGold>();
+		reward.RC.pauseShow = reward.RCG.pauseShow = 1.5f;
+		reward.RC.eventDone.AddListener(reward.SetEnergy);
+		reward.RCG.eventDone.AddListener(reward.SetGold);
+		reward.energyControll = energy;
+		reward.RewatdGoldCount = 50;
+		reward.rewardButton = Btn("EnergyVideoButton", energyVideoOffer.transform, reward.StartEnergy);
+		reward.rewardButton.gameObject.AddComponent<TestEnergyButton>();
+		Btn("GoldVideoButton", shop, reward.StartGold);
+		reward.panel = UI("RewardPanel", root).AddComponent<CanvasGroup>();
+		reward.goldTween = (reward.goldG = UI("GoldReward", reward.panel.transform, false)).AddComponent<TweenTransform>();
+		reward.energyTween = (reward.evergyG = UI("EnergyReward", reward.panel.transform, false)).AddComponent<TweenTransform>();
+		reward.goldTweenS = reward.goldG.AddComponent<TweenScale>();
+		reward.energyTweenS = reward.evergyG.AddComponent<TweenScale>();
+		Btn("RewardTakeButton", reward.panel.transform, reward.GetReward);
 	}
 
 	/// <summary>The store, the sound player and the achievements: each keeps itself alive into the level.</summary>

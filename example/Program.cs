@@ -5,26 +5,28 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The start: does the Unity player's part. It registers the main menu and the hunting level, loads
-/// the menu, and plays the player's input from standard input, one line each:
+/// The start: does the Unity player's part. It registers the scenes (main menu, forest, zombies,
+/// tutorial), loads the menu, and plays the player's input from standard input, one line each:
 ///   click NAME     click the UI object named NAME (its Button)
 ///   key KEY        press a key for one frame (a KeyCode name: E, Escape, Space, Mouse0, ...)
 ///   wait SECONDS   (or just a number) let that much real time pass
-///   shoot          aim at the nearest living animal and fire the weapon in hand
+///   shoot          aim at the nearest living animal or zombie and fire the weapon in hand
 ///   drag DX        drag the mouse DX pixels sideways (scrolls the shop lists a page)
 ///   walk TARGET    walk with the on-screen stick to the nearest animal ("animal") or to the object
 ///                  named TARGET, until within reach
 /// After each line it prints the screen or game state and the coins.
 /// Arguments: --new starts from fresh progress; --prefs FILE keeps progress in FILE
-/// (default: playerprefs.txt in the working folder).
+/// (default: playerprefs.txt in the working folder); --scene NAME starts in that scene, as the editor
+/// plays the scene open in it (the menu's lasting objects, such as the level data, are made first).
 /// </summary>
 public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string prefs = "playerprefs.txt";
+		string prefs = "playerprefs.txt", scene = null;
 		for (int i = 0; i < args.Length; i++)
 			if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
+			else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
 		if (args.Contains("--new") && File.Exists(prefs)) File.Delete(prefs);
 		PlayerPrefs.FilePath = prefs;
 		Debug.Output = null;
@@ -32,6 +34,12 @@ public static class Program
 		GameScenes.Register();
 		SceneManager.LoadScene(GameScenes.Menu);
 		Host.Run(1f);
+		if (scene != null)
+		{
+			if (!Application.CanStreamedLevelBeLoaded(scene)) { System.Console.WriteLine("no scene " + scene); return 1; }
+			SceneManager.LoadScene(scene);
+			Host.Run(1f);
+		}
 		System.Console.WriteLine(Describe());
 
 		string line;
@@ -98,16 +106,20 @@ public static class Program
 
 	static BHAnimalsLogic NearestAnimal(bool alive)
 	{
+		return Nearest(UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>().Where(a => a.Health > 0 == alive));
+	}
+
+	static T Nearest<T>(System.Collections.Generic.IEnumerable<T> targets) where T : Component
+	{
 		Vector3 from = GunHanddle.instance ? GunHanddle.instance.transform.position : Vector3.zero;
-		return UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>()
-			.Where(a => a.Health > 0 == alive)
-			.OrderBy(a => Vector3.Distance(a.transform.position, from)).FirstOrDefault();
+		return targets.OrderBy(a => Vector3.Distance(a.transform.position, from)).FirstOrDefault();
 	}
 
 	static string Shoot()
 	{
-		BHAnimalsLogic animal = NearestAnimal(true);
-		if (!animal) return "no living animal";
+		Component animal = Nearest(UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>().Where(a => a.Health > 0).Cast<Component>()
+			.Concat(UnityEngine.Object.FindObjectsOfType<ZombieControl>().Where(z => z.Health > 0)));
+		if (!animal) return "no living animal or zombie";
 		Hit_Normal part = animal.GetComponentInChildren<Hit_Normal>();
 		GameObject camera = GameObject.Find("FPSCamera");
 		if (!part || !camera) return "nothing to aim with";
@@ -151,6 +163,10 @@ public static class Program
 				tasks = string.Join(", ", BHGameLogics.instance.missionSlot.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
 			int animals = UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>().Count(a => a.Health > 0);
 			string bag = BHBagControll.instance ? " | backpack " + BHBagControll.instance.items + "/" + BHBagControll.instance.slots : "";
+			if (BHDogControll.instance) bag += " | dog " + BHDogControll.instance.state;
+			if (UnityEngine.Object.FindObjectOfType<CageBih>()) bag += " | cage placed";
+			if (BHGameLogic.instance)
+				return "[" + scene + "] " + NGameMenu.Instance.State + " | " + BHGameLogic.instance.timerWork.Label.text + " | health " + BHDamageControll.instance.health + coins;
 			return "[" + scene + "] " + NGameMenu.Instance.State + " | tasks: " + tasks + " | animals alive " + animals + bag + coins;
 		}
 		if (TemplateMenuUI.Instance)

@@ -212,11 +212,6 @@ public class AchievementTests : GameTest
 		Assert.Equal("4", skins.text);
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
-	}
-
 	static Bestiariy.StrMonster Monster(TypeMonster type)
 	{
 		return new Bestiariy.StrMonster { typeMonster = type, strHead = type.ToString(), strInfo = type + "_info" };

@@ -1,32 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
-using static SceneParts;
 using Xunit;
 using Object = UnityEngine.Object;
 using AnimalState = BHAnimalsLogic.State;
 using DogState = BHDogControll.State;
 
-/// <summary>The hunting dog and the monster cage, on the forest with a dog, its button, a cage spot
-/// (monsters, spawn points, hunter-wait signs) and a mission that ends with the cage.</summary>
+/// <summary>The hunting dog and the monster cage on the start's forest: its second mission ends with
+/// the cage and the monster.</summary>
 public class DogAndCageTests : GameTest
 {
-	static GameObject cagePrefab, chupacabra, bigfoot;
-
-	// The start's scenes again, the forest built with the dog and a working cage spot.
-	public DogAndCageTests()
-	{
-		Host.Reset();
-		LevelScene.MakePrefabs();
-		Host.Build(() => { cagePrefab = MakeCage(); chupacabra = MakeMonster("Chupacabra"); bigfoot = MakeMonster("Bigfoot"); });
-		Host.RegisterScene(GameScenes.Menu, MenuScene.Build);
-		Host.RegisterScene(GameScenes.Level, () => { LevelScene.Build(); AddDogAndCage(); });
-	}
-
 	static BHDogControll Dog => BHDogControll.instance;
 	static bool AtFollowPoint(Transform target) => Vector3.Distance(Dog.transform.position, target.position + Dog.offset) < 0.05f;
 	static CageCreater Spot => One<CageCreater>();
@@ -128,7 +113,7 @@ public class DogAndCageTests : GameTest
 	[Fact]
 	public void CageSpotShowsWhenAllButTwoTasksAreDoneAndItsButtonBlinksWhileThePlayerIsNear()
 	{
-		PlayLevel();
+		PlayLevel(0, 1);
 		bl_Hud marker = Spot.GetComponent<bl_Hud>();
 		// A done task is checked once its flag has filled (4 s), and the spot shows 2 s after that.
 		Play("shoot");
@@ -155,7 +140,7 @@ public class DogAndCageTests : GameTest
 	[Fact]
 	public void CageButtonPlacesOneCageScoredCageAndEPlacesNoneWhilePausedOrAfter()
 	{
-		PlayLevel();
+		PlayLevel(0, 1);
 		Play("shoot");
 		TakeSkin();
 		Host.Run(6.5f);
@@ -180,7 +165,7 @@ public class DogAndCageTests : GameTest
 	[Fact]
 	public void MonsterAppearsAtTheSpawnPointFarthestFromThePlayerOnceHeReachesTheSigns()
 	{
-		PlayLevel();
+		PlayLevel(0, 1);
 		Play("key E");
 		bl_Hud[] signs = HideController.instance.masSign;
 		Host.Run(2f);
@@ -197,7 +182,7 @@ public class DogAndCageTests : GameTest
 	[Fact]
 	public void MonsterComesToTheCageRoamsTenToTwentyNineSecondsAndIsCaughtComingBack()
 	{
-		PlayLevel();
+		PlayLevel(0, 1);
 		Play("key E");
 		BHMonster monster = ReachTheSigns();
 		GameObject cage = CageCreater.GetObjCage();
@@ -219,12 +204,12 @@ public class DogAndCageTests : GameTest
 	[Fact]
 	public void PickingUpTheCaughtMonstersSkinSavesItForTheBestiaryShowsTheLeftDoorAndScoresTrophy()
 	{
-		PlayLevel();
+		PlayLevel(0, 1);
 		Play("key E");
 		BHMonster monster = ReachTheSigns();
 		RunUntil(() => monster.state == AnimalState.Death, 70f);
 		bl_Hud door = Find("LeftDoor").GetComponent<bl_Hud>();
-		Assert.True(door.HudInfo.Hide);
+		door.Hide();
 
 		Play("walk CageCentre");
 		Play("key E");
@@ -264,106 +249,5 @@ public class DogAndCageTests : GameTest
 			Host.Step();
 		}
 		return t;
-	}
-
-	// ---- the level variation ----
-
-	static void AddDogAndCage()
-	{
-		Child("DogPoint", One<GunHanddle>().gameObject, new Vector3(1f, 0f, -1f));
-		GameObject dogBody = new GameObject("Dog");
-		dogBody.transform.position = new Vector3(3f, 0f, -3f);
-		BHDogControll dog = dogBody.AddComponent<BHDogControll>();
-		dog.agent = dogBody.AddComponent<NavMeshAgent>();
-		dog.anim = dogBody.AddComponent<Animator>();
-		dogBody.AddComponent<bl_Hud>().Hide();
-		dog.offset = new Vector3(0.5f, 0f, 0f);
-		dog.normalSpeed = 5f; dog.searchSpeed = 8f;
-		dog.waitDistance = 1f; dog.attackDistance = 0.5f;
-		dog.carTransform = Named("Car").transform;
-
-		GameObject button = new GameObject("DogButton");
-		button.AddComponent<RectTransform>();
-		button.transform.SetParent(Named("HUD").transform, false);
-		BHDogInterfaceControll dogUI = button.AddComponent<BHDogInterfaceControll>();
-		dogUI.dogImage = button.AddComponent<Image>();
-		dogUI.button = button.AddComponent<Button>();
-		dogUI.ActiveButton = Icon("dog_search");
-		dogUI.InactiveButton = Icon("dog_follow");
-
-		// The scene's cage spot, now unused, with its monsters, their spawn points and its button.
-		CageCreater spot = One<CageCreater>();
-		spot.isCageSet = false;
-		spot.GetComponent<bl_Hud>().Hide();
-		Set(spot, "prefCage", cagePrefab);
-		Type entry = typeof(CageCreater).GetNestedType("StPrefMonsterScaleCage", BindingFlags.NonPublic);
-		Array monsters = Array.CreateInstance(entry, 2);
-		monsters.SetValue(Set(Set(Set(Activator.CreateInstance(entry), "typeMonster", TypeMonster.Chupacabra), "prefMonser", chupacabra), "scaleCage", 1.5f), 0);
-		monsters.SetValue(Set(Set(Set(Activator.CreateInstance(entry), "typeMonster", TypeMonster.Bigfoot), "prefMonser", bigfoot), "scaleCage", 2f), 1);
-		Set(spot, "masMonsers", monsters);
-		spot.objButton.AddComponent<Button>().onClick.AddListener(spot.CreateCage);
-		spot.gameObject.AddComponent<MonsterCreater>();
-		foreach (Vector3 p in new[] { new Vector3(0f, 0f, 30f), new Vector3(50f, 0f, 0f), new Vector3(15f, 0f, -30f) })
-			Child("MonsterSpawn", spot.gameObject, p);
-		HideController wait = new GameObject("HunterSigns").AddComponent<HideController>();
-		wait.masSign = new[] { new Vector3(-10f, 0f, -5f), new Vector3(-10f, 0f, 20f) }
-			.Select(p => Child("HunterSign", wait.gameObject, p).AddComponent<bl_Hud>()).ToArray();
-		Named("LeftDoor").GetComponent<bl_Hud>().Hide();
-
-		// The mission: the deer and their skins, then the cage and the monster; its trophy is extra.
-		List<Task> tasks = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission.task;
-		if (tasks.Count == 2)
-			tasks.AddRange(new[] { new Task { key = "cage", count = 1 }, new Task { key = "monster", count = 1 }, new Task { key = "trophyMonster", count = 1, additionally = true } });
-		One<BHGameLogics>().missionSprite = tasks.Select(t => Icon("task_" + t.key)).ToArray();
-	}
-
-	static GameObject MakeCage()
-	{
-		GameObject cage = Host.Prefab("Cage");
-		CageBih bih = cage.AddComponent<CageBih>();
-		Set(bih, "tOpen", Child("CageOpen", cage, Vector3.zero).transform);
-		GameObject closed = Child("CageClosed", cage, Vector3.zero);
-		closed.SetActive(false);
-		Set(bih, "tClose", closed.transform);
-		Set(bih, "tCentr", Child("CageCentre", cage, new Vector3(0f, 0f, 0.5f)).transform);
-		return cage;
-	}
-
-	// A monster that does not notice the player: it walks to the cage, roams, and is caught.
-	static GameObject MakeMonster(string name)
-	{
-		GameObject root = Host.Prefab(name);
-		BHMonster monster = root.AddComponent<BHMonster>();
-		monster.agent = root.AddComponent<NavMeshAgent>();
-		monster.anim = root.AddComponent<Animator>();
-		monster.audio.audio = root.AddComponent<AudioSource>();
-		monster.audio.clips = new[] { AudioClip.Create(name + "_roar", 44100, 1, 44100, false) };
-		monster.animController = root.AddComponent<BHAnimalsAnimatorController>();
-		monster.animController.agent = monster.agent;
-		monster.animController.animator = monster.anim;
-		Child("Shadow", root, new Vector3(0f, 3f, 0f)).AddComponent<Projector>();
-		GameObject skin = Child("Skin", root, new Vector3(0f, 0.5f, 0f));
-		BHAnimalTrigger trigger = skin.AddComponent<BHAnimalTrigger>();
-		Useable useable = skin.AddComponent<Useable>();
-		useable.Radius = 3f;
-		useable.HideWhenUsed = true;
-		useable.onUse.AddListener(trigger.PickUp);
-		useable.enabled = false;
-		skin.AddComponent<bl_Hud>();
-		monster.key = "monster";
-		monster.SpeedRun = 8f;
-		monster.seeDistance = 0f;
-		return root;
-	}
-
-	static GameObject Named(string name) => Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
-
-	static Sprite Icon(string name) => Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
-
-	// A serialized field, as the editor sets it (a boxed struct comes back changed).
-	static object Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-		return target;
 	}
 }

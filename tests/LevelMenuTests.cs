@@ -281,7 +281,7 @@ public class LevelMenuTests : GameTest
 	{
 		Host.RegisterScene("Forest2", LevelScene.Build);
 		PlayLevel();
-		Menu.NextLevel = 2;
+		Menu.NextLevel = 4; // build index: after the start's four scenes
 		Menu.OnNextLevelButton_Click();
 		Host.Step();
 		Assert.Equal("Forest2", SceneManager.GetActiveScene().name);

@@ -220,13 +220,14 @@ public class StoreTests : GameTest
 	[Fact]
 	public void RewardedVideoPaysTheGoldOrTheTwoEnergyOfTheFlowStarted()
 	{
-		Load(GameScenes.Menu);
 		NotificationReward reward = Rewards();
 		Click("GoldVideoButton");
 		Click("RewardTakeButton");
 		Assert.Equal(reward.RewatdGoldCount, BraviLinetting.Money);
 		Assert.Equal("5", Find("EnergyText").GetComponent<Text>().text);
 
+		Click("InAppBackButton");
+		Click("EnergyButton");
 		Host.Press(KeyCode.Space);
 		Host.Run(0.2f);
 		Click("RewardTakeButton");
@@ -237,7 +238,6 @@ public class StoreTests : GameTest
 	[Fact]
 	public void ReadyEventIsHeldBackForPauseShowSecondsAfterAVideoCloses()
 	{
-		Load(GameScenes.Menu);
 		NotificationReward reward = Rewards();
 		int ready = 0, goldReady = 0;
 		reward.RC.eventReady.AddListener(() => ready++);
@@ -255,7 +255,6 @@ public class StoreTests : GameTest
 	[Fact]
 	public void RewardButtonFollowsTheVideosReadinessAndOfflineShowsNoVideo()
 	{
-		Load(GameScenes.Menu);
 		NotificationReward reward = Rewards();
 		Assert.True(reward.rewardButton.interactable);
 		Ad.RewardedVideo.Loaded = false;
@@ -339,33 +338,12 @@ public class StoreTests : GameTest
 		return banner;
 	}
 
-	/// <summary>The rewarded-video offers: video buttons (Space presses the energy one), the ad controllers
-	/// handing a watched video to NotificationReward, and its reward panel.</summary>
+	/// <summary>The menu's rewarded-video offers, with the store (and its gold video) open.</summary>
 	static NotificationReward Rewards()
 	{
-		NotificationReward reward = null;
-		Host.Build(() =>
-		{
-			Transform root = UI("RewardCanvas", null).AddComponent<Canvas>().transform;
-			reward = UI("Rewards", root).AddComponent<NotificationReward>();
-			reward.RC = reward.gameObject.AddComponent<RewardController>();
-			reward.RCG = reward.gameObject.AddComponent<RewardControllerGold>();
-			reward.RC.pauseShow = reward.RCG.pauseShow = 1.5f;
-			reward.RC.eventDone.AddListener(reward.SetEnergy);
-			reward.RCG.eventDone.AddListener(reward.SetGold);
-			reward.energyControll = Object.FindObjectOfType<EnergyControll>();
-			reward.RewatdGoldCount = 50;
-			reward.rewardButton = Btn("EnergyVideoButton", root, reward.StartEnergy);
-			reward.rewardButton.gameObject.AddComponent<TestEnergyButton>();
-			Btn("GoldVideoButton", root, reward.StartGold);
-			reward.panel = UI("RewardPanel", root).AddComponent<CanvasGroup>();
-			reward.goldTween = (reward.goldG = UI("GoldReward", reward.panel.transform, false)).AddComponent<TweenTransform>();
-			reward.energyTween = (reward.evergyG = UI("EnergyReward", reward.panel.transform, false)).AddComponent<TweenTransform>();
-			reward.goldTweenS = reward.goldG.AddComponent<TweenScale>();
-			reward.energyTweenS = reward.evergyG.AddComponent<TweenScale>();
-			Btn("RewardTakeButton", reward.panel.transform, reward.GetReward);
-		});
-		return reward;
+		Load(GameScenes.Menu);
+		Click("InAppButton");
+		return Object.FindObjectOfType<NotificationReward>();
 	}
 
 	static RestartEnergyButton RestartButtons(bool nextLevel)

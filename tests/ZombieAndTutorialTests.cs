@@ -1,18 +1,11 @@
 using System.Linq;
-using RootMotion.FinalIK;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The zombie mode (by time or kills) on a small zombie level; the tutorial on the forest level.</summary>
+/// <summary>The zombie mode (by time or kills) on the start's zombie level; the tutorial level.</summary>
 public class ZombieAndTutorialTests : GameTest
 {
-	const string Zombies = "Zombies", Tutorial = "Tutorial";
-	static GameObject zombie;
-	static int maxEnemy;
-	static float timeSpawn;
-
 	public ZombieAndTutorialTests()
 	{
 		// The game's static events keep the listeners of earlier scenes: start them empty.
@@ -20,9 +13,6 @@ public class ZombieAndTutorialTests : GameTest
 		BHEventAggregator.exp.RemoveAllListeners();
 		BHEventAggregator.coin.RemoveAllListeners();
 		BHEventAggregator.resourceHarvested.RemoveAllListeners();
-		Host.Build(() => zombie = MakeZombie());
-		Host.RegisterScene(Zombies, BuildZombies);
-		Host.RegisterScene(Tutorial, () => { LevelScene.Build(); BuildTutorial(); });
 	}
 
 	static BHGameLogic Logic => BHGameLogic.instance;
@@ -40,9 +30,9 @@ public class ZombieAndTutorialTests : GameTest
 		BraviLinetting.SetTypeLevel(type);
 		BraviLinetting.SetParameterLevel(parameter);
 		BraviLinetting.SetWinMonyLevel(150);
-		maxEnemy = max;
-		timeSpawn = every;
-		Load(Zombies);
+		ZombieScene.MaxEnemy = max;
+		ZombieScene.TimeSpawn = every;
+		Load(GameScenes.Zombies);
 	}
 
 	/// <summary>A bullet's hit on the zombie's hit part, as a weapon hands it.</summary>
@@ -222,7 +212,7 @@ public class ZombieAndTutorialTests : GameTest
 		Load(GameScenes.Menu);
 		BraviLinetting.SetMoney(100);
 		BraviLinetting.SetExpirience(50);
-		Load(Tutorial);
+		Load(GameScenes.Tutorial);
 		BHTutorialLevelLogic tutorial = Object.FindObjectOfType<BHTutorialLevelLogic>();
 		BHEventAggregator.instance.Coin(15);
 		BHEventAggregator.instance.Coin(5);
@@ -240,122 +230,4 @@ public class ZombieAndTutorialTests : GameTest
 		Restart();
 		Assert.Equal((20, 7, 120, 57, true), (BraviLinetting.MoneyLevel, BraviLinetting.ExpirienceLevel, BraviLinetting.Money, BraviLinetting.Expirience, BraviLinetting.TutorialComplite));
 	}
-
-	// ---- the scenes ----
-
-	static void BuildTutorial()
-	{
-		new GameObject("EventAggregator").AddComponent<BHEventAggregator>();
-		BHTutorialLevelLogic t = new GameObject("TutorialLogic").AddComponent<BHTutorialLevelLogic>();
-		t.coin.CoinsAnim = Tween(t.coin.CoinLabel = Add<Text>("CoinLabel", null));
-		t.experience.ExperienceAnim = Tween(t.experience.ExpLabel = Add<Text>("ExpLabel", null));
-		t.back = Add<Image>("Back", null);
-		t.back.color = new Color(1f, 1f, 1f, 0f);
-	}
-
-	static TweenPosition Tween(Component label)
-	{
-		TweenPosition tween = label.gameObject.AddComponent<TweenPosition>();
-		tween.to = new Vector3(0f, 80f, 0f);
-		tween.duration = 0.5f;
-		tween.enabled = false;
-		return tween;
-	}
-
-	static void BuildZombies()
-	{
-		GameObject player = new GameObject("Player") { tag = "Player" };
-		player.AddComponent<SphereCollider>().center = Vector3.up;
-		player.AddComponent<BonusSelection>();
-		DeathControll death = player.AddComponent<DeathControll>();
-		death.camera = Part("Camera", player.transform).transform;
-		death.WeaponCamera = Add<Camera>("WeaponCamera", death.camera);
-		death.FPS = player.AddComponent<FPSController>();
-
-		NGameMenu menu = new GameObject("GameMenu").AddComponent<NGameMenu>();
-		Transform root = (menu.TemplateRoot = new GameObject("UI Root").AddComponent<UIRoot>()).transform;
-		menu.TemplateWidget = Add<UIWidget>("TemplateWidget", root);
-		menu.UserWidget = Add<UIWidget>("UserWidget", root);
-		menu.BannerSetter = menu.gameObject.AddComponent<BannerSetup>();
-		menu.BannerSetter.menuWidget = Part("Banner", root).transform;
-		menu.pauseButton = Part("PauseButton", root);
-		menu.controlWidget = Part("Controls", root);
-		menu.notifyWidget = Part("Notify", root);
-		Transform win = (menu.winPanel = Part("WinPanel", root)).transform;
-		menu.lossLabel = Part("LossPanel", root);
-
-		BHGameLogic logic = new GameObject("ZombieLogic").AddComponent<BHGameLogic>();
-		logic.player = player.transform;
-		logic.death = death;
-		BHGameLogic.SpawnLogic spawn = logic.spawnLogic;
-		spawn.objects = new[] { zombie };
-		spawn.points = new[] { 2f, 40f, 10f }.Select(z => Part("SpawnPoint", null, new Vector3(0f, 0f, z)).transform).ToArray();
-		// Between 5 and 20 m (the distances are compared with squared lengths).
-		(spawn.MinSpawnDistance, spawn.MaxSpawnDistance, spawn.MaxEnemy, spawn.timeSpawn) = (25f, 400f, maxEnemy, timeSpawn);
-		Transform hud = Part("ZombieHud", root).transform;
-		logic.gamePanels.Add(hud.gameObject.AddComponent<CanvasGroup>());
-		logic.iconLevel.iconLevel = new[] { Icon("time"), Icon("kills") };
-		logic.iconLevel.icon = new[] { Add<Image>("ModeIcon", hud), Add<Image>("WinIcon", win) };
-		logic.timerWork.Label = Add<Text>("TimerLabel", hud);
-		logic.compliteText = Add<Text>("CompleteLabel", hud);
-		logic.WinText = Add<Text>("WinLabel", win);
-		logic.WinTexyMoney = Add<Text>("WinMoneyLabel", win);
-		logic.LossText = Add<Text>("LossLabel", menu.lossLabel.transform);
-
-		BHDamageControll health = Add<BHDamageControll>("HealthBar", hud);
-		health.health = 100f;
-		health.healthAnimator = health.gameObject.AddComponent<Animator>();
-		health.healthBar = health.gameObject.AddComponent<Slider>();
-		health.healthBarForeground = Add<Image>("Fill", hud);
-		health.damage = Add<CanvasGroup>("Flash", hud);
-		health.healthBarGradient = new Gradient();
-		health.healthBarGradient.SetKeys(new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.green, 1f) }, new[] { new GradientAlphaKey(1f, 0f) });
-		health.audio = new BHDamageControll.Audio { source = health.gameObject.AddComponent<AudioSource>(), damage = Clip("hurt"), death = Clip("player_death") };
-
-		BHDamage blood = Add<BHDamage>("Blood", root);
-		blood.blood = blood.gameObject.AddComponent<CanvasGroup>();
-		(blood.source = blood.gameObject.AddComponent<AudioSource>()).playOnAwake = false;
-		blood.source.clip = Clip("blood");
-		new GameObject("EventAggregator").AddComponent<BHEventAggregator>();
-		foreach (string tag in new[] { "Med", "Ammo" })
-		{
-			GameObject bonus = Part(tag, null, new Vector3(tag == "Med" ? 6f : -6f, 0f, 0f));
-			bonus.tag = tag;
-			bonus.AddComponent<HBBonus>().ActiveTime = 3f;
-			SphereCollider area = bonus.AddComponent<SphereCollider>();
-			(area.isTrigger, area.center) = (true, Vector3.up);
-		}
-	}
-
-	static GameObject MakeZombie()
-	{
-		GameObject root = Host.Prefab("Zombie");
-		ZombieControl z = root.AddComponent<ZombieControl>();
-		(z.agent = root.AddComponent<NavMeshAgent>()).speed = 2f;
-		z.AC = root.AddComponent<BHAnimalsAnimatorController>();
-		z.AC.agent = z.agent;
-		z.AC.animator = root.AddComponent<Animator>();
-		z.ragdollUtility = root.AddComponent<RagdollUtility>();
-		z.ik = root.AddComponent<FullBodyBipedIK>();
-		GameObject body = Part("Body", root.transform, Vector3.up);
-		body.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1.6f, 0.3f);
-		body.AddComponent<Hit_Normal>();
-		body.AddComponent<Rigidbody>().isKinematic = true;
-		z.audio = new ZombieControl.Audio { source = root.AddComponent<AudioSource>(), damage = new[] { Clip("fall") }, death = new[] { Clip("pain") }, attack = new[] { Clip("bite") } };
-		// Reach about 2 m, sight 20 m, left behind past 30 m (the settings are compared with squared lengths / 10).
-		(z.attackDistance, z.seeDistance, z.deathDistance, z.PowerAttack, z.Health) = (0.4f, 40f, 90f, 10, 100f);
-		return root;
-	}
-
-	static GameObject Part(string name, Transform parent, Vector3 at = default)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		go.transform.localPosition = at;
-		return go;
-	}
-
-	static T Add<T>(string name, Transform parent) where T : Component => Part(name, parent).AddComponent<T>();
-	static Sprite Icon(string name) => Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), Vector2.one / 2f);
-	static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
 }
