@@ -46,6 +46,7 @@ public class BHMissionPanelControll : MonoBehaviour {
     
     void Awake () {
         Initialization();
+        ButtonFunction();
     }
 
     void OnEnable() {
@@ -121,7 +122,6 @@ public class BHMissionPanelControll : MonoBehaviour {
         chooseMissionTransform = mission[0].button.transform;
 
         CheckStars();
-        ButtonFunction();
     }
 
     private void CheckStars() {
@@ -153,8 +153,7 @@ public class BHMissionPanelControll : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called from both Awake and OnEnable, so listeners are added again each time and one tap runs
-    /// ChooseMission several times.
+    /// Called once, from Awake, so one tap runs ChooseMission once.
     /// </summary>
     private void ButtonFunction() {
         for (int i = 0; i < mission.Length; i++) {

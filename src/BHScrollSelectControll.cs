@@ -23,12 +23,14 @@ public class BHScrollSelectControll : MonoBehaviour
 
 	#region Unity methods
 	/// <summary>
-	/// Every enable starts on the weapon side with the bag button shown as inactive; the weapon
-	/// panel itself is not forced on here.
+	/// Every enable starts on the whole weapon view, with the bag button shown as inactive.
 	/// </summary>
 	void OnEnable()
 	{
+		weaponPanel.SetActive(true);
+		characteristicWeaponPanel.SetActive(true);
 		bagsPanel.SetActive(false);
+		characteristicBagPanel.SetActive(false);
 		activeWeaponButton.SetActive(true);
 		inActiveWeaponButton.SetActive(false);
 		activeBagButton.SetActive(false);

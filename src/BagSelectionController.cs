@@ -34,11 +34,16 @@ public class BagSelectionController : MonoBehaviour
 	#region Unity methods
 	void OnEnable()
 	{
-		// Listeners are added on every enable and never removed here, so each re-enable adds
-		// another handler to the same event and buttons.
 		ScrollSnapRectBag.scrollBagEvent.AddListener(SetDisc);
 		buyButton.onClick.AddListener(OnBuyBagButton_Click);
 		selectButton.onClick.AddListener(OnSelectButton_Click);
+	}
+
+	void OnDisable()
+	{
+		ScrollSnapRectBag.scrollBagEvent.RemoveListener(SetDisc);
+		buyButton.onClick.RemoveListener(OnBuyBagButton_Click);
+		selectButton.onClick.RemoveListener(OnSelectButton_Click);
 	}
 
 	void Start()

@@ -145,7 +145,7 @@ public class NMenu:MonoBehaviour {
 			}
 		} else {
 			if (StatisticButton != null) {
-				StatisticButton.SetActive(true);
+				StatisticButton.SetActive(false);
 			}
 		}
 		SetWidgets();

@@ -16,9 +16,9 @@ public class ProgressLocation : MonoBehaviour
     public void Invoke()
     {
 
+        stars = 0;
         for (int i = 0; i < BHTemplateUI.instance.playerPref.Length; i++)
         {
-            // stars is never reset, so each call adds onto the previous total.
             stars = stars + BraviLinetting.GetStars(BHTemplateUI.instance.playerPref[i]);
         }
 

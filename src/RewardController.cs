@@ -24,19 +24,19 @@ public class RewardController : MonoBehaviour
         [Header("Конец паузы между просмотрами")]
         public UnityEngine.Events.UnityEvent eventPauseEnd;
         private bool isPause;
+        private System.Action startShow, ready, close;
+        private System.Action<int> done;
 
 
         void Awake()
         {
-            // Anonymous handlers; the -= calls in OnDisable build new delegates that do not match
-            // these.
-            AMEvents.Ad.RewardedVideo.Impression += delegate { eventStartShow.Invoke(); };
-            AMEvents.Ad.RewardedVideo.Ready += delegate {
+            AMEvents.Ad.RewardedVideo.Impression += startShow = delegate { eventStartShow.Invoke(); };
+            AMEvents.Ad.RewardedVideo.Ready += ready = delegate {
                 if (!isPause) { eventReady.Invoke(); }
             };
-            AMEvents.Ad.RewardedVideo.Success += delegate(int i){ eventDone.Invoke(); };
+            AMEvents.Ad.RewardedVideo.Success += done = delegate(int i){ eventDone.Invoke(); };
 
-            AMEvents.Ad.RewardedVideo.Closed += delegate
+            AMEvents.Ad.RewardedVideo.Closed += close = delegate
             {
                 eventClose.Invoke();
                 isPause = true;
@@ -81,18 +81,10 @@ public class RewardController : MonoBehaviour
 
     private void OnDisable()
     {
-        AMEvents.Ad.RewardedVideo.Impression -= delegate { eventStartShow.Invoke(); };
-        AMEvents.Ad.RewardedVideo.Ready -= delegate {
-            if (!isPause) { eventReady.Invoke(); }
-        };
-        AMEvents.Ad.RewardedVideo.Success -= delegate (int i) { eventDone.Invoke(); };
+        AMEvents.Ad.RewardedVideo.Impression -= startShow;
+        AMEvents.Ad.RewardedVideo.Ready -= ready;
+        AMEvents.Ad.RewardedVideo.Success -= done;
 
-        AMEvents.Ad.RewardedVideo.Closed -= delegate
-        {
-            eventClose.Invoke();
-            isPause = true;
-            Invoke("PauseEnd", pauseShow);
-
-        };
+        AMEvents.Ad.RewardedVideo.Closed -= close;
     }
 }

@@ -27,15 +27,17 @@ public class RewardControllerGold : MonoBehaviour {
     public UnityEvent eventPauseEnd;
 
     bool isPause = false;
+    System.Action startShow, ready, close;
+    System.Action<int> done;
 
     void Awake()
 	{
-        AMEvents.Ad.RewardedVideo.Impression += () => { eventStartShow.Invoke(); };
-        AMEvents.Ad.RewardedVideo.Ready += ()=>{ if(isPause == false) { eventReady.Invoke(); } };
-        AMEvents.Ad.RewardedVideo.Success += i => { eventDone.Invoke(); };
+        AMEvents.Ad.RewardedVideo.Impression += startShow = () => { eventStartShow.Invoke(); };
+        AMEvents.Ad.RewardedVideo.Ready += ready = ()=>{ if(isPause == false) { eventReady.Invoke(); } };
+        AMEvents.Ad.RewardedVideo.Success += done = i => { eventDone.Invoke(); };
         // Closing starts the pause; until PauseEnd runs, Ready notifications are swallowed so the
         // offer does not reappear at once.
-        AMEvents.Ad.RewardedVideo.Closed += () => { eventClose.Invoke(); isPause = true; Invoke("PauseEnd", pauseShow); };
+        AMEvents.Ad.RewardedVideo.Closed += close = () => { eventClose.Invoke(); isPause = true; Invoke("PauseEnd", pauseShow); };
     }
 
     public static bool IsReady()
@@ -67,12 +69,10 @@ public class RewardControllerGold : MonoBehaviour {
 
     void OnDisable()
 	{
-        // These are new lambdas, so they are not the same delegates added in Awake and do not
-        // remove them.
-        AMEvents.Ad.RewardedVideo.Impression -= () => { eventStartShow.Invoke(); };
-        AMEvents.Ad.RewardedVideo.Ready -= () => { if (isPause == false) { eventReady.Invoke(); } };
-        AMEvents.Ad.RewardedVideo.Success -= i => { eventDone.Invoke(); };
-        AMEvents.Ad.RewardedVideo.Closed -= () => { eventClose.Invoke(); isPause = true; Invoke("PauseEnd", pauseShow);};
+        AMEvents.Ad.RewardedVideo.Impression -= startShow;
+        AMEvents.Ad.RewardedVideo.Ready -= ready;
+        AMEvents.Ad.RewardedVideo.Success -= done;
+        AMEvents.Ad.RewardedVideo.Closed -= close;
     }
 
 	public void OnEnableEnergyPanel()

@@ -77,10 +77,15 @@ public class WeaponSelectionController : MonoBehaviour {
     }
 
     private void OnEnable () {
-        // Listeners are added on every enable.
         ScrollSnapRect.scrollWeaponEvent.AddListener(new UnityEngine.Events.UnityAction<int>(this.SetDisc));
         this.buyButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnBuyGunButton_Click));
         this.selectButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnSelectButton_Click));
+    }
+
+    private void OnDisable () {
+        ScrollSnapRect.scrollWeaponEvent.RemoveListener(new UnityEngine.Events.UnityAction<int>(this.SetDisc));
+        this.buyButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OnBuyGunButton_Click));
+        this.selectButton.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.OnSelectButton_Click));
     }
     
     private void OnSelectButton_Click () {

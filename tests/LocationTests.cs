@@ -94,6 +94,13 @@ public class LocationTests : GameTest
 		Assert.Equal(8, PlayerPrefs.GetInt("AllStart0"));
 
 		PlayLevel();
+		ProgressLocation progress = Progress();
+		Assert.Equal(("25", "100%"), (progress.progressStars.text, progress.progressText.text));
+	}
+
+	/// <summary>The level's location progress: its stars and percentage labels.</summary>
+	static ProgressLocation Progress()
+	{
 		ProgressLocation progress = null;
 		Host.Build(() =>
 		{
@@ -102,7 +109,17 @@ public class LocationTests : GameTest
 			progress.progressStars = Label("ProgressStars", progress.transform);
 		});
 		Host.Step();
-		Assert.Equal(("25", "100%"), (progress.progressStars.text, progress.progressText.text));
+		return progress;
+	}
+
+	[Fact]
+	public void LocationProgressShownAgainCountsTheStarsOnce()
+	{
+		BraviLinetting.SetStars(LevelScene.StarKeys[0], 5);
+		PlayLevel();
+		ProgressLocation progress = Progress();
+		progress.Invoke();
+		Assert.Equal(("5", "20%"), (progress.progressStars.text, progress.progressText.text));
 	}
 
 	[Fact]
@@ -174,6 +191,19 @@ public class LocationTests : GameTest
 		Assert.Equal((1, "winter_stars_2"), (BraviLinetting.ThisLevel, BraviLinetting.GetStarsName()));
 		Assert.True(Find("Location1PlayButton"));
 		Assert.False(GameObject.Find("Location1Mission2Info"));
+	}
+
+	[Fact]
+	public void AMissionTapAfterTheLocationWasOpenedChoosesTheMissionOnce()
+	{
+		Load(GameScenes.Menu);
+		Click("Location0Button");
+		int chosen = 0;
+		BraviLinetting.ChangeGameSettingsEvent count = () => chosen++;
+		BraviLinetting.ThisChanged += count;
+		Click("Location0Mission1Button");
+		BraviLinetting.ThisChanged -= count;
+		Assert.Equal(1, chosen);
 	}
 
 	[Fact]

@@ -139,6 +139,7 @@ public class MenuTests : GameTest
 			menu.playButton = Btn("PlayButton", w, menu.OnPlayButton_Click);
 			menu.settingsButton = Btn("SettingsButton", w, menu.OnSettingsButton_Click);
 			menu.backButton = Btn("BackButton", w, menu.OnBackButton_Click);
+			menu.StatisticButton = Btn("StatisticButton", w, menu.OnStatisticButton_Click);
 			Transform s = (menu.SettingsPanel = Obj("SettingsPanel", w)).transform;
 			menu.soundEnabledButton = Btn("SoundEnabledButton", s, menu.OnSoundEnabledButton_Click);
 			menu.soundDisabledButton = Btn("SoundDisabledButton", s, menu.OnSoundDisabledButton_Click);
@@ -171,6 +172,13 @@ public class MenuTests : GameTest
 		menu = LoadNMenu();
 		Click("SettingsButton");
 		Assert.True(menu.soundDisabledButton.activeSelf);
+	}
+
+	[Fact]
+	public void NMenuWithoutAStatisticsMenuHidesTheStatisticsButton()
+	{
+		LoadNMenu();
+		Assert.False(GameObject.Find("StatisticButton"));
 	}
 
 	[Fact]
@@ -243,8 +251,9 @@ public class MenuTests : GameTest
 		Assert.Equal(GameScenes.Menu, Scene());
 	}
 
-	[Fact]
-	public void CustomMenuExitsSwitchStatesAndBackReturnsToThePreviousOne()
+	/// <summary>A custom menu of Main, Shop, Settings and an Info popup (not kept for Back): clicks each
+	/// button and checks the screen then shown.</summary>
+	static void WalkCustomMenu(params (string click, string shown)[] steps)
 	{
 		CustomMenuController menu = null;
 		Host.Build(() =>
@@ -252,17 +261,18 @@ public class MenuTests : GameTest
 			new GameObject("EventSystem").AddComponent<EventSystem>();
 			menu = new GameObject("CustomMenu").AddComponent<CustomMenuController>();
 			menu.startState = "Main";
-			foreach (string n in new[] { "Main", "Shop", "Settings" })
-				menu.menuItems.Add(new MenuItems { Name = n, panel = Obj(n), last = true, exits = new Exit[0] });
+			foreach (string n in new[] { "Main", "Shop", "Settings", "Info" })
+				menu.menuItems.Add(new MenuItems { Name = n, panel = Obj(n), last = n != "Info", exits = new Exit[0] });
 			menu.menuItems[0].exits = new[] { new Exit { ExitName = "Shop", exitButton = Btn("ShopButton", menu.menuItems[0].panel.transform).GetComponent<Button>() } };
-			foreach (var (button, item, exit, back) in new[] { ("ToSettings", 1, "Settings", false), ("ShopBack", 1, "", true), ("SettingsBack", 2, "", true) })
+			foreach (var (button, item, exit, back) in new[] { ("ToSettings", 1, "Settings", false), ("ShopBack", 1, "", true), ("SettingsBack", 2, "", true),
+				("MainInfo", 0, "Info", false), ("MainBack", 0, "", true), ("ShopInfo", 1, "Info", false), ("InfoToMain", 3, "Main", false), ("InfoBack", 3, "", true) })
 			{
 				var e = Obj(button, menu.menuItems[item].panel.transform).AddComponent<ExitItem>();
 				(e.exitButton, e.ExitName, e.OnBack) = (e.gameObject.AddComponent<Button>(), exit, back);
 			}
 		});
 		Host.Step();
-		foreach (var (click, shown) in new[] { ("", "Main"), ("ShopButton", "Shop"), ("ToSettings", "Settings"), ("SettingsBack", "Shop"), ("ShopBack", "Main") })
+		foreach (var (click, shown) in steps.Prepend(("", "Main")))
 		{
 			if (click != "") Click(click);
 			Assert.Equal(shown, menu.menuItems.Single(i => i.panel.activeSelf).Name);
@@ -270,7 +280,18 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ScrollSelectSwitchesBetweenTheWeaponAndBagViews()
+	public void CustomMenuExitsSwitchStatesAndBackReturnsToThePreviousOne()
+	{
+		WalkCustomMenu(("ShopButton", "Shop"), ("ToSettings", "Settings"), ("SettingsBack", "Shop"), ("ShopBack", "Main"));
+	}
+
+	[Fact]
+	public void CustomMenuBackRetracesTheScreensAfterANamedExitAndClosesAPopupOverTheFirstScreen()
+	{
+		WalkCustomMenu(("MainInfo", "Info"), ("InfoBack", "Main"), ("ShopButton", "Shop"), ("ShopInfo", "Info"), ("InfoToMain", "Main"), ("MainBack", "Shop"), ("ShopBack", "Main"));
+	}
+
+	static BHScrollSelectControll ScrollSelect()
 	{
 		BHScrollSelectControll c = null;
 		Host.Build(() =>
@@ -283,12 +304,35 @@ public class MenuTests : GameTest
 			(c.activeBagButton, c.inActiveBagButton) = (Obj("BagTabOn", t), Btn("BagTab", t, c.ChangePanel));
 		});
 		Host.Step();
+		return c;
+	}
+
+	/// <summary>The bag view (or, if not bags, the weapon view) shows whole and the other not at all.</summary>
+	static void AssertView(BHScrollSelectControll c, bool bags)
+	{
+		Assert.All(new[] { c.weaponPanel, c.characteristicWeaponPanel, c.activeWeaponButton, c.inActiveBagButton }, g => Assert.Equal(!bags, g.activeSelf));
+		Assert.All(new[] { c.bagsPanel, c.characteristicBagPanel, c.activeBagButton, c.inActiveWeaponButton }, g => Assert.Equal(bags, g.activeSelf));
+	}
+
+	[Fact]
+	public void ScrollSelectSwitchesBetweenTheWeaponAndBagViews()
+	{
+		BHScrollSelectControll c = ScrollSelect();
 		foreach (var (click, bags) in new[] { ("", false), ("BagTab", true), ("WeaponTab", false) })
 		{
 			if (click != "") Click(click);
-			Assert.All(new[] { c.weaponPanel, c.characteristicWeaponPanel, c.activeWeaponButton, c.inActiveBagButton }, g => Assert.Equal(!bags, g.activeSelf));
-			Assert.All(new[] { c.bagsPanel, c.characteristicBagPanel, c.activeBagButton, c.inActiveWeaponButton }, g => Assert.Equal(bags, g.activeSelf));
+			AssertView(c, bags);
 		}
+	}
+
+	[Fact]
+	public void ScrollSelectClosedOnTheBagViewReopensOnTheWholeWeaponView()
+	{
+		BHScrollSelectControll c = ScrollSelect();
+		Click("BagTab");
+		c.gameObject.SetActive(false);
+		c.gameObject.SetActive(true);
+		AssertView(c, false);
 	}
 
 	/// <summary>The level's sound: its mixer, music and ambient sources, and two effect sources under it.</summary>

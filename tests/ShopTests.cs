@@ -240,6 +240,20 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void BagAndWeaponShopsShownAgainChargeABuyOnce()
+	{
+		Load(GameScenes.Menu);
+		BraviLinetting.SetMoney(2000);
+		BagSelectionController bags = BagShop();
+		Click("WeaponButton");
+		foreach (GameObject shop in new[] { bags.gameObject, Shop.gameObject }) { shop.SetActive(false); shop.SetActive(true); }
+		Drag(-400);
+		Click("BagBuyButton");
+		Click("WeaponBuyButton");
+		Assert.Equal(2000 - 300 - 500, BraviLinetting.Money);
+	}
+
+	[Fact]
 	public void BagPanelBuysTheChosenBagOrSendsToTheStore()
 	{
 		Load(GameScenes.Menu);

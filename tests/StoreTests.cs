@@ -253,6 +253,20 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void AVideoAfterTheMenuWasLoadedAgainCallsNoAdHandlerOfTheOldMenu()
+	{
+		Load(GameScenes.Menu);
+		NotificationReward old = Rewards();
+		int calls = 0;
+		old.RC.eventStartShow.AddListener(() => calls++);
+		old.RCG.eventStartShow.AddListener(() => calls++);
+		Load(GameScenes.Menu);
+		Rewards();
+		Click("GoldVideoButton");
+		Assert.Equal(0, calls);
+	}
+
+	[Fact]
 	public void RewardButtonFollowsTheVideosReadinessAndOfflineShowsNoVideo()
 	{
 		Load(GameScenes.Menu);

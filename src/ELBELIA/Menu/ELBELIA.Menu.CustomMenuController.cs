@@ -68,11 +68,9 @@ namespace ELBELIA.Menu
 
         public void OnBack()
         {
-            // Needs at least two entries on the back stack, otherwise the index is out of range.
-            MenuItems item = lastItems[lastItems.Count - 2];
-            CurrentItem = item;
-            // Removes the top entry by value, which drops its first occurrence in the list.
-            lastItems.Remove(lastItems[lastItems.Count - 1]);
+            if (CurrentItem == lastItems[lastItems.Count - 1])
+                lastItems.RemoveAt(lastItems.Count - 1);
+            CurrentItem = lastItems[lastItems.Count - 1];
         }
 
         private void AddLastState()
