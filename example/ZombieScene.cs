@@ -14,9 +14,6 @@ using static SceneParts;
 /// </summary>
 public static class ZombieScene
 {
-	/// <summary>The spawner's settings (the tests change them before the level loads).</summary>
-	public static int MaxEnemy = 3;
-	public static float TimeSpawn = 5f;
 	static GameObject zombie;
 
 	public static void MakePrefabs()
@@ -52,7 +49,7 @@ public static class ZombieScene
 		spawn.objects = new[] { zombie };
 		spawn.points = new[] { 2f, 40f, 10f }.Select(z => Part("SpawnPoint", null, new Vector3(0f, 0f, z)).transform).ToArray();
 		// Between 5 and 20 m (the distances are compared with squared lengths).
-		(spawn.MinSpawnDistance, spawn.MaxSpawnDistance, spawn.MaxEnemy, spawn.timeSpawn) = (25f, 400f, MaxEnemy, TimeSpawn);
+		(spawn.MinSpawnDistance, spawn.MaxSpawnDistance, spawn.MaxEnemy, spawn.timeSpawn) = (25f, 400f, 3, 5f);
 		Transform hud = Part("ZombieHud", root).transform;
 		logic.gamePanels.Add(hud.gameObject.AddComponent<CanvasGroup>());
 		logic.iconLevel.iconLevel = new[] { Icon("time"), Icon("kills") };

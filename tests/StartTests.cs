@@ -37,20 +37,74 @@ public class StartTests : GameTest
 		Assert.Equal(100, BraviLinetting.Money);
 	}
 
-	static string SessionFile([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+	static string[] PlayFile(string name, [System.Runtime.CompilerServices.CallerFilePath] string here = "")
 	{
-		return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(here), "..", "example", "session.txt");
+		string file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(here), "..", "example", name);
+		return System.IO.File.ReadAllLines(file).Where(l => l.Length > 0 && !l.StartsWith("#"))
+			.Select(line => { Assert.Null(Program.Play(line)); return Program.Describe(); }).ToArray();
 	}
 
 	[Fact]
-	public void SessionPlaysFromTheMenuToAWonHunt()
+	public void SessionPlaysFromTheMenuToAWonHuntWithTheDogAndTheCage()
 	{
 		Load(GameScenes.Menu);
-		foreach (string line in System.IO.File.ReadAllLines(SessionFile()).Where(l => l.Length > 0 && !l.StartsWith("#")))
-			Assert.Null(Program.Play(line));
+		string[] seen = PlayFile("session.txt");
+		Assert.Contains(seen, s => s.Contains("dog Search"));
+		Assert.Contains("dog Normal | cage placed", seen.Last());
 		Assert.Equal(NGameMenu.NGameMenuState.Win, NGameMenu.Instance.State);
 		Assert.Equal(100, BraviLinetting.Money);
 		Assert.Equal(1f, BHBagControll.instance.items);
 		Assert.Equal(4, PlayerPrefs.GetInt("energy"));
+		Assert.DoesNotContain(System.Enum.GetNames(typeof(TypeMonster)), t => PlayerPrefs.HasKey(t + "open"));
+	}
+
+	[Fact]
+	public void TutorialAndZombieInputFilesPlayToAWin()
+	{
+		Load(GameScenes.Menu);
+		Load(GameScenes.Tutorial);
+		PlayFile("tutorial.txt");
+		Assert.Equal(NGameMenu.NGameMenuState.Win, NGameMenu.Instance.State);
+		Assert.True(BraviLinetting.TutorialComplite);
+
+		// As the mode menu saves them: by kills, three, for 150 coins.
+		PlayerPrefs.SetInt("TypeLevel", 1);
+		PlayerPrefs.SetInt("ParameterLevel", 3);
+		PlayerPrefs.SetInt("winMoney", 150);
+		Load(GameScenes.Zombies);
+		PlayFile("zombies.txt");
+		Assert.Equal(NGameMenu.NGameMenuState.Win, NGameMenu.Instance.State);
+		Assert.Equal(150, BraviLinetting.Money);
+	}
+
+	[Fact]
+	public void AtZeroEnergyAVideoGivesEnergyAndPlayGoesOn()
+	{
+		PlayerPrefs.SetInt("energy", 0);
+		Load(GameScenes.Menu);
+		Click("Location0Button");
+		Click("Location0PlayButton");
+		Click("EnergyVideoButton");
+		Click("RewardTakeButton");
+		Assert.Equal(2, PlayerPrefs.GetInt("energy"));
+		Click("EnergyBackButton");
+		Click("Location0PlayButton", 2f);
+		Assert.Equal(GameScenes.Level, SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void WinterWinSavesWinterStarsAndNextTheNextWinterMission()
+	{
+		Load(GameScenes.Menu);
+		BraviLinetting.SetMoney(1000);
+		Click("Location1BuyButton");
+		Click("Location1Button");
+		Click("Location1Mission0Button");
+		Click("Location1PlayButton", 2f);
+		BHGameLogics.instance.OnWon();
+		Host.Run(1f);
+		Assert.Equal(3, PlayerPrefs.GetInt("winter_stars_1"));
+		Click("NextLevelButton", 2f);
+		Assert.Equal("winter_stars_2", BraviLinetting.GetStarsName());
 	}
 }

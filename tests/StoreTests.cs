@@ -255,12 +255,10 @@ public class StoreTests : GameTest
 	[Fact]
 	public void AVideoAfterTheMenuWasLoadedAgainCallsNoAdHandlerOfTheOldMenu()
 	{
-		Load(GameScenes.Menu);
 		NotificationReward old = Rewards();
 		int calls = 0;
 		old.RC.eventStartShow.AddListener(() => calls++);
 		old.RCG.eventStartShow.AddListener(() => calls++);
-		Load(GameScenes.Menu);
 		Rewards();
 		Click("GoldVideoButton");
 		Assert.Equal(0, calls);

@@ -30,9 +30,9 @@ public class ZombieAndTutorialTests : GameTest
 		BraviLinetting.SetTypeLevel(type);
 		BraviLinetting.SetParameterLevel(parameter);
 		BraviLinetting.SetWinMonyLevel(150);
-		ZombieScene.MaxEnemy = max;
-		ZombieScene.TimeSpawn = every;
-		Load(GameScenes.Zombies);
+		UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.Zombies);
+		(Logic.spawnLogic.MaxEnemy, Logic.spawnLogic.timeSpawn) = (max, every);
+		Host.Run(0.5f);
 	}
 
 	/// <summary>A bullet's hit on the zombie's hit part, as a weapon hands it.</summary>
