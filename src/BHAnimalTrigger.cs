@@ -27,7 +27,7 @@ public class BHAnimalTrigger : MonoBehaviour
 
     public void PickUp()
     {
-        CageCreater.StatPickUpSkin();
+        if (animalsLogic is BHMonster) CageCreater.StatPickUpSkin();
         BHBagControll.instance.AddToBackpack(animalsLogic); 
     }
 } 

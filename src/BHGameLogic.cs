@@ -167,8 +167,7 @@ public class BHGameLogic : MonoBehaviour
         {
             {
 
-                // normalPoints is never null, so the recursive branch below is never reached.
-                if (normalPoints != null)
+                if (normalPoints.Count > 0)
                 {
 
 
@@ -185,10 +184,6 @@ public class BHGameLogic : MonoBehaviour
                     {
                         a.GetComponent<ZombieControl>().zombieTypeLogic = ZombieControl.ZombieTypeLogic.PlayerToDistance;
                     }
-                }
-                else
-                {
-                    Spawner();
                 }
             }
         }

@@ -12,6 +12,7 @@ public class BonusSelection : MonoBehaviour
     {
         // Objects tagged Ammo or Med must carry HBBonus.
         if (other.tag == "Ammo") other.gameObject.GetComponent<HBBonus>().DisableBonus();
+        if (other.tag == "Ammo") foreach (Weapon weapon in GetComponentsInChildren<Weapon>()) weapon.RetutnAmmo();
         if (other.tag == "Med")
         {
             other.gameObject.GetComponent<HBBonus>().DisableBonus();

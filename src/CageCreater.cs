@@ -69,8 +69,8 @@ public class CageCreater : MonoBehaviour {
 
     void Update()
     {
-        // E places a cage only while the game menu is in the Normal state.
-        if(NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal && Input.GetKeyDown(KeyCode.E))
+        // E places a cage only while its button shows and the game menu is in the Normal state.
+        if(objButton.activeSelf && NGameMenu.Instance.State == NGameMenu.NGameMenuState.Normal && Input.GetKeyDown(KeyCode.E))
         {
             CreateCage();
         }

@@ -18,9 +18,7 @@ public class MonsterCreater : MonoBehaviour {
 	private Vector3 GetPosition(Transform tCage){
 		Transform Player = GameObject.FindGameObjectWithTag ("Player").transform;
 		Transform vPosition = this.transform.GetChild (0);
-		// The starting distance to beat is tCage's distance, not child 0's. Child 0 is returned
-		// only when no later child is farther than tCage.
-		float dist = (Player.position - tCage.position).sqrMagnitude;
+		float dist = (Player.position - vPosition.position).sqrMagnitude;
 
 		// Loop through each spawn position checking if it's further than the best position found so far.
 		for (int i = 1; i < this.transform.childCount; i++) {

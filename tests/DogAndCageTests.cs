@@ -181,7 +181,7 @@ public class DogAndCageTests : GameTest
 	public void MonsterAppearsAtTheSpawnPointFarthestFromThePlayerOnceHeReachesTheSigns()
 	{
 		PlayLevel();
-		Play("key E");
+		PlaceCage();
 		bl_Hud[] signs = HideController.instance.masSign;
 		Host.Run(2f);
 		Assert.All(signs, s => Assert.False(s.HudInfo.Hide));
@@ -198,7 +198,7 @@ public class DogAndCageTests : GameTest
 	public void MonsterComesToTheCageRoamsTenToTwentyNineSecondsAndIsCaughtComingBack()
 	{
 		PlayLevel();
-		Play("key E");
+		PlaceCage();
 		BHMonster monster = ReachTheSigns();
 		GameObject cage = CageCreater.GetObjCage();
 		Host.Step();
@@ -220,7 +220,7 @@ public class DogAndCageTests : GameTest
 	public void PickingUpTheCaughtMonstersSkinSavesItForTheBestiaryShowsTheLeftDoorAndScoresTrophy()
 	{
 		PlayLevel();
-		Play("key E");
+		PlaceCage();
 		BHMonster monster = ReachTheSigns();
 		RunUntil(() => monster.state == AnimalState.Death, 70f);
 		bl_Hud door = Find("LeftDoor").GetComponent<bl_Hud>();
@@ -233,7 +233,49 @@ public class DogAndCageTests : GameTest
 		Assert.Equal("1/1", TaskText(4));
 	}
 
+	[Fact]
+	public void MonsterComesFromSpawnPointZeroWhenItIsTheFarthest()
+	{
+		PlayLevel();
+		PlaceCage();
+		Transform first = Spot.transform.GetChild(0);
+		first.position = new Vector3(-10f, 0f, -100f);
+		Assert.Equal(first.position, ReachTheSigns().transform.position);
+	}
+
+	[Fact]
+	public void ADeerSkinTakenWithTheCagePlacedDoesNotCountAsTheMonsters()
+	{
+		PlayLevel();
+		PlaceCage();
+		Play("shoot");
+		TakeSkin();
+		Assert.DoesNotContain(Enum.GetNames(typeof(TypeMonster)), t => PlayerPrefs.GetInt(t + "open") == 1);
+		Assert.True(Find("LeftDoor").GetComponent<bl_Hud>().HudInfo.Hide);
+		Assert.Equal("0/1", TaskText(4));
+	}
+
+	[Fact]
+	public void ENextToAShotDeerPlacesNoCageBeforeTheCageButtonShows()
+	{
+		PlayLevel();
+		Play("shoot");
+		Play("walk animal");
+		Play("key E");
+		Assert.Null(CageCreater.GetObjCage());
+	}
+
 	// ---- the player's moves ----
+
+	// Takes a deer and its skin, which shows the cage spot, walks there and places the cage with E.
+	static void PlaceCage()
+	{
+		Play("shoot");
+		TakeSkin();
+		Host.Run(6.5f);
+		Play("walk CageSpot");
+		Play("key E");
+	}
 
 	// Walks to the shot animal and taps its skin icon (the phone's pick-up).
 	static void TakeSkin()

@@ -202,6 +202,34 @@ public class ZombieAndTutorialTests : GameTest
 	}
 
 	[Fact]
+	public void NoZombieSpawnsWhileNoSpawnPointLiesBetweenTheSpawnDistances()
+	{
+		PlayZombies(0, 90, every: 1f);
+		Find("Player").transform.position = new Vector3(0f, 0f, -100f);
+		Host.Run(3f);
+		Assert.Empty(Logic.enemyScene);
+	}
+
+	[Fact]
+	public void AmmoPickupRefillsTheSpareRoundsOfTheWeaponInHand()
+	{
+		// The forest's rifle, its player given the zombie level's pickup taker and an Ammo box.
+		PlayLevel();
+		GameObject player = Find("Player");
+		player.AddComponent<BonusSelection>();
+		WeaponController rifle = player.GetComponentInChildren<WeaponController>();
+		Assert.Null(Program.Play("shoot"));
+		Click("ReloadButton", 2.5f);
+		Assert.Equal(19, rifle.ammo.ClipSize);
+		GameObject ammo = new GameObject("Ammo") { tag = "Ammo" };
+		ammo.AddComponent<HBBonus>();
+		ammo.AddComponent<SphereCollider>().isTrigger = true;
+		ammo.transform.position = player.transform.position;
+		Host.Run(0.1f);
+		Assert.Equal(20, rifle.ammo.ClipSize);
+	}
+
+	[Fact]
 	public void AggregatorDeathLosesTheZombieLevelAndShowsTheBlood()
 	{
 		PlayZombies(1, 12);
