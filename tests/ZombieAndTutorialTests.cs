@@ -192,6 +192,29 @@ public class ZombieAndTutorialTests : GameTest
 	}
 
 	[Fact]
+	public void NoZombieSpawnsWhileNoSpawnPointLiesBetweenTheSpawnDistances()
+	{
+		PlayZombies(0, 90, every: 1f);
+		Find("Player").transform.position = new Vector3(0f, 0f, -100f);
+		Host.Run(3f);
+		Assert.Empty(Logic.enemyScene);
+	}
+
+	[Fact]
+	public void AmmoPickupRefillsTheSpareRoundsOfTheWeaponInHand()
+	{
+		PlayZombies(1, 12);
+		WeaponController rifle = Find("Player").GetComponentInChildren<WeaponController>();
+		Assert.Null(Program.Play("shoot"));
+		GunHanddle.instance.Reload();
+		Host.Run(2.5f);
+		Assert.Equal(19, rifle.ammo.ClipSize);
+		Find("Ammo").transform.position = Vector3.zero;
+		Host.Run(0.1f);
+		Assert.Equal(20, rifle.ammo.ClipSize);
+	}
+
+	[Fact]
 	public void AggregatorDeathLosesTheZombieLevelAndShowsTheBlood()
 	{
 		PlayZombies(1, 12);
