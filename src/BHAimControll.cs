@@ -38,12 +38,14 @@ public class BHAimControll : MonoBehaviour
         // Only listens while enabled, so a disabled crosshair ignores shots and weapon changes.
         BHWeaponEventAggregator.weaponShotEvent.AddListener(SetAim);
         BHWeaponEventAggregator.chooseWeaponEvent.AddListener(SetWeaponIndex);
+        WeaponController.upArmsEvent.AddListener(UpArms);
     }
 
     private void OnDisable()
     {
         BHWeaponEventAggregator.weaponShotEvent.RemoveListener(SetAim);
         BHWeaponEventAggregator.chooseWeaponEvent.RemoveListener(SetWeaponIndex);
+        WeaponController.upArmsEvent.RemoveListener(UpArms);
 
     }
 

@@ -52,16 +52,17 @@ public class BHBagControll : MonoBehaviour
             StatisticEvents.SetSkins(animal);
             items++;
             capacityText.text = items.ToString() + " / " + slots.ToString();
-            // Stops any running show or progress animation, including earlier pending destroys.
+            // Stops any running show or progress animation (the carcass's timed Destroy is not one).
             StopAllCoroutines();
             StartCoroutine(ShowChangesTo());
-            StartCoroutine(DestroyObject(animal.gameObject, 1.5f));
+            Destroy(animal.gameObject, 1.5f);
             CameraAnimation.p = animal.GetComponentInChildren<Useable>().transform;
             BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.addToBackpack); 
         }
         else
         {
             print("P2");
+            animal.GetComponentInChildren<Useable>().hidden = false;
             StartCoroutine(ShowBackpack());
         }
 

@@ -294,13 +294,14 @@ public class BHTemplateUI : MonoBehaviour {
 	/// </summary>
 	private void OnNextLevelButton_Click (int number) {
 		if (number < 4) {
-			// The setting is changed before the energy check, so it stays changed even when the
-			// energy check fails and nothing loads.
-			BraviLinetting.SetThisLevel (number + 1);
-			BraviLinetting.SetStarsName (playerPref [number + 1]);
+			// The energy is checked first, so the mission changes only when the next level loads.
+			bool bEnedyEnabled = EnergyControll.Energy ();
+			if (bEnedyEnabled) {
+				BraviLinetting.SetThisLevel (number + 1);
+				BraviLinetting.SetStarsName (playerPref [number + 1]);
+			}
 
 			if (!BraviLinetting.InfinityEnergy) {
-				bool bEnedyEnabled = EnergyControll.Energy ();
 				if (bEnedyEnabled) {
 					if(!AMEvents.Ad.Banner.IsAdDisabled())
 					{

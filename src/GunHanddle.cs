@@ -15,6 +15,8 @@ public class GunHanddle : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // Each level starts in the normal weapon state, whatever the level left before it was in.
+        BHWeaponEventAggregator.state = BHWeaponEventAggregator.State.normal;
     }
 
     /// <summary>

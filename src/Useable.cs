@@ -6,7 +6,7 @@ public partial class Useable : MonoBehaviour {
     /// <summary>
     /// A pickup shown as a clickable icon, or used on E, while the gun holder is within Radius.
     /// </summary>
-    protected bool hidden;
+    public bool hidden;
     float minSize;
     float maxSize;
     public float scale;
@@ -112,11 +112,11 @@ public partial class Useable : MonoBehaviour {
 
 	public virtual void OnUse()
 	{
-        onUse.Invoke();
-		// Once hidden, OnGUI ignores the object for good, since nothing here clears hidden.
+		// Hidden before the listeners run, so one that refuses the use can show it again.
 		if(HideWhenUsed)
 		{
 			hidden = true;
 		}
+        onUse.Invoke();
 	}
 }

@@ -117,7 +117,6 @@ public class VolumeControll : MonoBehaviour {
 		Mixer.SetFloat("PitchWeapon", soundPitch);
 		Mixer.SetFloat("PitchForest", soundPitch);
 
-        // WeaponValue set here is always replaced by the SoundVolume check at the end of Update.
         if (BHWeaponEventAggregator.state != BHWeaponEventAggregator.State.action)
             Mixer.SetFloat("WeaponValue", soundVolume);
         else
@@ -176,7 +175,6 @@ public class VolumeControll : MonoBehaviour {
         else
         {
             Mixer.SetFloat("SoundValue", soundVolume);
-            Mixer.SetFloat("WeaponValue", soundVolume);
         }
     }
 	

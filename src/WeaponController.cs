@@ -562,7 +562,7 @@ public class WeaponController : Weapon
             if (num2 > this.ammo.ClipSize)
             {
                 this.ammo.ammo += this.ammo.ClipSize;
-                this.numberAmmo = this.ammo.ammo - 1;
+                this.numberAmmo = this.ammo.ClipSize;
                 this.ammo.ClipSize = 0;
             }
             else
@@ -783,9 +783,8 @@ public class WeaponController : Weapon
                 {
                     GameObject hitParticle = null;
 
-                    // Takes its rotation from the current hit rather than the stored one, then
-                    // faces the surface normal.
-                    hitParticle = (GameObject)Instantiate(effect.ParticleHit, hitPoint.point, hit.transform.rotation);
+                    // Takes its rotation from the stored hit, then faces the surface normal.
+                    hitParticle = (GameObject)Instantiate(effect.ParticleHit, hitPoint.point, hitPoint.transform.rotation);
                     hitParticle.transform.forward = hitPoint.normal;
                     StatisticEvents.Miss();
                     AchivementsControll.instance.CleraAchivement("accuracy");

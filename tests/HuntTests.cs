@@ -74,7 +74,7 @@ public class HuntTests : GameTest
 		scope.scope = Add<CanvasGroup>(hud, "ScopeView");
 		scope.aim = Add<CanvasGroup>(hud, "Crosshair");
 		aim = scope.aim.gameObject.AddComponent<BHAimControll>();
-		aim.hitImage = Add<CanvasGroup>(hud, "HitMark");
+		aim.hitImage = Add<Image>(hud, "HitMark").gameObject.AddComponent<CanvasGroup>();
 		aim.aims = new[] { Cross(), Cross() };
 		BHZoomSlider slider = Add<BHZoomSlider>(hud, "ZoomSlider");
 		slider.Slider = slider.transform;
@@ -87,7 +87,7 @@ public class HuntTests : GameTest
 		mobile.zoom = Btn("MobileZoom", hud.transform);
 	}
 
-	BHAimControll.Aims Cross() => new BHAimControll.Aims { aim = new[] { new BHAimControll.Aim { aim = Child("Piece", scope.aim.gameObject).transform } } };
+	BHAimControll.Aims Cross() => new BHAimControll.Aims { aim = new[] { new BHAimControll.Aim { aim = Add<Image>(scope.aim.gameObject, "Piece").transform } } };
 
 	/// <summary>An animal made as the level makes its deer (hit parts, ragdoll, grounder, shadow, skin), with its own logic.</summary>
 	static T Animal<T>(Vector3 at, float see = 0f, float reach = 0f) where T : BHAnimalsLogic
@@ -172,6 +172,39 @@ public class HuntTests : GameTest
 		rifle.ammo.ClipSize = 10;
 		Click("MobileReload", 2.5f);
 		Assert.Equal("5 / 8", Ammo);
+	}
+
+	[Fact]
+	public void CrosshairTurnsRedOverAnAnimalWithinReachAndWhiteOffIt()
+	{
+		PlayArmed(0);
+		Image piece = aim.aims[0].aim[0].aim.GetComponent<Image>();
+		Stand(Deer(new Vector3(-30f, 0f, 0f)));
+		Stand(Deer(new Vector3(-100f, 0f, -70f)));
+		Aim(new Vector3(-30f, 1f, 0f));
+		Assert.Equal(Color.red, piece.color);
+		Assert.Equal(Color.red, aim.hitImage.GetComponent<Image>().color);
+		Aim(new Vector3(-100f, 1f, -70f));
+		Assert.Equal(Color.white, piece.color);
+	}
+
+	[Fact]
+	public void ShellByShellReloadLoopsOncePerSpareShellLoaded()
+	{
+		PlayLevel();
+		WeaponController rifle = Rifle;
+		rifle.chargeNumberCartridges = true;
+		rifle.animator = rifle.gameObject.AddComponent<Animator>();
+		BennelliReload model = rifle.gameObject.AddComponent<BennelliReload>();
+		model.reload = Clip("shell_in");
+		Animator.SetStateLength("reload_one", 0.5f, true);
+		Animator.SetStateEvent("reload_one", 0.8f, "OnLoopAnimation");
+		Animator.SetStateEvent("reload_one", 0.8f, "Reloads");
+		(rifle.ammo.ammo, rifle.ammo.ammoPack, rifle.ammo.ClipSize) = (3, 6, 2);
+		Click("ReloadButton", 6f);
+		Assert.Equal("5 / 0", Ammo);
+		Assert.Equal(G.idle, rifle.state);
+		Assert.Equal(2, rifle.audio.audioSource.Played.Count(c => c == model.reload));
 	}
 
 	[Fact]
@@ -282,6 +315,23 @@ public class HuntTests : GameTest
 		Assert.Equal(S.Normal, deer.state);
 		Host.Run(0.7f);
 		Assert.Equal(S.Escape, deer.state);
+	}
+
+	[Fact]
+	public void AMissLandingAfterTheAimLeftTheRockStillLeavesAHoleAndEndsTheAccuracyStreak()
+	{
+		PlayLevel();
+		var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+		rock.transform.position = new Vector3(-60f, 1f, 0f);
+		rock.size = new Vector3(1f, 4f, 4f);
+		AchivementsControll.instance.Event("accuracy", 2);
+		Aim(rock.transform.position);
+		GunHanddle.instance.Shoot();
+		Host.Run(0.05f);
+		Aim(new Vector3(0f, 50f, 10f));
+		Host.Run(0.3f);
+		Assert.NotNull(GameObject.Find("ParticleHit(Clone)"));
+		Assert.Equal(0f, PlayerPrefs.GetFloat("accuracy"));
 	}
 
 	[Fact]
@@ -476,5 +526,55 @@ public class HuntTests : GameTest
 		Host.Run(4.5f);
 		Assert.Null(GameObject.Find("BackDoorOpen"));
 		Assert.Equal(W.State.normal, W.state);
+	}
+
+	static void TakeSkin(BHAnimalsLogic deer, float seconds)
+	{
+		Player.position = deer.transform.position + new Vector3(0f, 0f, -2f);
+		Host.Press(KeyCode.E);
+		Host.Run(seconds);
+	}
+
+	[Fact]
+	public void TwoSkinsTakenWithinASecondAndAHalfBothLeaveTheWorld()
+	{
+		PlayLevel();
+		BHAnimalsLogic[] deer = Animals();
+		foreach (BHAnimalsLogic d in deer) Kill(d);
+		foreach (BHAnimalsLogic d in deer) TakeSkin(d, 0.5f);
+		Host.Run(2f);
+		Assert.Equal(deer.Length, BHBagControll.instance.items);
+		Assert.All(deer, d => Assert.False(d));
+	}
+
+	[Fact]
+	public void ASkinRefusedByAFullBackpackIsTakenOnceTheCarHasEmptiedIt()
+	{
+		PlayLevel();
+		BHBagControll.instance.items = 3f;
+		BHAnimalsLogic deer = Animals()[0];
+		Kill(deer);
+		TakeSkin(deer, 0.5f);
+		EnterDoor("BackDoor");
+		Player.position = Vector3.zero;
+		Host.Run(4.5f);
+		TakeSkin(deer, 2f);
+		Assert.Equal(1f, BHBagControll.instance.items);
+		Assert.False(deer);
+	}
+
+	[Fact]
+	public void RestartWhileASkinGoesIntoTheBackpackLeavesThePlayerFreeToWalk()
+	{
+		PlayLevel();
+		BHAnimalsLogic deer = Animals()[0];
+		Kill(deer);
+		TakeSkin(deer, 0.5f);
+		Assert.Equal(W.State.addToBackpack, W.state);
+		Host.Press(KeyCode.Escape);
+		Host.Step();
+		Click("RestartButton", 1f);
+		Program.Play("walk LeftDoor");
+		Assert.InRange(Vector3.Distance(Player.position, Find("LeftDoor").transform.position), 0f, 3f);
 	}
 }

@@ -362,6 +362,19 @@ public class LevelMenuTests : GameTest
 	}
 
 	[Fact]
+	public void NextLevelRefusedAtNoEnergyKeepsTheMissionForTheRestart()
+	{
+		PlayMission(0);
+		BHGameLogics.instance.OnWon();
+		PlayerPrefs.SetInt("energy", 0);
+		Click("NextLevelButton");
+		PlayerPrefs.SetInt("energy", 1);
+		Reloads(() => Click("RestartButton"));
+		Assert.Equal(0, BraviLinetting.ThisLevel);
+		Assert.Equal(LevelScene.StarKeys[0], BraviLinetting.GetStarsName());
+	}
+
+	[Fact]
 	public void NextLevelAfterTheFifthMissionGoesToTheMainMenu()
 	{
 		foreach (string key in LevelScene.StarKeys.Take(4)) PlayerPrefs.SetInt(key, 3);

@@ -338,6 +338,20 @@ public class MenuTests : GameTest
 		Assert.Equal(new[] { 0.8f, 0.3f, 0.5f }, effects.Append(v.musicSource).Select(s => s.volume));
 	}
 
+	[Fact]
+	public void WeaponsStay40DbDownDuringTheBulletCamera()
+	{
+		PlayerPrefsHelper.SetFloat("soundVolume", 0.5f);
+		PlayLevel();
+		VolumeControll v = AddVolumeControll();
+		BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.action);
+		Host.Step();
+		Assert.Equal(-40f, Db(v, "WeaponValue"));
+		BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.normal);
+		Host.Step();
+		Assert.Equal(-20f, Db(v, "WeaponValue"));
+	}
+
 	static SwitchControls AddSwitchControls()
 	{
 		SwitchControls c = null;
