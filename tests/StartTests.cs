@@ -20,6 +20,19 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void AShotIntoTheForestGroundIsAMissThatLeavesAHoleAndEndsTheAccuracyStreak()
+	{
+		PlayLevel();
+		AchivementsControll.instance.Event("accuracy", 2);
+		Find("FPSCamera").transform.LookAt(new Vector3(0f, 0f, 10f));
+		Host.Step();
+		GunHanddle.instance.Shoot();
+		Host.Run(1f);
+		Assert.NotNull(GameObject.Find("ParticleHit(Clone)"));
+		Assert.Equal(0f, PlayerPrefs.GetFloat("accuracy"));
+	}
+
+	[Fact]
 	public void WeaponBoughtInTheMenuIsKeptAfterAReadBackFromTheFile()
 	{
 		Load(GameScenes.Menu);
