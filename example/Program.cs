@@ -158,6 +158,8 @@ public static class Program
 		string coins = " | coins " + BraviLinetting.Money;
 		if (NGameMenu.Instance && scene != GameScenes.Menu)
 		{
+			if (BHGameLogic.instance)
+				return "[" + scene + "] " + NGameMenu.Instance.State + " | " + BHGameLogic.instance.timerWork.Label.text + " | health " + BHDamageControll.instance.health + coins;
 			string tasks = "";
 			if (BHGameLogics.instance)
 				tasks = string.Join(", ", BHGameLogics.instance.missionSlot.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
@@ -165,8 +167,6 @@ public static class Program
 			string bag = BHBagControll.instance ? " | backpack " + BHBagControll.instance.items + "/" + BHBagControll.instance.slots : "";
 			if (BHDogControll.instance) bag += " | dog " + BHDogControll.instance.state;
 			if (UnityEngine.Object.FindObjectOfType<CageBih>()) bag += " | cage placed";
-			if (BHGameLogic.instance)
-				return "[" + scene + "] " + NGameMenu.Instance.State + " | " + BHGameLogic.instance.timerWork.Label.text + " | health " + BHDamageControll.instance.health + coins;
 			return "[" + scene + "] " + NGameMenu.Instance.State + " | tasks: " + tasks + " | animals alive " + animals + bag + coins;
 		}
 		if (TemplateMenuUI.Instance)

@@ -135,10 +135,4 @@ public class BHBagControll : MonoBehaviour
             BagDoneMassage.SetActive(enable);
         }
     }
-    IEnumerator DestroyObject(GameObject obj , float delay)
-    {
-       
-        yield return new WaitForSeconds(delay);
-        Destroy(obj);
-    }
 }
