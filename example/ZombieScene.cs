@@ -11,6 +11,8 @@ using static SceneParts;
 /// win and loss panels. The mode, its count and its reward come from the saved prefs (TypeLevel:
 /// 0 survive for a time, 1 kill a number; ParameterLevel: the seconds or the kills; winMoney), as the
 /// game's mode menu saves them; zombies come only once the tutorial is done (tutorial = 1).
+/// A zombie stops in front of the player and bites; at 0 health the level is lost. Buttons: the hunt's
+/// on-screen controls (FireButton, ReloadButton, ZoomButton). Places for `walk`: Med, Ammo.
 /// </summary>
 public static class ZombieScene
 {
@@ -19,6 +21,12 @@ public static class ZombieScene
 	public static void MakePrefabs()
 	{
 		zombie = MakeZombie();
+		// The zombie's controller: each attack trigger plays its clip, whose event at the hit frame bites.
+		foreach (string attack in new[] { "attack1", "attack2" })
+		{
+			Animator.SetTriggerState(attack, attack);
+			Animator.SetStateEvent(attack, 0.5f, "PlayerDamage");
+		}
 	}
 
 	public static void Build()
@@ -37,7 +45,8 @@ public static class ZombieScene
 		menu.BannerSetter = menu.gameObject.AddComponent<BannerSetup>();
 		menu.BannerSetter.menuWidget = Part("Banner", root).transform;
 		menu.pauseButton = Part("PauseButton", root);
-		menu.controlWidget = Part("Controls", root);
+		(menu.controlWidget = Part("Controls", root)).AddComponent<BHLogicLoader>();
+		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		menu.notifyWidget = Part("Notify", root);
 		Transform win = (menu.winPanel = Part("WinPanel", root)).transform;
 		menu.lossLabel = Part("LossPanel", root);
@@ -81,7 +90,7 @@ public static class ZombieScene
 			bonus.tag = tag;
 			bonus.AddComponent<HBBonus>().ActiveTime = 3f;
 			SphereCollider area = bonus.AddComponent<SphereCollider>();
-			(area.isTrigger, area.center) = (true, Vector3.up);
+			(area.isTrigger, area.center, area.radius) = (true, Vector3.up, 1.5f);
 		}
 	}
 
@@ -90,6 +99,7 @@ public static class ZombieScene
 		GameObject root = Host.Prefab("Zombie");
 		ZombieControl z = root.AddComponent<ZombieControl>();
 		(z.agent = root.AddComponent<NavMeshAgent>()).speed = 2f;
+		z.agent.stoppingDistance = 1.5f;
 		z.AC = root.AddComponent<BHAnimalsAnimatorController>();
 		z.AC.agent = z.agent;
 		z.AC.animator = root.AddComponent<Animator>();

@@ -59,21 +59,29 @@ public class ZombieAndTutorialTests : GameTest
 		Assert.Equal(3, Logic.enemyScene.Count);
 	}
 
-	[Fact]
-	public void ZombieChasesThePlayerAndAttacksWithinReach()
+	/// <summary>Runs frames until the player's health changes, as a bite lands (at most 10 s).</summary>
+	static void RunUntilBitten()
 	{
-		PlayZombies(0, 90);
-		ZombieControl z = Zombie();
-		Animator anim = z.AC.animator;
-		Host.Run(1f);
-		Assert.True(z.transform.position.z < 9f && anim.GetFloat("Speed") > 0.5f);
-		Assert.False(anim.GetBool("attack1") || anim.GetBool("attack2"));
-		Host.Run(4f);
-		Assert.True(z.transform.position.magnitude < 1f && (anim.GetBool("attack1") || anim.GetBool("attack2")));
+		float health = Health.health;
+		for (float t = 0f; t < 10f && Health.health == health; t += Host.FrameTime) Host.Step();
 	}
 
 	[Fact]
-	public void AttackTakesPowerAttackOffTheHealthWithBarColourAndHurtSoundAtMostOnceASecond()
+	public void ZombieChasesStopsInFrontOfThePlayerBitesAndCanBeShotThere()
+	{
+		PlayZombies(1, 12);
+		ZombieControl z = Zombie();
+		Host.Run(1f);
+		Assert.True(z.transform.position.z < 9f && z.AC.animator.GetFloat("Speed") > 0.5f);
+		RunUntilBitten();
+		float distance = Vector3.Distance(z.transform.position, Find("Player").transform.position);
+		Assert.True(Health.health == 90f && distance > 1f && distance < 2f, "health " + Health.health + " at " + distance + " m");
+		Assert.Null(Program.Play("shoot"));
+		Assert.Equal("1/12", Text("TimerLabel"));
+	}
+
+	[Fact]
+	public void BiteTakesPowerAttackOffTheHealthWithBarColourAndHurtSoundAtMostOnceASecond()
 	{
 		PlayZombies(0, 90);
 		ZombieControl z = Zombie();
@@ -81,18 +89,14 @@ public class ZombieAndTutorialTests : GameTest
 		z.PlayerDamage();
 		Assert.Equal(100f, Health.health);
 
-		z.transform.position = new Vector3(0f, 0f, 1f);
-		Host.Step();
-		z.PlayerDamage();
+		RunUntilBitten();
 		Assert.Equal((90f, 0.9f, 1f), (Health.health, Health.healthBar.value, Health.damage.alpha));
 		Assert.Equal(Health.healthBarGradient.Evaluate(0.9f), Health.healthBarForeground.color);
-		Host.Run(0.5f);
 		z.PlayerDamage();
 		Assert.Equal(80f, Health.health);
 		Assert.Single(Sounds(Health), "hurt");
-		Host.Run(1f);
-		z.PlayerDamage();
-		Assert.Equal(2, Sounds(Health).Count(s => s == "hurt"));
+		RunUntilBitten();
+		Assert.Equal((70f, 2), (Health.health, Sounds(Health).Count(s => s == "hurt")));
 		Assert.Contains("bite", Sounds(z));
 	}
 
@@ -160,9 +164,7 @@ public class ZombieAndTutorialTests : GameTest
 		PlayZombies(1, 12);
 		ZombieControl z = Zombie();
 		z.PowerAttack = 100;
-		z.transform.position = new Vector3(0f, 0f, 1f);
-		Host.Run(1f);
-		z.PlayerDamage();
+		RunUntilBitten();
 		Assert.True(Logic.gameEnd);
 		z.PlayerDamage();
 		Assert.Equal(0f, Health.health);
@@ -189,6 +191,22 @@ public class ZombieAndTutorialTests : GameTest
 		Assert.False(med.activeSelf);
 		Host.Run(0.4f);
 		Assert.True(med.activeSelf && ammo.activeSelf);
+	}
+
+	[Fact]
+	public void WalkingOntoMedAndAmmoTakesThemAndTheOnScreenFireAndReloadButtonsWork()
+	{
+		PlayZombies(1, 12);
+		WeaponController rifle = Find("Player").GetComponentInChildren<WeaponController>();
+		Click("FireButton", 2f);
+		Click("ReloadButton", 2.5f);
+		Assert.Equal((5, 19), (rifle.ammo.ammo, rifle.ammo.ClipSize));
+		GameObject med = Find("Med"), ammo = Find("Ammo");
+		Health.SetHealth(30f);
+		Assert.Null(Program.Play("walk Med"));
+		Assert.Equal(100f, Health.health);
+		Assert.Null(Program.Play("walk Ammo"));
+		Assert.False(med.activeSelf || ammo.activeSelf);
 	}
 
 	[Fact]

@@ -30,8 +30,12 @@ namespace UnityEngine
         {
             Data(state, true).events.Add((normalizedTime, function));
         }
-        /// <summary>Forgets every state length and event (Host.Reset calls it).</summary>
-        internal static void Reset() { states.Clear(); }
+        static readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+        /// <summary>Host API: a transition of every animator's controller: setting the trigger uses it up
+        /// and plays the state from its start.</summary>
+        public static void SetTriggerState(string trigger, string state) { transitions[trigger] = state; }
+        /// <summary>Forgets every state length, event and transition (Host.Reset calls it).</summary>
+        internal static void Reset() { states.Clear(); transitions.Clear(); }
 
         static StateData Data(string state, bool create)
         {
@@ -57,8 +61,9 @@ namespace UnityEngine
         public float GetFloat(string name) { return Floats.TryGetValue(name, out float v) ? v : 0f; }
         public void SetBool(string name, bool value) { Bools[name] = value; }
         public bool GetBool(string name) { return Bools.TryGetValue(name, out bool v) && v; }
-        /// <summary>Sets the trigger; with no state machine to use it up, it stays set (GetBool reads it).</summary>
-        public void SetTrigger(string name) { Bools[name] = true; }
+        /// <summary>Sets the trigger. One with a transition (SetTriggerState) is used up and plays its state;
+        /// with no state machine to use it up, it stays set (GetBool reads it).</summary>
+        public void SetTrigger(string name) { if (transitions.TryGetValue(name, out string state)) Play(state, -1, 0f); else Bools[name] = true; }
 
         /// <summary>Switches to the state at the next update. With no normalizedTime given, a state that
         /// is already playing keeps its time and another starts from 0.</summary>
