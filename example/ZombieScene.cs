@@ -37,6 +37,8 @@ public static class ZombieScene
 		death.camera = player.transform.Find("CameraRig");
 		death.WeaponCamera = player.GetComponentsInChildren<Camera>().First(c => c.name == "WeaponCamera");
 		death.FPS = player.GetComponent<FPSController>();
+		// At death the camera rolls onto its side, 1 degree a frame (80 frames, about 1.3 s).
+		(death.rotation, death.speed) = (new Vector3(0f, 0f, 80f), 1f);
 
 		NGameMenu menu = new GameObject("GameMenu").AddComponent<NGameMenu>();
 		Transform root = (menu.TemplateRoot = new GameObject("UI Root").AddComponent<UIRoot>()).transform;

@@ -173,6 +173,7 @@ public class ZombieAndTutorialTests : GameTest
 		Host.Run(2.6f);
 		Assert.Equal(NGameMenu.NGameMenuState.Loss, State);
 		Assert.Equal(("0/12", false, 0), (Text("LossLabel"), Logic.death.FPS.enabled, BraviLinetting.Money));
+		Assert.Equal(80f, Find("CameraRig").transform.localEulerAngles.z, 1);
 	}
 
 	[Fact]
