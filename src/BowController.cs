@@ -95,6 +95,8 @@ public class BowController : Weapon
     {
         FPSmotor = GetComponentInParent<FPSController>();
         animator = GetComponentInChildren<Animator>();
+        positionTemp = transform.localPosition;
+        rotationTemp = transform.localRotation;
         // These objects are looked up by exact name; if either name is missing, GetComponent
         // throws here.
         WeaponCamera = GameObject.Find("WeaponCamera").GetComponent<Camera>();
@@ -176,8 +178,8 @@ public class BowController : Weapon
         {
             if (Zooming)
             {
-                FPSmotor.sensitivityXMult = MouseSensitive;
-                FPSmotor.sensitivityYMult = MouseSensitive;
+                FPSmotor.sensitivityXMult = MouseSensitiveZoom;
+                FPSmotor.sensitivityYMult = MouseSensitiveZoom;
                 // Noise follows Zooming every frame, overriding what OnShot set.
                 FPSmotor.Noise = true;
             }

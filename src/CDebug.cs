@@ -31,21 +31,21 @@ public static class CDebug
 	}
 
 	/// <summary>
-	/// default(Color) is transparent black, so lines drawn without a color argument are invisible.
+	/// Lines drawn without a color argument are white, as Debug draws them.
 	/// </summary>
-	public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0.0f, bool depthTest = false)
+	public static void DrawLine(Vector3 start, Vector3 end, Color? color = null, float duration = 0.0f, bool depthTest = false)
 	{
 		if(Debug.isDebugBuild)
 		{
-			Debug.DrawLine(start,end,color,duration, depthTest);
+			Debug.DrawLine(start,end,color ?? Color.white,duration, depthTest);
 		}
 	}
 
-	public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0.0f, bool depthTest = false)
+	public static void DrawRay(Vector3 start, Vector3 dir, Color? color = null, float duration = 0.0f, bool depthTest = false)
 	{
 		if(Debug.isDebugBuild)
 		{
-			Debug.DrawRay(start,dir,color,duration, depthTest);
+			Debug.DrawRay(start,dir,color ?? Color.white,duration, depthTest);
 		}
 	}
 

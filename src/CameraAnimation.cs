@@ -30,6 +30,8 @@ public class CameraAnimation : MonoBehaviour {
         if (animator.enabled) animator.enabled = false;
     }
 
+    void OnDestroy() { BHWeaponEventAggregator.stateEvent.RemoveListener(SwichAnimation); }
+
     public void SwichAnimation(BHWeaponEventAggregator.State state)
     {
         if (state == BHWeaponEventAggregator.State.addToBackpack)
@@ -82,6 +84,8 @@ public class CameraAnimation : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         animator.Play(animationName);
         StartCoroutine(SoundPlay());
+        // Play takes effect on the animator's next update, so the new clip's length is read a frame later.
+        yield return null;
         yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
         // Invoked by name; renaming Animator silently breaks the switch-off.
         this.Invoke("Animator", 2);

@@ -61,8 +61,8 @@ public class HideController : MonoBehaviour
 			for (int i = 0; i < masSign.Length; i++)
 			{
 				Vector3 targetPos = tPlayer.position - masSign[i].gameObject.transform.position;
-				// Compares squared distance with 20, so the trigger range is about 4.5 units.
-				isWait = (targetPos.sqrMagnitude > maxDist);
+				// Squared distance against squared maxDist: the player comes within 20 units.
+				isWait = (targetPos.sqrMagnitude > maxDist * maxDist);
 				if (!isWait)
 					break;
 			}

@@ -36,8 +36,7 @@ public class PickUpEvents : MonoBehaviour
     public static Backpack FreeBackpack = new Backpack();
 
     /// <summary>
-    /// Static events outlive the scene, and these listeners are never removed, so they pile up if
-    /// the object is created again.
+    /// Static events outlive the scene, so these listeners are removed again in OnDestroy.
     /// </summary>
     void Awake()
     {
@@ -45,6 +44,14 @@ public class PickUpEvents : MonoBehaviour
         BackDoorEvent.AddListener(BackDoor);
         ShowLeftDoorHUD.AddListener(ShowLeftHUD);
         ShowBackDoorHUD.AddListener(ShowBackHUD);
+    }
+
+    void OnDestroy()
+    {
+        leftDoorEvent.RemoveListener(LeftDoor);
+        BackDoorEvent.RemoveListener(BackDoor);
+        ShowLeftDoorHUD.RemoveListener(ShowLeftHUD);
+        ShowBackDoorHUD.RemoveListener(ShowBackHUD);
     }
 
 

@@ -30,6 +30,7 @@ public partial class Useable : MonoBehaviour {
     public UnityEvent onUse;
 
 	bool k;
+	int eFrame = -1;
 
 	void Awake()
 	{
@@ -58,9 +59,11 @@ public partial class Useable : MonoBehaviour {
                             OnIconClick();
                         }
                     }
-                    // E triggers use even when the icon could not be placed on screen.
-                    if (Input.GetKeyDown(KeyCode.E))
+                    // E triggers use even when the icon could not be placed on screen; once a frame,
+                    // as OnGUI runs several times a frame while the key stays down.
+                    if (Input.GetKeyDown(KeyCode.E) && eFrame != Time.frameCount)
                     {
+                        eFrame = Time.frameCount;
                         OnIconClick();
                     }
                 }

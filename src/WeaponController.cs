@@ -146,6 +146,13 @@ public class WeaponController : Weapon
         boltTime = 0;
     }
 
+    // The rest pose FixedUpdate eases back to, kept before any SetActive moves the weapon.
+    void Awake()
+    {
+        positionTemp = transform.localPosition;
+        rotationTemp = transform.localRotation;
+    }
+
     void Start()
     {
         FPSmotor = GetComponentInParent<FPSController>();

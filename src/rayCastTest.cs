@@ -11,6 +11,6 @@ public class rayCastTest : MonoBehaviour
 		NavMeshHit myHit;
 
 		// The results are not used.
-		bool isCasting = NavMesh.Raycast(transform.position, Vector3.down,out myHit, NavMesh.AllAreas);
+		bool isCasting = NavMesh.Raycast(transform.position, transform.position + Vector3.down,out myHit, NavMesh.AllAreas);
 	}
 }

@@ -57,7 +57,7 @@ public class HuntTests : GameTest
 	void Arm()
 	{
 		GunHanddle hands = UnityEngine.Object.FindObjectOfType<GunHanddle>();
-		GameObject b = Child("Bow", hands.GetComponentsInChildren<Camera>().First(c => c.name == "FPSCamera").gameObject);
+		GameObject b = Child("Bow", hands.GetComponentsInChildren<Camera>().First(c => c.name == "FPSCamera").gameObject, new Vector3(0.2f, -0.2f, 0.4f));
 		bow = b.AddComponent<BowController>();
 		Add<Animator>(b, "BowModel");
 		bow.arrow = Child("Arrow", b);
@@ -205,6 +205,14 @@ public class HuntTests : GameTest
 		Assert.Equal("5 / 0", Ammo);
 		Assert.Equal(G.idle, rifle.state);
 		Assert.Equal(2, rifle.audio.audioSource.Played.Count(c => c == model.reload));
+	}
+
+	[Theory, InlineData(0, 0.5f), InlineData(1, 0.4f)]
+	public void TheWeaponInHandEasesBackToItsOwnRestPose(int gun, float restZ)
+	{
+		PlayArmed(gun);
+		Host.Run(2f);
+		Assert.InRange(GunHanddle.instance.guns[gun].transform.localPosition.z, restZ - 0.01f, restZ + 0.01f);
 	}
 
 	[Fact]
