@@ -111,7 +111,7 @@ public static class ZombieScene
 		body.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1.6f, 0.3f);
 		body.AddComponent<Hit_Normal>();
 		body.AddComponent<Rigidbody>().isKinematic = true;
-		z.audio = new ZombieControl.Audio { source = root.AddComponent<AudioSource>(), damage = new[] { Clip("fall", 0.1f) }, death = new[] { Clip("pain", 0.1f) }, attack = new[] { Clip("bite", 0.1f) } };
+		z.audio = new ZombieControl.Audio { source = root.AddComponent<AudioSource>(), damage = new[] { Clip("pain", 0.1f) }, death = new[] { Clip("fall", 0.1f) }, attack = new[] { Clip("bite", 0.1f) } };
 		// Reach about 2 m, sight 20 m, left behind past 30 m (the settings are compared with squared lengths / 10).
 		(z.attackDistance, z.seeDistance, z.deathDistance, z.PowerAttack, z.Health) = (0.4f, 40f, 90f, 10, 100f);
 		return root;

@@ -27,7 +27,7 @@ public class BHAnimalTrigger : MonoBehaviour
 
     public void PickUp()
     {
-        if (animalsLogic is BHMonster) CageCreater.StatPickUpSkin();
+        if (animalsLogic is BHMonster && BHBagControll.instance.items < BHBagControll.instance.slots) CageCreater.StatPickUpSkin();
         BHBagControll.instance.AddToBackpack(animalsLogic); 
     }
 } 

@@ -208,6 +208,7 @@ public class BHBear : BHAnimalsLogic
             GetComponentInChildren<NavMeshObstacle>().enabled = true;
             agent.enabled = false;
             this.enabled = false;
+            CancelInvoke("Danger");
 
             if (!death)
             {
@@ -251,8 +252,7 @@ public class BHBear : BHAnimalsLogic
 
             SetStatistic();
         }
-        // AchivementsControll.instance is checked only after it is used here.
-        if (BH_Danger.instance != null && !BH_Danger.instance.Danger)
+        if (BH_Danger.instance != null && !BH_Danger.instance.Danger && AchivementsControll.instance != null)
         {
             AchivementsControll.instance.Event("danger", 1);
         }

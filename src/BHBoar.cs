@@ -161,6 +161,7 @@ public class BHBoar : BHAnimalsLogic
             GetComponentInChildren<NavMeshObstacle>().enabled = true;
             agent.enabled = false;
             this.enabled = false;
+            CancelInvoke("Danger");
 
             if (!death)
             {
@@ -207,7 +208,7 @@ public class BHBoar : BHAnimalsLogic
 
             SetStatistic();
         }
-        if (BH_Danger.instance != null && !BH_Danger.instance.Danger)
+        if (BH_Danger.instance != null && !BH_Danger.instance.Danger && AchivementsControll.instance != null)
         {
             AchivementsControll.instance.Event("danger", 1);
         }

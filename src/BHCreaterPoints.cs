@@ -29,7 +29,7 @@ public class BHCreaterPoints : MonoBehaviour
         {
             print("1");
             // A new object is made every pass; those whose downward ray misses or hits something
-            // other than ground are destroyed.
+            // other than ground, and the one of the last pass, are destroyed.
             GameObject g = new GameObject("Cool GameObject made from Code");
             g.transform.parent = objToSpawn.transform;
             if (x < side)
@@ -47,7 +47,7 @@ public class BHCreaterPoints : MonoBehaviour
             }
             g.transform.position = new Vector3(x, y, z);
             ray = new Ray(g.transform.position, -g.transform.up);
-            if (Physics.Raycast(g.transform.position, -g.transform.up, out hit))
+            if (generate && Physics.Raycast(g.transform.position, -g.transform.up, out hit))
             {
                 if (hit.collider.tag == "ground")
                 {

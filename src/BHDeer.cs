@@ -158,6 +158,7 @@ public class BHDeer : BHAnimalsLogic
             GetComponentInChildren<NavMeshObstacle>().enabled = true;
             agent.enabled = false;
             this.enabled = false;
+            CancelInvoke("Danger");
 
             if (!death)
             {
@@ -205,7 +206,7 @@ public class BHDeer : BHAnimalsLogic
 
             SetStatistic();
         }
-        if (BH_Danger.instance != null && !BH_Danger.instance.Danger)
+        if (BH_Danger.instance != null && !BH_Danger.instance.Danger && AchivementsControll.instance != null)
         {
             AchivementsControll.instance.Event("danger", 1);
         }

@@ -176,6 +176,7 @@ public class BHFox : BHAnimalsLogic
 			GetComponentInChildren<NavMeshObstacle>().enabled = true;
 			agent.enabled = false;
 			enabled = false;
+			CancelInvoke ("Danger");
 			
 			// Score is added only once per fox.
 			if (!death) 
@@ -214,7 +215,7 @@ public class BHFox : BHAnimalsLogic
 			SetStatistic();
 		}
 		
-		if(BH_Danger.instance != null && !BH_Danger.instance.Danger)
+		if(BH_Danger.instance != null && !BH_Danger.instance.Danger && AchivementsControll.instance != null)
 		{
 			AchivementsControll.instance.Event ("danger",1);
 		}

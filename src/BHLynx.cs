@@ -96,8 +96,9 @@ public class BHLynx : BHAnimalsLogic
     public override void Danger()
     {
         // Escape is included, so a fleeing lynx that senses the player turns and fights; it picks
-        // Attack or AttackAnimals with equal odds.
-        if (state == State.Normal || state == State.Damage || state == State.Escape)
+        // Attack or AttackAnimals with equal odds. Master does not drive AttackAnimals, so that
+        // state picks again the next time the lynx senses danger.
+        if (state == State.Normal || state == State.Damage || state == State.Escape || state == State.AttackAnimals)
         {
             int rand = Random.Range(0, 2);
             state = rand == 0 ? State.Attack : State.AttackAnimals;
@@ -224,6 +225,7 @@ public class BHLynx : BHAnimalsLogic
             GetComponentInChildren<NavMeshObstacle>().enabled = true;
             this.agent.enabled = false;
             this.enabled = false;
+            CancelInvoke("Danger");
 
             // The death flag keeps scoring and removal from the dog's target list to a single
             // time.
@@ -276,7 +278,7 @@ public class BHLynx : BHAnimalsLogic
         }
 
         // Runs on every call, even after death, so repeated calls report the achievements again.
-        if (BH_Danger.instance != null && !BH_Danger.instance.Danger)
+        if (BH_Danger.instance != null && !BH_Danger.instance.Danger && AchivementsControll.instance != null)
         {
             AchivementsControll.instance.Event("danger", 1);
         }

@@ -223,6 +223,7 @@ public class BHMonster : BHAnimalsLogic
             GetComponentInChildren<NavMeshObstacle>().enabled = true;
             agent.enabled = false;
             enabled = false;
+            CancelInvoke("Danger");
             if (!death)
             {
                 if (BHDogControll.instance)
@@ -260,11 +261,11 @@ public class BHMonster : BHAnimalsLogic
             SetStatistic();
             if (actionDeath != null) { actionDeath(); }
         }
-        if (!BH_Danger.instance.Danger)
+        if (!BH_Danger.instance.Danger && AchivementsControll.instance != null)
         {
             AchivementsControll.instance.Event("danger", 1);
         }
-        AchivementsControll.instance.Event(gameObject.name, 1);
+        if (AchivementsControll.instance != null) { AchivementsControll.instance.Event(gameObject.name, 1); }
     }
     #endregion
 

@@ -18,9 +18,8 @@ public class BHPoints : MonoBehaviour {
     }
     
     public Transform GetPoints(Transform target, float distance) {
-        // The search point is target.forward times distance, which ignores the target's position,
-        // so it is measured from the world origin.
-        var pos = target.forward * distance;
+        // The search point lies distance ahead of the target.
+        var pos = target.position + target.forward * distance;
         Transform _point = null;
         DistancePoint = 1000000;
 
@@ -30,14 +29,13 @@ public class BHPoints : MonoBehaviour {
             if (dist2 < DistancePoint) {
                 DistancePoint = dist2;
                 _point = points[i];
-                // Removing inside a forward loop skips the next element, and each closer match
-                // taken is lost from the pool, not just the final pick.
-                points.Remove(_point);
             }
         }
+        // Only the nearest point is taken out of the pool.
+        points.Remove(_point);
 
         if (_point == null) {
-            // With an empty list Random.Range(0, 0) returns 0 and points[0] throws.
+            // With an empty list GetRandomPoint returns null.
             _point = GetRandomPoint();
         }
 
@@ -49,6 +47,7 @@ public class BHPoints : MonoBehaviour {
     }
 
     public Transform GetRandomPoint() {
+        if (points.Count == 0) return null;
         int i = Random.Range(0, points.Count);
         Transform _point = points[i];
         return _point;

@@ -3,7 +3,7 @@ using UnityEngine.AI;
 
 /// <summary>
 /// Wolf predator with the same state machine as the lynx, but it only senses the player while
-/// wandering and does not turn from Escape to Attack.
+/// wandering or in AttackAnimals and does not turn from Escape to Attack.
 /// </summary>
 public class BHWolf : BHAnimalsLogic
 {
@@ -129,8 +129,9 @@ public class BHWolf : BHAnimalsLogic
 
     public override void Danger()
     {
-        // Escape is left out, so a fleeing wolf keeps fleeing while Danger is called.
-        if (state == State.Normal || state == State.Damage)
+        // Escape is left out, so a fleeing wolf keeps fleeing while Danger is called. Master does
+        // not drive AttackAnimals, so that state picks again.
+        if (state == State.Normal || state == State.Damage || state == State.AttackAnimals)
         {
             int rand = Random.Range(0, 2);
             state = rand == 0 ? State.Attack : State.AttackAnimals;
@@ -153,9 +154,9 @@ public class BHWolf : BHAnimalsLogic
     {
         vect = player.transform.position - agent.transform.position;
         float dist = vect.sqrMagnitude;
-        // Only reacts while in the Normal state; seeDistance is squared-scaled, so 4 means 20
-        // units.
-        if (dist < seeDistance * 100 && state == State.Normal)
+        // Only reacts in the Normal or AttackAnimals state; seeDistance is squared-scaled, so 4
+        // means 20 units.
+        if (dist < seeDistance * 100 && (state == State.Normal || state == State.AttackAnimals))
         {
             Danger();
         }
@@ -246,6 +247,7 @@ public class BHWolf : BHAnimalsLogic
             GetComponentInChildren<NavMeshObstacle>().enabled = true;
             this.agent.enabled = false;
             this.enabled = false;
+            CancelInvoke("Danger");
 
             if (!death)
             {
@@ -294,7 +296,7 @@ public class BHWolf : BHAnimalsLogic
 
         // Runs on every call, even when the sequence is skipped, so achievements can be reported
         // again.
-        if (BH_Danger.instance != null && !BH_Danger.instance.Danger)
+        if (BH_Danger.instance != null && !BH_Danger.instance.Danger && AchivementsControll.instance != null)
         {
             AchivementsControll.instance.Event("danger", 1);
         }

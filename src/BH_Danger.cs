@@ -88,11 +88,13 @@ public class BH_Danger : MonoBehaviour
 
     public void SetDanger(bool value, Transform dan)
     {
-        // A call with the current target is ignored, value included.
+        // A call with the current target is ignored, value included. A danger ended here resets
+        // the timer for the next danger, as a timed-out one does.
         if (dan != target)
         {
             Danger = value;
             target = dan;
+            if (!value) timeDanger = 10;
         }
     }
 

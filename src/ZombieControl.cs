@@ -174,8 +174,8 @@ public class ZombieControl : MonoBehaviour
         // A pain sound plays at most once every 2 s of living time.
         if (ZombieDamageTime > 2.0f)
         {
-            int random = UnityEngine.Random.Range(0, audio.death.Length);
-            StartCoroutine(PlayAudio(audio.death[random], 0.1f));
+            int random = UnityEngine.Random.Range(0, audio.damage.Length);
+            StartCoroutine(PlayAudio(audio.damage[random], 0.1f));
             ZombieDamageTime = 0;
         }
     }
@@ -190,8 +190,8 @@ public class ZombieControl : MonoBehaviour
             BHGameLogic.instance.RemoveEnemy(gameObject);
             zombieState = ZombieState.Death;
             
-            int random = UnityEngine.Random.Range(0, audio.damage.Length);
-            StartCoroutine(PlayAudio(audio.damage[random], 0.1f));
+            int random = UnityEngine.Random.Range(0, audio.death.Length);
+            StartCoroutine(PlayAudio(audio.death[random], 0.1f));
             death = true;
         }
     }

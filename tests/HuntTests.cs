@@ -383,6 +383,62 @@ public class HuntTests : GameTest
 		}
 	}
 
+	/// <summary>One animal of each kind, far from the player, heading for a waypoint.</summary>
+	static BHAnimalsLogic[] EveryKind()
+	{
+		var at = new Vector3(60f, 0f, 60f);
+		BHAnimalsLogic[] all = { Deer(at), Animal<BHBoar>(at), Animal<BHFox>(at), Animal<BHBear>(at), Animal<BHWolf>(at), Animal<BHLynx>(at), Animal<BHMonster>(at) };
+		foreach (BHAnimalsLogic a in all) a.target = BHPoints.instance.points[0];
+		Host.Step();
+		return all;
+	}
+
+	[Fact]
+	public void AnAnimalHitAndKilledWithinTwoSecondsKeepsItsAgentOff()
+	{
+		PlayLevel();
+		BHAnimalsLogic[] all = EveryKind();
+		foreach (BHAnimalsLogic a in all) a.OnHit(new RaycastHit(), Vector3.forward, 10f, false);
+		Host.Run(1f);
+		foreach (BHAnimalsLogic a in all) Kill(a);
+		Host.Run(1.5f);
+		Assert.All(all, a => Assert.False(a.agent.enabled, a.name));
+	}
+
+	[Fact]
+	public void AnimalsDieInALevelWithoutTheAchievementsController()
+	{
+		PlayLevel();
+		UnityEngine.Object.Destroy(AchivementsControll.instance.gameObject);
+		AchivementsControll.instance = null;
+		BHAnimalsLogic[] all = EveryKind();
+		foreach (BHAnimalsLogic a in all) Kill(a);
+		Assert.All(all, a => Assert.Equal(S.Death, a.state));
+	}
+
+	[Fact]
+	public void LynxAndWolfThatPickedAttackAnimalsTurnOnThePlayerInSight()
+	{
+		PlayLevel();
+		BHAnimalsLogic[] cats = { Animal<BHLynx>(new Vector3(15f, 0f, 0f), 4f), Animal<BHWolf>(new Vector3(-15f, 0f, 0f), 4f) };
+		Host.Step();
+		foreach (BHAnimalsLogic a in cats) a.state = S.AttackAnimals;
+		Host.Run(0.5f);
+		Assert.All(cats, a => Assert.Equal(S.Attack, a.state));
+	}
+
+	[Fact]
+	public void GetPointsTakesTheWaypointNearestTheSpotAheadOfTheTargetAndNoneOnceAllAreTaken()
+	{
+		PlayLevel();
+		Transform hunter = new GameObject("Hunter").transform;
+		hunter.position = new Vector3(6f, 0f, 40f);
+		Assert.Equal("Point4", BHPoints.instance.GetPoints(hunter, 6f).name);
+		Assert.Equal(4, BHPoints.instance.points.Count);
+		for (int i = 0; i < 4; i++) BHPoints.instance.GetPoints(hunter, 6f);
+		Assert.Null(BHPoints.instance.GetPoints(hunter, 6f));
+	}
+
 	[Fact]
 	public void DangerShowsWhileAnAnimalAttacksAndAfterTenSecondsItGivesUpAndEscapes()
 	{
