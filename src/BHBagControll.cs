@@ -36,6 +36,10 @@ public class BHBagControll : MonoBehaviour
         instance = this;
         PickUpEvents.FreeBackpack.AddListener(FreeBackpack);
     }
+    void OnDestroy()
+    {
+        PickUpEvents.FreeBackpack.RemoveListener(FreeBackpack);
+    }
     void Start ()
     {
         // Three base slots plus the saved upgrade count.

@@ -75,6 +75,10 @@ public class BHGameLogics : MonoBehaviour
 		Initialization();
 		PickUpEvents.leftDoorEvent.AddListener (PickUpDoor);
 	}
+	void OnDestroy()
+	{
+		PickUpEvents.leftDoorEvent.RemoveListener (PickUpDoor);
+	}
 	void Start()
 	{
 		TimerInit();
@@ -110,6 +114,8 @@ public class BHGameLogics : MonoBehaviour
 
 	void Spawn()
 	{
+		if (!BHLevelInfo.instance)
+			return;
 		if (respawns == null)
 			respawns = GameObject.FindGameObjectsWithTag ("Respawn");
 		// Every entry spawns its count copies, each at a random Respawn point nudged by
@@ -126,7 +132,7 @@ public class BHGameLogics : MonoBehaviour
 	}
 	void TrophySpawn()
 	{
-		if (BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].trophyObject.trophyObject) {
+		if (BHLevelInfo.instance && BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].trophyObject.trophyObject) {
 			// Uses the respawns array filled by Spawn; both are queued with Invoke delay 0 in
 			// Spawn then TrophySpawn order, so Spawn runs first.
 			int x = Random.Range (0, respawns.Length);
@@ -169,9 +175,8 @@ public class BHGameLogics : MonoBehaviour
 
 	void Initialization()
 	{
-		// mission is null when BHLevelInfo is absent, and MissionInformaion then reads it right
-		// away.
-		mission = null;
+		// mission has no tasks when BHLevelInfo is absent, so MissionInformaion makes no panels.
+		mission = new Mission();
 		if (BHLevelInfo.instance) {
 			Mission Mis = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission;
 			mission = Mis;
@@ -280,12 +285,17 @@ public class BHGameLogics : MonoBehaviour
 			CanvasGroup Sl = missionPanels [value].gameObject.AddComponent<CanvasGroup> ();
 			float elapsedTime = 0;
 			float alpha = 0;
+			bool checkedMission = false;
 			yield return new WaitForSeconds (3);
 			while (true) {
 				flagImg.fillAmount = Mathf.MoveTowards (0, 1f, elapsedTime / 1f);
 				elapsedTime += Time.deltaTime*Time.timeScale;							
 				if (flagImg.fillAmount == 1) {					
-					CheckComplitedMission ();
+					// The mission is checked once, when the flag is first full, not on every frame
+					// of the fade.
+					if (!checkedMission)
+						CheckComplitedMission ();
+					checkedMission = true;
 					if (Sl != null) {
 						Sl.alpha = Mathf.MoveTowards (1, 0, alpha / 2);
 						alpha += Time.deltaTime*Time.timeScale;
@@ -310,10 +320,11 @@ public class BHGameLogics : MonoBehaviour
 	}
 
 	/// <summary>
-	/// doneProgres counts done, counted, non-additional tasks; it is reset to zero whenever not all
-	/// are done.
+	/// doneProgres counts done, counted, non-additional tasks afresh on each check; it is reset to
+	/// zero whenever not all are done.
 	/// </summary>
 	void CheckComplitedMission(){
+		doneProgres = 0;
 		for(int i=0;i<mission.task.Count;i++){
 			if( (mission.task[i].count>0)&&(mission.task[i].done)&&(!mission.task[i].additionally) ){
 				doneProgres++;

@@ -18,7 +18,7 @@ public class BHLogicLoader : MonoBehaviour {
 		// Clearing offsetMax and resetting the scale stops the inherited transform from shifting
 		// or resizing the loaded UI.
 		levelPrefabs.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-		levelPrefabs.GetComponent<RectTransform>().localScale = new Vector2(1,1);
+		levelPrefabs.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 	}
 	
 	// Update is called once per frame

@@ -43,6 +43,13 @@ public class BHTutorialLevelLogic : MonoBehaviour
 		BHEventAggregator.resourceHarvested.AddListener(GatheringResources);
 	}
 
+	void OnDestroy()
+	{
+		BHEventAggregator.exp.RemoveListener(Exp);
+		BHEventAggregator.coin.RemoveListener(Coin);
+		BHEventAggregator.resourceHarvested.RemoveListener(GatheringResources);
+	}
+
 	void Start () 
 	{
 		if(level == null)
@@ -84,11 +91,12 @@ public class BHTutorialLevelLogic : MonoBehaviour
 
 
 	/// <summary>
-	/// The die argument is ignored; any harvest ends the tutorial.
+	/// The die argument is ignored; the first harvest ends the tutorial, a later one wins no more.
 	/// </summary>
 	public void GatheringResources(GameObject die)
 	{
-		On_Won();
+		if (!win)
+			On_Won();
 		win = true;
     }
 

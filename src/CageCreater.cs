@@ -26,6 +26,7 @@ public class CageCreater : MonoBehaviour {
     }
 
     bool isButtonShow;
+    IEnumerator buttonRoutine;
 
     Image imButton;
     public GameObject objButton;
@@ -140,7 +141,11 @@ public class CageCreater : MonoBehaviour {
     {
         if (!isButtonShow)
         {
-            StartCoroutine(CoroutButton());
+            // A fade still ending its cycle after a hide is stopped, so only one fade runs.
+            if (buttonRoutine != null)
+                StopCoroutine(buttonRoutine);
+            buttonRoutine = CoroutButton();
+            StartCoroutine(buttonRoutine);
         }
     }
 

@@ -469,6 +469,32 @@ public class HuntTests : GameTest
 	}
 
 	[Fact]
+	public void AMissAfterEveryTaskIsDoneUndoesTheNoMissTaskAndTheDoorNoLongerWins()
+	{
+		Load(GameScenes.Menu);
+		BHLevelInfo.instance.location[0].mission[0].mission.task.Add(new Task { key = "miss", count = 1 });
+		PlayLevel();
+		Logic.Scoring("deer", 1);
+		Logic.Scoring("skin", 1);
+		Host.Run(5f);
+		Aim(new Vector3(0f, 0f, 10f));
+		GunHanddle.instance.Shoot();
+		Host.Run(1f);
+		EnterDoor("LeftDoor");
+		Assert.Equal(M.Normal, Menu);
+	}
+
+	[Fact]
+	public void TheForestPlayedWithoutTheMenusLevelDataSetsUpWithoutAnError()
+	{
+		Host.RegisterScene("Bare", () => { LevelScene.Build(); BHLevelInfo.instance = null; });
+		Load(GameScenes.Menu);
+		Load("Bare");
+		Assert.Empty(Tasks);
+		Assert.Empty(Animals());
+	}
+
+	[Fact]
 	public void ClickingADeadAnimalsSkinIconPutsItInTheBackpackScoresSkinAndWalksTheCameraToIt()
 	{
 		PlayLevel();
