@@ -28,6 +28,10 @@ public class BHInfoPanel : MonoBehaviour {
 			backButton[i].onClick.AddListener(() => HideInfoPanel());
 		}
 	}
+	void OnDestroy(){
+		BraviLinetting.ThisChanged -= UpdateInfo;
+		BraviLinetting.MapChanged -= UpdateInfo;
+	}
 	void Start () {
 		UpdateInfo ();
 	}

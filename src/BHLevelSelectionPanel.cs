@@ -25,10 +25,13 @@ public class BHLevelSelectionPanel : MonoBehaviour {
     public Location[] location;
 
     void Awake () {
-        // Subscribed in Awake with no matching unsubscribe, so the handler stays attached to the
-        // static event after this object is destroyed.
+        // Subscribed in Awake and released in OnDestroy.
         BraviLinetting.MapChanged += ShowNextButton;
 	}
+
+    void OnDestroy() {
+        BraviLinetting.MapChanged -= ShowNextButton;
+    }
 
     void Start() {
         // Prefs must be loaded before the lock check, since GetBuyMap and Money read from them.

@@ -50,6 +50,8 @@ public class BHScrollWeaponControll : MonoBehaviour
                 Content.anchoredPosition = new Vector2(-600, offsetY);
                 break;
         }
+        // Until a snap sets it, the chosen slot is the saved gun, so a held touch saves nothing.
+        ChooseIndex = BraviLinetting.Gun;
         panel_1.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         panel_2.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         panel_3.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -132,8 +134,8 @@ public class BHScrollWeaponControll : MonoBehaviour
             }
         }
 
-        // Saves the gun whenever ChooseIndex differs; before the first snap ChooseIndex is 0, so
-        // that value can be written on the first frame.
+        // Saves the gun whenever ChooseIndex differs; before the first snap ChooseIndex is the
+        // saved gun, set in OnEnable.
         if (BraviLinetting.Gun != ChooseIndex)
         {
             BraviLinetting.SetGun(ChooseIndex);

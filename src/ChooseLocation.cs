@@ -45,8 +45,8 @@ public class ChooseLocation : MonoBehaviour
         // entries, since the index can reach mapCount.
         if(this.panel.transform.localPosition != position[this.indexLocation])
         {   
-            this.panel.transform.localPosition = Vector2.Lerp(this.panel.transform.localPosition,position[this.indexLocation],scrollSpeed);
-            this.dot.transform.position = Vector2.Lerp(this.dot.transform.position,this.dots[this.indexLocation].position,scrollSpeed);
+            this.panel.transform.localPosition = Vector3.Lerp(this.panel.transform.localPosition,position[this.indexLocation],scrollSpeed);
+            this.dot.transform.position = Vector3.Lerp(this.dot.transform.position,this.dots[this.indexLocation].position,scrollSpeed);
         }
 
         bool left = this.indexLocation == 0 ? false: true;

@@ -35,9 +35,8 @@ public class FreeBonus : MonoBehaviour
         currTime = System.DateTime.Now;
         System.TimeSpan interval = newBonusTime.Subtract(currTime);
 
-        // Only hours, minutes and seconds are checked; the days part is ignored, so a wait of 1
-        // day and 0:00:00 already counts as ready.
-        if ((interval.Hours <= 0) && (interval.Minutes <= 0) && (interval.Seconds <= 0))
+        // Ready once no whole second is left, days included.
+        if ((interval.Days <= 0) && (interval.Hours <= 0) && (interval.Minutes <= 0) && (interval.Seconds <= 0))
         {
             bonusPanel.SetActive(true);
             TimerText.text = Localizator.GetString("Get a prize");
@@ -47,9 +46,9 @@ public class FreeBonus : MonoBehaviour
         }
         else
         {
-            // The countdown also drops days, so 25 hours remaining shows as 01:00:00.
-            TimerText.text = string.Format("{0}:{1}:{2}", interval.Hours.ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
-            ButtonTimerText.text = string.Format("{0}:{1}:{2}", interval.Hours.ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
+            // The countdown counts whole hours, days included, so 25 hours remaining shows as 25:00:00.
+            TimerText.text = string.Format("{0}:{1}:{2}", ((int)interval.TotalHours).ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
+            ButtonTimerText.text = string.Format("{0}:{1}:{2}", ((int)interval.TotalHours).ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
             prizeButton.interactable = false;
             prizeButton.GetComponentInChildren<Text>().color = new Color32(141, 141, 141, 255);
 
@@ -64,7 +63,7 @@ public class FreeBonus : MonoBehaviour
         currTime = System.DateTime.Now;
         System.TimeSpan interval = newBonusTime.Subtract(currTime);
 
-        if ((interval.Hours <= 0) && (interval.Minutes <= 0) && (interval.Seconds <= 0))
+        if ((interval.Days <= 0) && (interval.Hours <= 0) && (interval.Minutes <= 0) && (interval.Seconds <= 0))
         {
             TimerText.text = Localizator.GetString("Get a prize");
             ButtonTimerText.text = Localizator.GetString("Get a prize");
@@ -73,8 +72,8 @@ public class FreeBonus : MonoBehaviour
         }
         else
         {
-            TimerText.text = string.Format("{0}:{1}:{2}", interval.Hours.ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
-            ButtonTimerText.text = string.Format("{0}:{1}:{2}", interval.Hours.ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
+            TimerText.text = string.Format("{0}:{1}:{2}", ((int)interval.TotalHours).ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
+            ButtonTimerText.text = string.Format("{0}:{1}:{2}", ((int)interval.TotalHours).ToString("00"), interval.Minutes.ToString("00"), interval.Seconds.ToString("00"));
             prizeButton.interactable = false;
             prizeButton.GetComponentInChildren<Text>().color = new Color32(141, 141, 141, 255);
         }

@@ -12,7 +12,7 @@ public class SpriteAnimator : MonoBehaviour {
 	public float switchOver;
 	public bool playToStart;
 
-    int i;
+    int i = -1;
     public bool loop;
 
     void Start () {
@@ -35,8 +35,7 @@ public class SpriteAnimator : MonoBehaviour {
 	
 	void SwichImage()
 	{
-		// With the index starting at 0, the first tick shows sprite[1], so frame 0 appears only
-		// after a wrap.
+		// With the index starting at -1, the first tick shows sprite[0].
 		if(i == sprite.Length - 1)
 		{
             i = 0;

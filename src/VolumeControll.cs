@@ -49,6 +49,12 @@ public class VolumeControll : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy()
+	{
+		UserSettings.SoundVolumeChanged -= SoundVolume;
+		UserSettings.MusicVolumeChanged -= MusicVolume;
+	}
+
 	List<float> value = new List<float>();
 	
 	// Update is called once per frame

@@ -36,15 +36,15 @@ public class ComponentTests : GameTest
 		});
 		Host.Step();
 		Assert.Same(frames[0], trick.sprite);
-		Assert.Same(frames[1], animated.sprite);
+		Assert.Same(frames[0], animated.sprite);
 		Host.Run(1.05f);
 		Assert.Same(frames[2], trick.sprite);
-		Assert.Same(frames[0], animated.sprite);
+		Assert.Same(frames[2], animated.sprite);
 		Host.Run(0.5f);
 		Assert.Same(frames[0], trick.sprite);
 		animated.GetComponent<SpriteAnimator>().StorAnimation();
 		Host.Run(1f);
-		Assert.Same(frames[1], animated.sprite);
+		Assert.Same(frames[0], animated.sprite);
 	}
 
 	[Fact]

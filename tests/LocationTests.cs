@@ -275,11 +275,6 @@ public class LocationTests : GameTest
 		Assert.Same(panel.caps[1], panel.cap.sprite);
 		Click("InfoBack", 0.3f);
 		Assert.False(panel.infoPanel.gameObject.activeSelf);
-
-		// The panel never leaves the static events: unhook it, so later tests' map changes miss it.
-		var handler = (BraviLinetting.ChangeGameSettingsEvent)Delegate.CreateDelegate(typeof(BraviLinetting.ChangeGameSettingsEvent), panel, "UpdateInfo");
-		BraviLinetting.MapChanged -= handler;
-		BraviLinetting.ThisChanged -= handler;
 	}
 
 	[Fact]
