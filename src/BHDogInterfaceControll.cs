@@ -26,6 +26,8 @@ public class BHDogInterfaceControll : MonoBehaviour {
 
     }
 
+    void OnDestroy() { BHDogControll.dogevent.RemoveListener(SwichButton); }
+
   void SwichButton()
     {
         // Attack and End leave the sprite as it was.

@@ -62,9 +62,10 @@ public class NMenu:MonoBehaviour {
 		get {
 			return _nextLevel;
 		}
-		// A value that cannot be loaded is logged and dropped, and the previous value is kept.
+		// An offset whose scene (the current scene index plus it) cannot be loaded is logged and
+		// dropped, and the previous value is kept.
 		set {
-			if (Application.CanStreamedLevelBeLoaded(value)) {
+			if (Application.CanStreamedLevelBeLoaded(Application.loadedLevel + value)) {
 				_nextLevel = value;
 			}
 			else {
@@ -242,9 +243,9 @@ public class NMenu:MonoBehaviour {
 	}
 
 	private UIWidget LoadChildWidget(string name) {
-		// Transform.Find without a slash searches only direct children. A missing child returns
-		// null.
-		Transform wgt = TemplateRoot.transform.Find(name);
+		// Transform.Find without a slash searches only direct children. A missing child, or no
+		// TemplateRoot, returns null.
+		Transform wgt = TemplateRoot ? TemplateRoot.transform.Find(name) : null;
 		if (wgt) {
 			return wgt.GetComponent<UIWidget>();
 		} else {

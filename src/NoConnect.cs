@@ -12,9 +12,10 @@ public class NoConnectPanel : MonoBehaviour
     public GameObject noConnectPanel;
 
     /// <summary>
-    /// Listener is added per instance and never removed, so a reloaded scene adds another.
+    /// Listener is added per instance at Start and removed when the panel is destroyed.
     /// </summary>
     void Start() { noconectevent.AddListener(TreatmentNoConnect); }
+    void OnDestroy() { noconectevent.RemoveListener(TreatmentNoConnect); }
     public void TreatmentNoConnect(bool i) { (i ? (System.Action)ShowNoConnect : HideNoConnect)(); }
 
     void ShowNoConnect()

@@ -112,9 +112,12 @@ public class NotificationReward : MonoBehaviour
 
     /// <summary>
     /// Both coroutines start if both objects are active; the Set methods keep just one active.
+    /// Only the first tap on a shown reward takes it.
     /// </summary>
     public void GetReward()
     {
+        if (!show) return;
+        show = false;
         if (goldG.activeSelf)
         {
             StartCoroutine(AccrualGold());

@@ -79,7 +79,7 @@ public class RewardController : MonoBehaviour
         btnReward.interactable = IsReady();
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         AMEvents.Ad.RewardedVideo.Impression -= startShow;
         AMEvents.Ad.RewardedVideo.Ready -= ready;

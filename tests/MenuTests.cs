@@ -206,6 +206,17 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void NMenuNextLevelCountsFromTheMenusScene()
+	{
+		Load(GameScenes.Menu);
+		LoadNMenu(); // build index 4, after the game's four scenes
+		NMenu.NextLevel = 1 - 4; // the forest, three scenes back
+		Click("PlayButton");
+		Assert.Equal(GameScenes.Level, Scene());
+		NMenu.NextLevel = 1;
+	}
+
+	[Fact]
 	public void UITemplateMenuPlayLoadsTheLevelOfTheSavedMap()
 	{
 		Load(GameScenes.Menu);

@@ -236,6 +236,24 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void AQuickSecondTapTakesNoSecondRewardAndTheEnergyVideoPaysAfterItsControllerWasDisabled()
+	{
+		NotificationReward reward = Rewards();
+		Click("GoldVideoButton");
+		Click("RewardTakeButton", 0f);
+		Click("RewardTakeButton");
+		Assert.Equal(reward.RewatdGoldCount, BraviLinetting.Money);
+
+		reward.RC.enabled = false;
+		reward.RC.enabled = true;
+		Click("InAppBackButton");
+		Click("EnergyButton");
+		Click("EnergyVideoButton");
+		Click("RewardTakeButton");
+		Assert.Equal("7", Find("EnergyText").GetComponent<Text>().text);
+	}
+
+	[Fact]
 	public void ReadyEventIsHeldBackForPauseShowSecondsAfterAVideoCloses()
 	{
 		NotificationReward reward = Rewards();
