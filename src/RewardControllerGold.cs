@@ -67,7 +67,7 @@ public class RewardControllerGold : MonoBehaviour {
         print(s);
     }
 
-    void OnDisable()
+    void OnDestroy()
 	{
         AMEvents.Ad.RewardedVideo.Impression -= startShow;
         AMEvents.Ad.RewardedVideo.Ready -= ready;
