@@ -114,8 +114,6 @@ public class BHGameLogics : MonoBehaviour
 
 	void Spawn()
 	{
-		if (!BHLevelInfo.instance)
-			return;
 		if (respawns == null)
 			respawns = GameObject.FindGameObjectsWithTag ("Respawn");
 		// Every entry spawns its count copies, each at a random Respawn point nudged by
@@ -132,7 +130,7 @@ public class BHGameLogics : MonoBehaviour
 	}
 	void TrophySpawn()
 	{
-		if (BHLevelInfo.instance && BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].trophyObject.trophyObject) {
+		if (BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].trophyObject.trophyObject) {
 			// Uses the respawns array filled by Spawn; both are queued with Invoke delay 0 in
 			// Spawn then TrophySpawn order, so Spawn runs first.
 			int x = Random.Range (0, respawns.Length);
@@ -180,12 +178,12 @@ public class BHGameLogics : MonoBehaviour
 		if (BHLevelInfo.instance) {
 			Mission Mis = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission;
 			mission = Mis;
+			// Without level data there is nothing to spawn.
+			Invoke("Spawn",0);
+			Invoke("TrophySpawn",0);
 		}
 		doneProgres = 0;
 		MissionInformaion();
-
-		Invoke("Spawn",0);
-		Invoke("TrophySpawn",0);
 	}
 
 	void MissionInformaion()
