@@ -79,25 +79,25 @@ public class BHInAppStoreManager : MonoBehaviour
     void Start()
     {
 		for(int i=0;i< nonconsumablesElements.Length; i++){		
-			Button noadsButton1 = nonconsumablesElements[i].nonconsumablesButtons.GetComponent<Button>();
-			noadsButton1.onClick.RemoveAllListeners();
+			Button button = nonconsumablesElements[i].nonconsumablesButtons.GetComponent<Button>();
+			button.onClick.RemoveAllListeners();
 			// Non-consumable buttons map through their index field, while consumable buttons map
 			// by array position.
 			string id = DDDStoreManager.Instance.nonconsumables[nonconsumablesElements[i].index].id;
 			// id is copied per loop step so each lambda keeps its own product.
-			noadsButton1.onClick.AddListener(() => PurchaseRequestNonconsumables(id));
+			button.onClick.AddListener(() => PurchaseRequestNonconsumables(id));
 		}
         for (int i = 0; i < consumablesElements.Length; i++)
         {
-            Button noadsButton1 = consumablesElements[i].consumablesButtons.GetComponent<Button>();
-            noadsButton1.onClick.RemoveAllListeners();
+            Button button = consumablesElements[i].consumablesButtons.GetComponent<Button>();
+            button.onClick.RemoveAllListeners();
             string id = DDDStoreManager.Instance.consumables[i].id;
-			noadsButton1.onClick.AddListener(() => PurchaseRequestConsumables(id));
+			button.onClick.AddListener(() => PurchaseRequestConsumables(id));
         }
 		if (restoreButton) {
-			Button noadsButton2 = restoreButton.GetComponent<Button> ();
-			noadsButton2.onClick.RemoveAllListeners ();
-			noadsButton2.onClick.AddListener (() => Restore ());
+			Button button = restoreButton.GetComponent<Button> ();
+			button.onClick.RemoveAllListeners ();
+			button.onClick.AddListener (() => Restore ());
 		}
 		if (NoConnect) {			
 			HideNoConnect ();
