@@ -25,7 +25,7 @@ public class VolumeControll : MonoBehaviour {
 	
 	NGameMenu.NGameMenuState state;
 
-    float v;
+    float musicLevel;
 
 	void Awake()
 	{
@@ -39,13 +39,13 @@ public class VolumeControll : MonoBehaviour {
 		SoundVolume();
 		MusicVolume();
 		
-		// value[i] stores each child source's starting volume by the same index, so children must
+		// startVolumes[i] stores each child source's starting volume by the same index, so children must
 		// not change after Start.
 		source = GetComponentsInChildren<AudioSource>();
 		for(int i = 0; i < source.Length; i ++)
 		{
-			// value is a field initializer, so it already exists when Start fills it.
-			value.Add(source[i].volume);
+			// startVolumes is a field initializer, so it already exists when Start fills it.
+			startVolumes.Add(source[i].volume);
 		}
 	}
 
@@ -55,7 +55,7 @@ public class VolumeControll : MonoBehaviour {
 		UserSettings.MusicVolumeChanged -= MusicVolume;
 	}
 
-	List<float> value = new List<float>();
+	List<float> startVolumes = new List<float>();
 	
 	// Update is called once per frame
 	void Update () 
@@ -110,7 +110,7 @@ public class VolumeControll : MonoBehaviour {
 				{
 					for (int i = 0; i < source.Length; i++)
 					{
-						source[i].volume = value[i];
+						source[i].volume = startVolumes[i];
 					}
                 }
 					state = NGameMenu.Instance.State;
@@ -134,8 +134,8 @@ public class VolumeControll : MonoBehaviour {
             {
                 // In action, music heads to the midpoint of -20 and the setting; at 0 dB the
                 // target is -10, at -40 it is -30.
-                v = Mathf.Lerp(v, -20F + (musicVolume + 20F) / 2F, 0.1F);
-                Mixer.SetFloat("MusicValue", v);
+                musicLevel = Mathf.Lerp(musicLevel, -20F + (musicVolume + 20F) / 2F, 0.1F);
+                Mixer.SetFloat("MusicValue", musicLevel);
             }
             else
             {
@@ -147,8 +147,8 @@ public class VolumeControll : MonoBehaviour {
             if (UserSettings.MusicVolume != 0)
             {
                 // Lerp by 0.1 per frame closes a tenth of the remaining gap each frame.
-                v = Mathf.Lerp(v, musicVolume, 0.1F);
-                Mixer.SetFloat("MusicValue", v);
+                musicLevel = Mathf.Lerp(musicLevel, musicVolume, 0.1F);
+                Mixer.SetFloat("MusicValue", musicLevel);
             }
              else
                 Mixer.SetFloat("MusicValue",- 80);
