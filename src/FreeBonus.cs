@@ -87,10 +87,10 @@ public class FreeBonus : MonoBehaviour
 
     public static void SetNewBonusDate(int min)
     {
-        System.DateTime newBonusTIme = System.DateTime.Now;
-        System.DateTime newBonusTimeTime = newBonusTIme.AddMinutes(min);
+        System.DateTime now = System.DateTime.Now;
+        System.DateTime newBonusTime = now.AddMinutes(min);
 
-        PlayerPrefsHelper.SetString("DateBonusNew", newBonusTimeTime.ToString());
+        PlayerPrefsHelper.SetString("DateBonusNew", newBonusTime.ToString());
     }
 
     public void GetPrize()
