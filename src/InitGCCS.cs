@@ -8,10 +8,10 @@ public class InitGCCS : MonoBehaviour
 {
 	void Start()
 	{
-		CustomCode.CustomResourcesManager.isInitPlugin(getGCCC);
+		CustomCode.CustomResourcesManager.isInitPlugin(OnCustomCodeLoaded);
 	}
 
-	void getGCCC()
+	void OnCustomCodeLoaded()
 	{
 
 	}
