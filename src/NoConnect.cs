@@ -16,7 +16,7 @@ public class NoConnectPanel : MonoBehaviour
     /// </summary>
     void Start() { noconectevent.AddListener(TreatmentNoConnect); }
     void OnDestroy() { noconectevent.RemoveListener(TreatmentNoConnect); }
-    public void TreatmentNoConnect(bool i) { (i ? (System.Action)ShowNoConnect : HideNoConnect)(); }
+    public void TreatmentNoConnect(bool show) { (show ? (System.Action)ShowNoConnect : HideNoConnect)(); }
 
     void ShowNoConnect()
     {
