@@ -5,10 +5,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static SceneParts;
 using Xunit;
-using G = Weapon.GunState;
-using M = NGameMenu.NGameMenuState;
-using S = BHAnimalsLogic.State;
-using W = BHWeaponEventAggregator;
+using GunState = Weapon.GunState;
+using GameMenuState = NGameMenu.NGameMenuState;
+using AnimalState = BHAnimalsLogic.State;
+using WeaponEvents = BHWeaponEventAggregator;
 
 /// <summary>Hunting: weapons fire and reload, animals live, flee, attack and die, missions are won and lost.</summary>
 public class HuntTests : GameTest
@@ -22,7 +22,7 @@ public class HuntTests : GameTest
 	static string Ammo => Find("AmmoLabel").GetComponent<Text>().text;
 	static string[] Tasks => Logic.missionSlot.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 	static BHGameLogics Logic => BHGameLogics.instance;
-	static M Menu => NGameMenu.Instance.State;
+	static GameMenuState Menu => NGameMenu.Instance.State;
 
 	static void Aim(Vector3 at) { Camera.main.transform.LookAt(at); Host.Step(); }
 	static void Shoot(BHAnimalsLogic a, string part = "Torso")
@@ -156,17 +156,17 @@ public class HuntTests : GameTest
 		Assert.Equal("1 / 3", Ammo);
 		Assert.Contains(rifle.audio.shot, sound.Played);
 		Host.Run(0.3f);
-		Assert.Equal(G.bolt, rifle.state);
+		Assert.Equal(GunState.bolt, rifle.state);
 		Host.Run(0.9f);
-		Assert.Equal(G.idle, rifle.state);
+		Assert.Equal(GunState.idle, rifle.state);
 
 		Click("MobileShot", 0.6f);
-		Assert.Equal(G.reload, rifle.state);
+		Assert.Equal(GunState.reload, rifle.state);
 		Assert.Equal("3 / 0", Ammo);
 		Host.Run(1.2f);
-		Assert.Equal(G.reload, rifle.state);
+		Assert.Equal(GunState.reload, rifle.state);
 		Host.Run(1f);
-		Assert.Equal(G.idle, rifle.state);
+		Assert.Equal(GunState.idle, rifle.state);
 		Assert.Contains(rifle.audio.reload, sound.Played);
 		Assert.Contains(model.reload, model.GetComponent<AudioSource>().Played);
 		rifle.ammo.ClipSize = 10;
@@ -203,7 +203,7 @@ public class HuntTests : GameTest
 		(rifle.ammo.ammo, rifle.ammo.ammoPack, rifle.ammo.ClipSize) = (3, 6, 2);
 		Click("ReloadButton", 6f);
 		Assert.Equal("5 / 0", Ammo);
-		Assert.Equal(G.idle, rifle.state);
+		Assert.Equal(GunState.idle, rifle.state);
 		Assert.Equal(2, rifle.audio.audioSource.Played.Count(c => c == model.reload));
 	}
 
@@ -244,10 +244,10 @@ public class HuntTests : GameTest
 		Assert.NotNull(GameObject.Find("ArrowShot(Clone)"));
 		Assert.False(bow.arrow.activeSelf);
 		Host.Run(1.2f);
-		Assert.Equal(G.reload, bow.state);
+		Assert.Equal(GunState.reload, bow.state);
 		Assert.True(bow.arrow.activeSelf);
 		Click("MobileShot", 0.1f);
-		Assert.Equal(G.reload, bow.state);
+		Assert.Equal(GunState.reload, bow.state);
 		Host.Run(0.8f);
 		Click("MobileShot", 0.1f);
 		Assert.Equal(1, bow.ammo.ammo);
@@ -266,12 +266,12 @@ public class HuntTests : GameTest
 		Stand(deer);
 		Shoot(deer);
 		Host.Run(0.1f);
-		Assert.Equal(W.State.action, W.state);
+		Assert.Equal(WeaponEvents.State.action, WeaponEvents.state);
 		Assert.True(Time.timeScale < 1f);
 		Assert.True(bullet.bulletCamera.activeSelf);
 		Host.Run(14f);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(W.State.normal, W.state);
+		Assert.Equal(WeaponEvents.State.normal, WeaponEvents.state);
 		Assert.False(bullet.bulletCamera.activeSelf);
 		Assert.True(deer.Health <= 0f);
 	}
@@ -288,7 +288,7 @@ public class HuntTests : GameTest
 		Assert.Equal(100f, deer.Health);
 		Host.Run(0.3f);
 		Assert.Equal(40f, deer.Health);
-		Assert.Equal(S.Damage, deer.state);
+		Assert.Equal(AnimalState.Damage, deer.state);
 		Host.Run(1.5f);
 		Shoot(deer, "Head");
 		Host.Run(1f);
@@ -320,9 +320,9 @@ public class HuntTests : GameTest
 		Assert.Equal(0f, PlayerPrefs.GetFloat("accuracy"));
 		Assert.Equal(0, PlayerPrefs.GetInt("onhit"));
 		Assert.NotNull(GameObject.Find("ParticleHit(Clone)"));
-		Assert.Equal(S.Normal, deer.state);
+		Assert.Equal(AnimalState.Normal, deer.state);
 		Host.Run(0.7f);
-		Assert.Equal(S.Escape, deer.state);
+		Assert.Equal(AnimalState.Escape, deer.state);
 	}
 
 	[Fact]
@@ -350,14 +350,14 @@ public class HuntTests : GameTest
 		Host.Run(12f);
 		foreach (BHAnimalsLogic a in grazers)
 		{
-			Assert.Equal(S.Normal, a.state);
+			Assert.Equal(AnimalState.Normal, a.state);
 			Assert.Contains(BHPoints.instance.points, p => (p.position - a.transform.position).sqrMagnitude < 250f);
 		}
 		foreach (BHAnimalsLogic a in grazers)
 		{
 			Player.position = a.transform.position + new Vector3(3f, 0f, 0f);
 			Host.Step();
-			Assert.Equal(S.Escape, a.state);
+			Assert.Equal(AnimalState.Escape, a.state);
 			Host.Run(0.5f);
 			Assert.True(a.agent.speed > 2f);
 			Assert.True(a.anim.GetFloat("Speed") > 1f);
@@ -379,7 +379,7 @@ public class HuntTests : GameTest
 			(predator as BHWolf)?.OnAttack();
 			(predator as BHLynx)?.OnAttack();
 			Host.Run(0.5f);
-			Assert.Equal(S.Attack, predator.state);
+			Assert.Equal(AnimalState.Attack, predator.state);
 			Assert.True(BH_Danger.instance.Danger);
 			Host.Run(4f);
 			Assert.True((predator.transform.position - Player.position).sqrMagnitude < 9f);
@@ -387,7 +387,7 @@ public class HuntTests : GameTest
 			Host.Run(1.5f);
 			Assert.False(Player.gameObject.activeSelf);
 			Host.Run(2f);
-			Assert.Equal(M.Loss, Menu);
+			Assert.Equal(GameMenuState.Loss, Menu);
 		}
 	}
 
@@ -421,7 +421,7 @@ public class HuntTests : GameTest
 		AchivementsControll.instance = null;
 		BHAnimalsLogic[] all = EveryKind();
 		foreach (BHAnimalsLogic a in all) Kill(a);
-		Assert.All(all, a => Assert.Equal(S.Death, a.state));
+		Assert.All(all, a => Assert.Equal(AnimalState.Death, a.state));
 	}
 
 	[Fact]
@@ -430,9 +430,9 @@ public class HuntTests : GameTest
 		PlayLevel();
 		BHAnimalsLogic[] cats = { Animal<BHLynx>(new Vector3(15f, 0f, 0f), 4f), Animal<BHWolf>(new Vector3(-15f, 0f, 0f), 4f) };
 		Host.Step();
-		foreach (BHAnimalsLogic a in cats) a.state = S.AttackAnimals;
+		foreach (BHAnimalsLogic a in cats) a.state = AnimalState.AttackAnimals;
 		Host.Run(0.5f);
-		Assert.All(cats, a => Assert.Equal(S.Attack, a.state));
+		Assert.All(cats, a => Assert.Equal(AnimalState.Attack, a.state));
 	}
 
 	[Fact]
@@ -457,12 +457,12 @@ public class HuntTests : GameTest
 		Host.Step();
 		Shoot(bear);
 		Host.Run(3f);
-		Assert.Equal(S.Attack, bear.state);
+		Assert.Equal(AnimalState.Attack, bear.state);
 		Assert.True(BH_Danger.instance.Danger);
 		Assert.Equal(1f, BH_Danger.instance.dangerIndicator.alpha);
 		Host.Run(9f);
 		Assert.False(BH_Danger.instance.Danger);
-		Assert.Equal(S.Escape, bear.state);
+		Assert.Equal(AnimalState.Escape, bear.state);
 		Host.Run(0.5f);
 		Assert.Equal(0f, BH_Danger.instance.dangerIndicator.alpha);
 	}
@@ -500,9 +500,9 @@ public class HuntTests : GameTest
 		Assert.True(timer.Label2.gameObject.activeSelf);
 		Assert.Equal("00:05", timer.Label2.text);
 		Host.Run(6f);
-		Assert.Equal(M.Normal, Menu);
+		Assert.Equal(GameMenuState.Normal, Menu);
 		Host.Run(1.5f);
-		Assert.Equal(M.Loss, Menu);
+		Assert.Equal(GameMenuState.Loss, Menu);
 	}
 
 	[Fact]
@@ -518,14 +518,14 @@ public class HuntTests : GameTest
 			skin.additionallyStars = bonus[i];
 			Logic.Scoring("deer", 1);
 			EnterDoor("LeftDoor");
-			Assert.Equal(M.Normal, Menu);
+			Assert.Equal(GameMenuState.Normal, Menu);
 			Assert.Equal(0f, Logic.panels.missionPanel.alpha);
 			Assert.Equal("no", sounds.Played.Last().name);
 			Logic.Scoring("skin", 1);
 			Host.Run(5f);
 			Logic.timerWork.timeInSecondsP = secondsLeft[i];
 			EnterDoor("LeftDoor");
-			Assert.Equal(M.Win, Menu);
+			Assert.Equal(GameMenuState.Win, Menu);
 			Assert.Equal(100 * (i + 1), BraviLinetting.Money);
 			Assert.Equal("100 G", Logic.parameters.Tmoney.text);
 			Assert.Equal(saved[i], PlayerPrefs.GetInt(LevelScene.StarKeys[0]));
@@ -545,7 +545,7 @@ public class HuntTests : GameTest
 		GunHanddle.instance.Shoot();
 		Host.Run(1f);
 		EnterDoor("LeftDoor");
-		Assert.Equal(M.Normal, Menu);
+		Assert.Equal(GameMenuState.Normal, Menu);
 	}
 
 	[Fact]
@@ -575,7 +575,7 @@ public class HuntTests : GameTest
 		Assert.Equal("1/1", Tasks[1]);
 		Assert.Equal(1, PlayerPrefs.GetInt("AllSkin"));
 		Assert.Equal("deer", PlayerPrefs.GetString("trophy_deer"));
-		Assert.Equal(W.State.addToBackpack, W.state);
+		Assert.Equal(WeaponEvents.State.addToBackpack, WeaponEvents.state);
 		CameraAnimation walk = Player.GetComponentInChildren<CameraAnimation>();
 		Host.Run(1f);
 		Assert.True(walk.animator.GetCurrentAnimatorStateInfo(0).IsName("camera_backpack"));
@@ -615,7 +615,7 @@ public class HuntTests : GameTest
 		Assert.True(GameObject.Find("BackDoorOpen"));
 		Host.Run(4.5f);
 		Assert.Null(GameObject.Find("BackDoorOpen"));
-		Assert.Equal(W.State.normal, W.state);
+		Assert.Equal(WeaponEvents.State.normal, WeaponEvents.state);
 	}
 
 	static void TakeSkin(BHAnimalsLogic deer, float seconds)
@@ -660,7 +660,7 @@ public class HuntTests : GameTest
 		BHAnimalsLogic deer = Animals()[0];
 		Kill(deer);
 		TakeSkin(deer, 0.5f);
-		Assert.Equal(W.State.addToBackpack, W.state);
+		Assert.Equal(WeaponEvents.State.addToBackpack, WeaponEvents.state);
 		Host.Press(KeyCode.Escape);
 		Host.Step();
 		Click("RestartButton", 1f);
