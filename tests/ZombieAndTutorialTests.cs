@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using TypeGame = BHGameLogic.TypeGame;
 
 /// <summary>The zombie mode (by time or kills) on the start's zombie level; the tutorial level.</summary>
 public class ZombieAndTutorialTests : GameTest
@@ -23,11 +24,11 @@ public class ZombieAndTutorialTests : GameTest
 	static NGameMenu.NGameMenuState State => NGameMenu.Instance.State;
 
 	/// <summary>From the main menu, with the level type, parameter and reward saved.</summary>
-	static void PlayZombies(int type, int parameter, int max = 3, float every = 5f)
+	static void PlayZombies(TypeGame type, int parameter, int max = 3, float every = 5f)
 	{
 		Load(GameScenes.Menu);
 		BraviLinetting.Tutorial(true);
-		BraviLinetting.SetTypeLevel(type);
+		BraviLinetting.SetTypeLevel((int)type);
 		BraviLinetting.SetParameterLevel(parameter);
 		BraviLinetting.SetWinMonyLevel(150);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(GameScenes.Zombies);
@@ -41,16 +42,16 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void ModeComesFromTheSavedLevelType()
 	{
-		PlayZombies(0, 90);
+		PlayZombies(TypeGame.Time, 90);
 		Assert.Equal(("01:30", ZombieControl.ZombieTypeLogic.GoPlayer, "time"), (Text("TimerLabel"), Zombie().zombieTypeLogic, Logic.iconLevel.icon[0].sprite.name));
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		Assert.Equal(("0/12", ZombieControl.ZombieTypeLogic.PlayerToDistance, "kills"), (Text("TimerLabel"), Zombie().zombieTypeLogic, Logic.iconLevel.icon[0].sprite.name));
 	}
 
 	[Fact]
 	public void ZombiesSpawnEveryTimeSpawnAtPointsBetweenTheSpawnDistancesUpToMaxEnemy()
 	{
-		PlayZombies(1, 12, max: 3, every: 4f);
+		PlayZombies(TypeGame.NumberMurders, 12, max: 3, every: 4f);
 		Assert.Single(Logic.enemyScene);
 		Assert.True(Vector3.Distance(new Vector3(0f, 0f, 10f), Zombie().transform.position) < 1.1f);
 		Host.Run(4f);
@@ -69,7 +70,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void ZombieChasesStopsInFrontOfThePlayerBitesAndCanBeShotThere()
 	{
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		ZombieControl z = Zombie();
 		Host.Run(1f);
 		Assert.True(z.transform.position.z < 9f && z.AC.animator.GetFloat("Speed") > 0.5f);
@@ -83,7 +84,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void BiteTakesPowerAttackOffTheHealthWithBarColourAndHurtSoundAtMostOnceASecond()
 	{
-		PlayZombies(0, 90);
+		PlayZombies(TypeGame.Time, 90);
 		ZombieControl z = Zombie();
 		Host.Run(1f);
 		z.PlayerDamage();
@@ -103,7 +104,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void KilledZombieCountsAndOneLeftFarBehindIsRemovedWithoutCounting()
 	{
-		PlayZombies(1, 12, max: 2, every: 1f);
+		PlayZombies(TypeGame.NumberMurders, 12, max: 2, every: 1f);
 		Host.Run(1f);
 		ZombieControl shot = Zombie(0), behind = Zombie(1);
 		Shoot(shot);
@@ -124,7 +125,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void ReachingTheKillCountExactlyWinsAndPaysTheWinMoney()
 	{
-		PlayZombies(1, 2, max: 3, every: 1f);
+		PlayZombies(TypeGame.NumberMurders, 2, max: 3, every: 1f);
 		Host.Run(2f);
 		Shoot(Zombie());
 		Assert.Equal(("1/2", false), (Text("CompleteLabel"), Logic.gameEnd));
@@ -142,7 +143,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void SurvivingTheCountdownWinsAndPaysTheWinMoney()
 	{
-		PlayZombies(0, 3);
+		PlayZombies(TypeGame.Time, 3);
 		NGameMenu.Instance.OnPauseButton_Click();
 		Host.Run(0.2f);
 		Assert.Null(GameObject.Find("ZombieHud"));
@@ -161,7 +162,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void HealthAtZeroLosesOnceAndStopsThePlayer()
 	{
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		ZombieControl z = Zombie();
 		z.PowerAttack = 100;
 		RunUntilBitten();
@@ -179,7 +180,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void MedSetsHealthTo100AndPickupsComeBackAfterActiveTime()
 	{
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		Health.SetHealth(30f);
 		GameObject med = Find("Med"), ammo = Find("Ammo");
 		med.transform.position = ammo.transform.position = Vector3.zero;
@@ -197,7 +198,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void WalkingOntoMedAndAmmoTakesThemAndTheOnScreenFireAndReloadButtonsWork()
 	{
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		WeaponController rifle = Find("Player").GetComponentInChildren<WeaponController>();
 		Click("FireButton", 2f);
 		Click("ReloadButton", 2.5f);
@@ -213,7 +214,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void NoZombieSpawnsWhileNoSpawnPointLiesBetweenTheSpawnDistances()
 	{
-		PlayZombies(0, 90, every: 1f);
+		PlayZombies(TypeGame.Time, 90, every: 1f);
 		Find("Player").transform.position = new Vector3(0f, 0f, -100f);
 		Host.Run(3f);
 		Assert.Empty(Logic.enemyScene);
@@ -222,7 +223,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void AmmoPickupRefillsTheSpareRoundsOfTheWeaponInHand()
 	{
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		WeaponController rifle = Find("Player").GetComponentInChildren<WeaponController>();
 		Assert.Null(Program.Play("shoot"));
 		GunHanddle.instance.Reload();
@@ -236,7 +237,7 @@ public class ZombieAndTutorialTests : GameTest
 	[Fact]
 	public void AggregatorDeathLosesTheZombieLevelAndShowsTheBlood()
 	{
-		PlayZombies(1, 12);
+		PlayZombies(TypeGame.NumberMurders, 12);
 		Transform heard = null;
 		BHWeaponEventAggregator.State weapon = BHWeaponEventAggregator.State.normal;
 		BHEventAggregator.death.AddListener(t => heard = t);
