@@ -381,7 +381,7 @@ public static class LevelScene
 		gun.bolt = true;
 		gun.scope = true;
 		gun.ZoomFOVLists = new List<int> { 30, 15 };
-		gun.layerMask = ~0;
+		gun.layerMask = Physics.AllLayers;
 		gun.AutoshotDistance = 60f;
 		gun.AutoShotDistanceZoom = 150f;
 		gun.MaxShotDistance = 300f;
