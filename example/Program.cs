@@ -117,10 +117,10 @@ public static class Program
 
 	static string Shoot()
 	{
-		Component animal = Nearest(UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>().Where(a => a.Health > 0).Cast<Component>()
+		Component target = Nearest(UnityEngine.Object.FindObjectsOfType<BHAnimalsLogic>().Where(a => a.Health > 0).Cast<Component>()
 			.Concat(UnityEngine.Object.FindObjectsOfType<ZombieControl>().Where(z => z.Health > 0)));
-		if (!animal) return "no living animal or zombie";
-		Hit_Normal part = animal.GetComponentInChildren<Hit_Normal>();
+		if (!target) return "no living animal or zombie";
+		Hit_Normal part = target.GetComponentInChildren<Hit_Normal>();
 		GameObject camera = GameObject.Find("FPSCamera");
 		if (!part || !camera) return "nothing to aim with";
 		camera.transform.LookAt(part.transform.position);
