@@ -161,12 +161,12 @@ public class BHAnimalsLogic : MonoBehaviour
                 rigs[i].isKinematic = false;
                 rigs[i].velocity = Vector3.zero;
             }
-            ConstantForce[] Dogrigs = GetComponentsInChildren<ConstantForce>();
-            if (Dogrigs.Length > 0)
+            ConstantForce[] constantForces = GetComponentsInChildren<ConstantForce>();
+            if (constantForces.Length > 0)
             {
-                for (int i = 0; i < Dogrigs.Length; i++)
+                for (int i = 0; i < constantForces.Length; i++)
                 {
-                    Dogrigs[i].enabled = true;
+                    constantForces[i].enabled = true;
                 }
             }
             // Kill and headshot counts are written only once, inside the block that runs on the
