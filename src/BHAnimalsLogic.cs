@@ -201,19 +201,19 @@ public class BHAnimalsLogic : MonoBehaviour
     protected void SetStatistic()
     {
         //lastKill
-        int t = PlayerPrefsHelper.GetInt("Death" + this.gameObject.name, 0) + 1;
-        PlayerPrefsHelper.SetInt("Death" + this.gameObject.name, t);
+        int kills = PlayerPrefsHelper.GetInt("Death" + this.gameObject.name, 0) + 1;
+        PlayerPrefsHelper.SetInt("Death" + this.gameObject.name, kills);
         //LastkillAll
-        int Lt = PlayerPrefsHelper.GetInt("AllDeath", 0) + 1;
-        PlayerPrefsHelper.SetInt("AllDeath", Lt);
+        int allKills = PlayerPrefsHelper.GetInt("AllDeath", 0) + 1;
+        PlayerPrefsHelper.SetInt("AllDeath", allKills);
         //Headshot
         if (Headshot)
         {
-            int Htt = PlayerPrefsHelper.GetInt("Headshot" + gameObject.name, 0) + 1;
-            PlayerPrefsHelper.SetInt("Headshot" + gameObject.name, Htt);
+            int headshots = PlayerPrefsHelper.GetInt("Headshot" + gameObject.name, 0) + 1;
+            PlayerPrefsHelper.SetInt("Headshot" + gameObject.name, headshots);
 
-            int HLt = PlayerPrefsHelper.GetInt("AllHeadshot", 0) + 1;
-            PlayerPrefsHelper.SetInt("AllHeadshot", HLt);
+            int allHeadshots = PlayerPrefsHelper.GetInt("AllHeadshot", 0) + 1;
+            PlayerPrefsHelper.SetInt("AllHeadshot", allHeadshots);
         }
     }
 }
