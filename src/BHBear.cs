@@ -198,7 +198,7 @@ public class BHBear : BHAnimalsLogic
     /// The dead body's transforms are matched to the live body's by index, so both hierarchies must
     /// list bones in the same order. deadbody needs at least as many transforms as body.
     /// </summary>
-    void DeerDeath()
+    void BearDeath()
     {
         if (state != State.Death)
         {
@@ -270,6 +270,6 @@ public class BHBear : BHAnimalsLogic
         {
             Destroy(hits[i]);
         }
-        DeerDeath();
+        BearDeath();
     }
 }

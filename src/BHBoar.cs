@@ -151,7 +151,7 @@ public class BHBoar : BHAnimalsLogic
     {
         state = State.Escape;
     }
-    void DeerDeath()
+    void BoarDeath()
     {
         if (state != State.Death)
         {
@@ -226,6 +226,6 @@ public class BHBoar : BHAnimalsLogic
         {
             Destroy(hits[i]);
         }
-        DeerDeath();
+        BoarDeath();
     }
 }

@@ -166,7 +166,7 @@ public class BHFox : BHAnimalsLogic
 		state = State.Escape;
 	}
 
-	void DeerDeath ()
+	void FoxDeath ()
 	{
 		if (state != State.Death)
 		{
@@ -233,6 +233,6 @@ public class BHFox : BHAnimalsLogic
 			Destroy(hit[i]);	
 		}
 		
-		DeerDeath ();
+		FoxDeath ();
 	}
 }

@@ -214,7 +214,7 @@ public class BHLynx : BHAnimalsLogic
         state = State.AttackAnimals;
     }
 
-    void DeerDeath()
+    void LynxDeath()
     {
         // The state check makes the death sequence run once even if several hits arrive.
         if (state != State.Death)
@@ -294,6 +294,6 @@ public class BHLynx : BHAnimalsLogic
         Hit_Normal[] hits = GetComponentsInChildren<Hit_Normal>(true);
         for (int i = 0; i < hits.Length; i++)
             Destroy(hits[i]);
-        DeerDeath();
+        LynxDeath();
     }
 }

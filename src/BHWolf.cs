@@ -236,7 +236,7 @@ public class BHWolf : BHAnimalsLogic
         state = State.Attack;
     }
 
-    void DeerDeath()
+    void WolfDeath()
     {
         // The state guard stops the death sequence from running twice.
         if (state != State.Death)
@@ -311,6 +311,6 @@ public class BHWolf : BHAnimalsLogic
         Hit_Normal[] hits = GetComponentsInChildren<Hit_Normal>(true);
         for (int i = 0; i < hits.Length; i++)
             Destroy(hits[i]);
-        DeerDeath();
+        WolfDeath();
     }
 }
