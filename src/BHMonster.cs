@@ -60,7 +60,7 @@ public class BHMonster : BHAnimalsLogic
         }
         if (state == State.Normal)
         {
-            Extraction();
+            Wander();
         }
     }
    
@@ -97,7 +97,7 @@ public class BHMonster : BHAnimalsLogic
     public void OnNormal() {
         state = State.Normal;
     }
-    void Extraction() {
+    void Wander() {
         if (stateINT == 0)
         {
             Vector3 vv = transform.position;
