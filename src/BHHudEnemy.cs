@@ -22,8 +22,7 @@ public class BHHudEnemy : MonoBehaviour {
 		float sign = Mathf.Sign(Vector3.Dot(n,Vector3.Cross(a,b)));
 		
 		// angle in [-179,180]
-		float signed_angle = angle * sign;
-		return signed_angle;
+		return angle * sign;
 	}
 
 	/// <summary>

@@ -49,8 +49,7 @@ public class BHPoints : MonoBehaviour {
     public Transform GetRandomPoint() {
         if (points.Count == 0) return null;
         int i = Random.Range(0, points.Count);
-        Transform _point = points[i];
-        return _point;
+        return points[i];
     }
 
     /// <summary>
