@@ -8,7 +8,7 @@ public class MonsterCreater : MonoBehaviour {
 	public GameObject CreateMonster(GameObject pref, Transform tCage){
 		Vector3 vPosition = GetPosition (tCage);
 		print ("MonsterCreater: CreatMonser()");
-		return (GameObject)Instantiate (pref, vPosition, Quaternion.identity);		
+		return Instantiate (pref, vPosition, Quaternion.identity);		
 	}
 
 	/// <summary>
