@@ -74,7 +74,7 @@ public class BH_Danger : MonoBehaviour
                         // ang is in radians; it is subtracted before converting by 57.29578
                         // degrees per radian.
                         angle -= ang;
-                        transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(0, 0, angle * 57.29578f), 0.1f);
+                        transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(0, 0, angle * Mathf.Rad2Deg), 0.1f);
                         Ticone.transform.rotation = Quaternion.Euler(0, 0, 0);
                     }
                 }
