@@ -94,7 +94,6 @@ public class CageCreater : MonoBehaviour {
             
             // typeMonster is kept for StatPickUpSkin, which saves "<type>open" for it.
             typeMonster = prefMonster.typeMonster;
-            var prefMonster0 = prefMonster.prefMonser;
 
 
             //создаём объект для клетки
@@ -119,7 +118,7 @@ public class CageCreater : MonoBehaviour {
 
                 objMonster = monsterCreater.CreateMonster(
 
-                    prefMonster0, objCage.transform);
+                    prefMonster.prefMonser, objCage.transform);
 
                 cageBih.WaitMonster(objMonster);
             });
