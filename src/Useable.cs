@@ -29,7 +29,7 @@ public partial class Useable : MonoBehaviour {
     public bool UseAutoPickUp;
     public UnityEvent onUse;
 
-	bool k;
+	bool autoPickedUp;
 	int eFrame = -1;
 
 	void Awake()
@@ -69,20 +69,20 @@ public partial class Useable : MonoBehaviour {
                 }
                 else
                 {
-                    // k makes auto pickup fire once per entry into range; leaving range clears it
+                    // autoPickedUp makes auto pickup fire once per entry into range; leaving range clears it
                     // so returning fires again.
-                    if (!k)
+                    if (!autoPickedUp)
                     {
                         OnIconClick();
-                        k = true;
+                        autoPickedUp = true;
                     }
                 }
 			}
             else
             {
-                if (k)
+                if (autoPickedUp)
                 {
-                    k = false;
+                    autoPickedUp = false;
                 }
             }
 		}
