@@ -60,7 +60,7 @@ public class BHBagControll : MonoBehaviour
             StopAllCoroutines();
             StartCoroutine(ShowChangesTo());
             Destroy(animal.gameObject, 1.5f);
-            CameraAnimation.p = animal.GetComponentInChildren<Useable>().transform;
+            CameraAnimation.animal = animal.GetComponentInChildren<Useable>().transform;
             BHWeaponEventAggregator.SwichState(BHWeaponEventAggregator.State.addToBackpack); 
         }
         else

@@ -21,7 +21,7 @@ public class CameraAnimation : MonoBehaviour {
     public AudioSource source;
     public AudioClip clip;
     public float delay;
-    public static Transform p;
+    public static Transform animal;
 
     private void Awake()
     {
@@ -50,9 +50,9 @@ public class CameraAnimation : MonoBehaviour {
     {
         Vector3 startPosition = player.transform.position; //начальная позиция игрока
         Quaternion startRotation = player.transform.rotation; //начальная ротация игрока
-        // The static p must be set to the animal before addToBackpack. The point uses the player's
+        // The static animal must be set before addToBackpack. The point uses the player's
         // own height.
-        Vector3 animalPosition = new Vector3(p.position.x, player.position.y, p.position.z); //конечная позиция анимала
+        Vector3 animalPosition = new Vector3(animal.position.x, player.position.y, animal.position.z); //конечная позиция анимала
         Vector3 newAnimalPosition = animalPosition - startPosition;
         // Stops 3 units short of the animal on the line from the start. For an animal 10 units
         // away the player walks 7.
