@@ -53,10 +53,10 @@ public class CameraAnimation : MonoBehaviour {
         // The static animal must be set before addToBackpack. The point uses the player's
         // own height.
         Vector3 animalPosition = new Vector3(animal.position.x, player.position.y, animal.position.z); //конечная позиция анимала
-        Vector3 newAnimalPosition = animalPosition - startPosition;
+        Vector3 toAnimal = animalPosition - startPosition;
         // Stops 3 units short of the animal on the line from the start. For an animal 10 units
         // away the player walks 7.
-        Vector3 point = animalPosition - 3*newAnimalPosition.normalized; //позиция до которой дойдёт игрок и остановится
+        Vector3 point = animalPosition - 3*toAnimal.normalized; //позиция до которой дойдёт игрок и остановится
         // Only x and z are compared, so height changes never stall the loop.
         while (player.transform.position != new Vector3(point.x, player.transform.position.y, point.z)) //пока игрок не дошёл до позиции
         {
