@@ -87,7 +87,7 @@ public class BH_Bullet : MonoBehaviour
         }
     }
 
-    public void FlightBullets(RaycastHit hited, float direction, Transform muzzle, Transform hitTarget)
+    public void FlightBullets(RaycastHit hited, float speed, Transform muzzle, Transform hitTarget)
     {
         if (hited.distance > bullets[identifiBuletIndex].minimumDistanceOfDefeat &&
             hited.distance < bullets[identifiBuletIndex].maximumDistanceOfDefeat)
@@ -96,7 +96,7 @@ public class BH_Bullet : MonoBehaviour
             transform.rotation = muzzle.transform.rotation;
             targetCam = hitTarget;
             hitedBullet = hited;
-            StartPawerBullet = direction;
+            StartPawerBullet = speed;
             timeDirection = 0;
             timeFly = 0;
             // The int overload excludes the upper bound.
@@ -236,11 +236,11 @@ public class BH_Bullet : MonoBehaviour
         return center;
     }
 
-    private void SelectionActionCamera(float position)
+    private void SelectionActionCamera(float factor)
     {
         // The factor is the fraction of the way from the hit point back toward the bullet. With
         // the bullet at 0, the hit at 100 and 0.2, the camera lands at 80.
-        bulletCamera.transform.position = (transform.position - hitedBullet.point) * position + hitedBullet.point;
+        bulletCamera.transform.position = (transform.position - hitedBullet.point) * factor + hitedBullet.point;
         bulletCamera.transform.position = new Vector3(
             bulletCamera.transform.position.x + UnityEngine.Random.Range(-0.25f, 0.25f),
             bulletCamera.transform.position.y + UnityEngine.Random.Range(-0.25f, 0.25f),
