@@ -100,8 +100,7 @@ public class BH_Bullet : MonoBehaviour
             timeDirection = 0;
             timeFly = 0;
             // The int overload excludes the upper bound.
-            int ent = Random.Range(0, 2);
-            typeAcktion = (TypeAcktion)ent;
+            typeAcktion = (TypeAcktion)Random.Range(0, 2);
             if (typeAcktion == TypeAcktion.FlyingPastTheCamera) SelectionActionCamera(0.2f);
             if (typeAcktion == TypeAcktion.CameraTracking)
             {
