@@ -306,8 +306,8 @@ public class WeaponController : Weapon
         {
             // With hideAmmoPack the label shows one total, magazine plus spare, e.g. 5 loaded and
             // 30 spare shows "35".
-            int num = this.ammo.ClipSize + this.ammo.ammo;
-            this.ammoLabel = string.Empty + num;
+            int total = this.ammo.ClipSize + this.ammo.ammo;
+            this.ammoLabel = string.Empty + total;
         }
         BHWeaponEventAggregator.ammoWeaponEvent.Invoke(this.ammoLabel);
         // Reload is offered whenever the magazine is below ammoPack, its capacity.
@@ -557,16 +557,16 @@ public class WeaponController : Weapon
         // e.g. ammoPack 5, ammo 2, spare 10 loads 3 and leaves 7.
         if (ammo.ClipSize > this.ammo.ammoPack)
         {
-            int num = this.ammo.ammoPack - this.ammo.ammo;
-            this.ammo.ammo += num;
-            this.ammo.ClipSize -= num;
-            this.numberAmmo = num;
+            int missing = this.ammo.ammoPack - this.ammo.ammo;
+            this.ammo.ammo += missing;
+            this.ammo.ClipSize -= missing;
+            this.numberAmmo = missing;
         }
         else
         {
-            int num2 = this.ammo.ammoPack - this.ammo.ammo;
+            int missing = this.ammo.ammoPack - this.ammo.ammo;
             // Spare less than the missing amount: all spare goes in and spare becomes 0.
-            if (num2 > this.ammo.ClipSize)
+            if (missing > this.ammo.ClipSize)
             {
                 this.ammo.ammo += this.ammo.ClipSize;
                 this.numberAmmo = this.ammo.ClipSize;
@@ -574,9 +574,9 @@ public class WeaponController : Weapon
             }
             else
             {
-                this.ammo.ClipSize -= num2;
-                this.ammo.ammo += num2;
-                this.numberAmmo = num2;
+                this.ammo.ClipSize -= missing;
+                this.ammo.ammo += missing;
+                this.numberAmmo = missing;
             }
         }
 
@@ -703,7 +703,7 @@ public class WeaponController : Weapon
                 tempParticle.transform.parent = effect.muzzleTransform;
             }
 
-            RaycastHit temp = hit;
+            RaycastHit shotHit = hit;
             Debug.DrawLine(ray.origin, hit.point, Color.red);
 
             float distans = hit.distance;
@@ -715,7 +715,7 @@ public class WeaponController : Weapon
 
             // The hit is copied first so the delayed damage uses this shot's target even after
             // Update overwrites hit.
-            StartCoroutine(OnHit(time, temp));
+            StartCoroutine(OnHit(time, shotHit));
 
             bool hits = false;
             if (hit.collider)
@@ -725,7 +725,7 @@ public class WeaponController : Weapon
                     hits = true;
                     if (Bullet)
                     {
-                        Bullet.FlightBullets(temp, speed, WeaponCamera.transform, hit.collider.transform);
+                        Bullet.FlightBullets(shotHit, speed, WeaponCamera.transform, hit.collider.transform);
                     }
                 }
             }
@@ -747,9 +747,9 @@ public class WeaponController : Weapon
                 }
             }
 
-            if (temp.collider)
+            if (shotHit.collider)
             {
-                if (temp.collider.gameObject.GetComponent<AS_BulletHiter>())
+                if (shotHit.collider.gameObject.GetComponent<AS_BulletHiter>())
                 {
                     hits = true;
                 }
@@ -775,9 +775,9 @@ public class WeaponController : Weapon
         {
             if (hitPoint.collider.gameObject.GetComponent<AS_BulletHiter>())
             {
-                AS_BulletHiter HM = hitPoint.collider.gameObject.GetComponent<AS_BulletHiter>();
+                AS_BulletHiter bulletHiter = hitPoint.collider.gameObject.GetComponent<AS_BulletHiter>();
 
-                HM.OnHit(hitPoint, transform.forward, hitPoint.collider.transform, ammo.Damage);
+                bulletHiter.OnHit(hitPoint, transform.forward, hitPoint.collider.transform, ammo.Damage);
 
                 StatisticEvents.OnHit();
                 AchivementsControll.instance.Event("accuracy", 1);
