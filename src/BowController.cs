@@ -310,7 +310,7 @@ public class BowController : Weapon
                 // Depth 0 places the spawn point at the camera itself.
                 Vector3 position = FPSCamera.GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, 0));
               
-                GameObject newBullet = Instantiate(Bullet, position, FPSCamera.gameObject.transform.rotation) as GameObject;
+                GameObject newBullet = Instantiate(Bullet, position, FPSCamera.gameObject.transform.rotation);
 
                 // Integer Range excludes its maximum: Spread 5 gives -5..4. After scaling by
                 // 0.001, that bends the direction by at most 0.005. Offset is scaled the same way.

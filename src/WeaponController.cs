@@ -699,7 +699,7 @@ public class WeaponController : Weapon
 
             if (effect.particleSystem)
             {
-                GameObject tempParticle = (GameObject)Instantiate(effect.particleSystem, effect.muzzleTransform.position, effect.muzzleTransform.rotation);
+                GameObject tempParticle = Instantiate(effect.particleSystem, effect.muzzleTransform.position, effect.muzzleTransform.rotation);
                 tempParticle.transform.parent = effect.muzzleTransform;
             }
 
@@ -791,7 +791,7 @@ public class WeaponController : Weapon
                     GameObject hitParticle = null;
 
                     // Takes its rotation from the stored hit, then faces the surface normal.
-                    hitParticle = (GameObject)Instantiate(effect.ParticleHit, hitPoint.point, hitPoint.transform.rotation);
+                    hitParticle = Instantiate(effect.ParticleHit, hitPoint.point, hitPoint.transform.rotation);
                     hitParticle.transform.forward = hitPoint.normal;
                     StatisticEvents.Miss();
                     AchivementsControll.instance.CleraAchivement("accuracy");
@@ -820,7 +820,7 @@ public class WeaponController : Weapon
     {
         yield return new WaitForSeconds(delay);
 
-        GameObject shell = (GameObject)Instantiate(effect.shell, effect.shellTransform.position, effect.shellTransform.rotation);
+        GameObject shell = Instantiate(effect.shell, effect.shellTransform.position, effect.shellTransform.rotation);
         // Uses a small force and torque along the ejector's forward axis; the shell prefab needs a
         // Rigidbody.
         shell.GetComponent<Rigidbody>().AddForce(effect.shellTransform.forward);
