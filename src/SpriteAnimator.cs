@@ -12,7 +12,7 @@ public class SpriteAnimator : MonoBehaviour {
 	public float switchOver;
 	public bool playToStart;
 
-    int i = -1;
+    int frame = -1;
     public bool loop;
 
     void Start () {
@@ -36,15 +36,15 @@ public class SpriteAnimator : MonoBehaviour {
 	void SwichImage()
 	{
 		// With the index starting at -1, the first tick shows sprite[0].
-		if(i == sprite.Length - 1)
+		if(frame == sprite.Length - 1)
 		{
-            i = 0;
+            frame = 0;
         }
 		else
 		{
-			i ++;
+			frame ++;
 		}
 		
-		image.sprite = sprite[i];
+		image.sprite = sprite[frame];
 	}
 }
