@@ -148,19 +148,19 @@ public class BowController : Weapon
 
         // With runMultiply 0, cos stays 1 and sin stays 0. Standing still therefore gives a fixed
         // offset of 0.015 up, not a bob. Running peaks at 0.06 up and 0.04 sideways.
-        var p = Mathf.Cos(Time.time * 10 * runMultiply) * 0.3f * Roffset;
-        var r = Mathf.Sin(Time.time * 5 * runMultiply) * 0.2f * Toffset;
+        var bobbingY = Mathf.Cos(Time.time * 10 * runMultiply) * 0.3f * Roffset;
+        var bobbingX = Mathf.Sin(Time.time * 5 * runMultiply) * 0.2f * Toffset;
 
         if (!Zooming)
         {
-            transform.localPosition = Vector3.Lerp(transform.localPosition, positionTemp + new Vector3(r, p, 0), Time.fixedDeltaTime * 4f);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, positionTemp + new Vector3(bobbingX, bobbingY, 0), Time.fixedDeltaTime * 4f);
             // The bow rolls 7 degrees per unit of sideways movement.
             transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(rotationTemp.eulerAngles.x + FPSmotor.rotationDif.x, rotationTemp.eulerAngles.y + FPSmotor.rotationDif.y, rotationTemp.eulerAngles.z + FPSmotor.direction.x * 7), Time.fixedDeltaTime * 3f);
         }
         else
         {
             // Zoomed, the bob is halved to steady the aim.
-            transform.localPosition = Vector3.Lerp(transform.localPosition, positionTemp + new Vector3(r / 2, p / 2, 0), Time.fixedDeltaTime * 4f);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, positionTemp + new Vector3(bobbingX / 2, bobbingY / 2, 0), Time.fixedDeltaTime * 4f);
             transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(rotationTemp.eulerAngles.x + FPSmotor.rotationDif.x, rotationTemp.eulerAngles.y + FPSmotor.rotationDif.y, rotationTemp.eulerAngles.z + FPSmotor.direction.x * 7), Time.fixedDeltaTime * 3f);
         }
 
