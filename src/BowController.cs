@@ -207,8 +207,6 @@ public class BowController : Weapon
             // Draw time only counts once the animator has actually entered the draw state.
             if (animator.GetCurrentAnimatorStateInfo(0).IsName(animation.startShot))
             {
-                AnimatorStateInfo animationInfo = animator.GetCurrentAnimatorStateInfo(0);
-                float animationTime = animationInfo.length;
                 reloadTime += Time.deltaTime;
             }
         }
