@@ -21,7 +21,7 @@ public class CameraAnimation : MonoBehaviour {
     public AudioSource source;
     public AudioClip clip;
     public float delay;
-    public static Transform p;
+    public static Transform animal;
 
     private void Awake()
     {
@@ -50,13 +50,13 @@ public class CameraAnimation : MonoBehaviour {
     {
         Vector3 startPosition = player.transform.position; //начальная позиция игрока
         Quaternion startRotation = player.transform.rotation; //начальная ротация игрока
-        // The static p must be set to the animal before addToBackpack. The point uses the player's
+        // The static animal must be set before addToBackpack. The point uses the player's
         // own height.
-        Vector3 animalPosition = new Vector3(p.position.x, player.position.y, p.position.z); //конечная позиция анимала
-        Vector3 newAnimalPosition = animalPosition - startPosition;
+        Vector3 animalPosition = new Vector3(animal.position.x, player.position.y, animal.position.z); //конечная позиция анимала
+        Vector3 toAnimal = animalPosition - startPosition;
         // Stops 3 units short of the animal on the line from the start. For an animal 10 units
         // away the player walks 7.
-        Vector3 point = animalPosition - 3*newAnimalPosition.normalized; //позиция до которой дойдёт игрок и остановится
+        Vector3 point = animalPosition - 3*toAnimal.normalized; //позиция до которой дойдёт игрок и остановится
         // Only x and z are compared, so height changes never stall the loop.
         while (player.transform.position != new Vector3(point.x, player.transform.position.y, point.z)) //пока игрок не дошёл до позиции
         {
