@@ -172,13 +172,12 @@ public class NGameMenu : MonoBehaviour
 	{
 		get
 		{
-			bool standalone = Application.platform == RuntimePlatform.WindowsEditor ||
+			return Application.platform == RuntimePlatform.WindowsEditor ||
 				Application.platform == RuntimePlatform.WindowsPlayer ||
 				Application.platform == RuntimePlatform.OSXEditor ||
 				Application.platform == RuntimePlatform.OSXPlayer ||
 				Application.platform == RuntimePlatform.OSXWebPlayer ||
 			    Application.platform == RuntimePlatform.WindowsWebPlayer;
-			return standalone;
 		}
 	}
 	
