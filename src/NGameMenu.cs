@@ -578,8 +578,8 @@ public class NGameMenu : MonoBehaviour
             }
         }
 
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on during play.
-        Screen.sleepTimeout = -1;
+        // NeverSleep keeps the screen on during play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         if (NMenu.AutoUnlock)
         {
