@@ -808,28 +808,28 @@ public class NGameMenu : MonoBehaviour
     }
 
 	/// <summary>
-	/// The parameter is inverted: true hides every panel, false activates them. The pause button
+	/// True hides every panel, false activates them. The pause button
 	/// and playback buttons are always hidden. Each energy button is activated while its parent is
 	/// hidden, so the Show methods only need to reactivate the parent.
 	/// </summary>
-	void DisableAllControls(bool enabled = true)
+	void DisableAllControls(bool disable = true)
 	{
         pauseButton.SetActive(false);
 
-        winPanel.SetActive(!enabled);
-        lossLabel.SetActive(!enabled);
+        winPanel.SetActive(!disable);
+        lossLabel.SetActive(!disable);
 
-        controlWidget.SetActive(!enabled);
-        notifyWidget.SetActive(!enabled);
+        controlWidget.SetActive(!disable);
+        notifyWidget.SetActive(!disable);
 
         if (pausePanel != null)
         {
-            pausePanel.SetActive(!enabled);
+            pausePanel.SetActive(!disable);
         }
 
         if (energyPanel != null)
         {
-            energyPanel.SetActive(!enabled);
+            energyPanel.SetActive(!disable);
         }
 
         for (int i = 0; i < energyPlayBackButton.Length; i++)

@@ -493,12 +493,12 @@ public class NMenu:MonoBehaviour {
 	/// Passing true hides the listed controls and passing false shows them. The statistic, level
 	/// select and settings panels are hidden either way.
 	/// </summary>
-	public void DisableAllControls(bool enable = true) {
+	public void DisableAllControls(bool disable = true) {
 		if (playButton) {
-			playButton.SetActive(!enable);
+			playButton.SetActive(!disable);
 		}
 		if (ShowExitButton) {
-			exitButton.SetActive(!enable);
+			exitButton.SetActive(!disable);
 		}
 		if (StatisticPanel != null) {
 			StatisticPanel.SetActive(false);
@@ -507,22 +507,22 @@ public class NMenu:MonoBehaviour {
 			SelectLevelPanel.SetActive(false);
 		}
 		if (backButton) {
-			backButton.SetActive(!enable);
+			backButton.SetActive(!disable);
 		}
 		if (soundEnabledButton) {
-			soundEnabledButton.SetActive(!enable);
+			soundEnabledButton.SetActive(!disable);
 		}
 		if (musicEnabledButton) {
-			musicEnabledButton.SetActive(!enable);
+			musicEnabledButton.SetActive(!disable);
 		}
 		if (soundDisabledButton) {
-			soundDisabledButton.SetActive(!enable);
+			soundDisabledButton.SetActive(!disable);
 		}
 		if (musicDisabledButton) {
-			musicDisabledButton.SetActive(!enable);
+			musicDisabledButton.SetActive(!disable);
 		}
 		if (LoadingLabel) {
-			LoadingLabel.SetActive(!enable);
+			LoadingLabel.SetActive(!disable);
 		}
 
 		if (SettingsPanel) {
