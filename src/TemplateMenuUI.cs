@@ -518,8 +518,7 @@ public class TemplateMenuUI : MonoBehaviour
         {
             // When EnergyControll.Energy returns false, the energy screen opens and no level is
             // loaded.
-            bool en = EnergyControll.Energy();
-            if (en)
+            if (EnergyControll.Energy())
             {
                 // Input is cut off by disabling the EventSystem so no further clicks register
                 // during the one-second delay before loading. The infinite-energy path leaves
