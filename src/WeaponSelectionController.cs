@@ -175,18 +175,18 @@ public class WeaponSelectionController : MonoBehaviour {
     /// 73 gives 0.73, shown as 0.7. Capacity is scaled by 10, so 7 gives 0.7.
     /// </summary>
     private void Update () {
-        if (this.power != (float)this.weaponSelection[this.currentWeapon].powerValue) {
-            this.power = Mathf.MoveTowards(this.power, (float)this.weaponSelection[this.currentWeapon].powerValue, 1f);
+        if (this.power != this.weaponSelection[this.currentWeapon].powerValue) {
+            this.power = Mathf.MoveTowards(this.power, this.weaponSelection[this.currentWeapon].powerValue, 1f);
             this.powerFill.fillAmount = Convert.ToSingle(Math.Round((double)(this.power / 100f), 1));
             this.powerValue.text = this.power.ToString();
         }
-        if (this.capacity != (float)this.weaponSelection[this.currentWeapon].capacityValue) {
-            this.capacity = Mathf.MoveTowards(this.capacity, (float)this.weaponSelection[this.currentWeapon].capacityValue, 1f);
+        if (this.capacity != this.weaponSelection[this.currentWeapon].capacityValue) {
+            this.capacity = Mathf.MoveTowards(this.capacity, this.weaponSelection[this.currentWeapon].capacityValue, 1f);
             this.capacityFill.fillAmount = Convert.ToSingle(Math.Round((double)(this.capacity / 10f), 1));
             this.capacityValue.text = this.capacity.ToString();
         }
-        if (this.accuracy != (float)this.weaponSelection[this.currentWeapon].accuracyValue) {
-            this.accuracy = Mathf.MoveTowards(this.accuracy, (float)this.weaponSelection[this.currentWeapon].accuracyValue, 1f);
+        if (this.accuracy != this.weaponSelection[this.currentWeapon].accuracyValue) {
+            this.accuracy = Mathf.MoveTowards(this.accuracy, this.weaponSelection[this.currentWeapon].accuracyValue, 1f);
             this.accuracyFill.fillAmount = Convert.ToSingle(Math.Round((double)(this.accuracy / 100f), 1));
             this.accuracyValue.text = this.accuracy.ToString();
         }
