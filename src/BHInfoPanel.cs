@@ -71,9 +71,9 @@ public class BHInfoPanel : MonoBehaviour {
 				cap.sprite = caps [BraviLinetting.Map];					
 			}
 			// Mission numbers are shown counting from one.
-			int x = BraviLinetting.ThisLevel+1;
+			int missionNumber = BraviLinetting.ThisLevel+1;
 			if (capTitle) {
-				capTitle.text =Localizator.GetString("Mission")+ x;
+				capTitle.text =Localizator.GetString("Mission")+ missionNumber;
 			}
 		}
 	}

@@ -122,8 +122,8 @@ public class BHLoadingInfoControl : MonoBehaviour {
 
     private void Cap() {
         // ThisLevel is zero-based, so mission 0 is shown as level 1.
-        int i = BraviLinetting.ThisLevel + 1;
-        capTitle.text = "" + i;
+        int levelNumber = BraviLinetting.ThisLevel + 1;
+        capTitle.text = "" + levelNumber;
     }
 
     private void ChangeBackground()
