@@ -11,10 +11,10 @@ public class AspectRatioHelper : MonoBehaviour {
 	private Image img;
 
 	void Awake () {
-		Do ();
+		UpdateAspectRatio ();
 	}
 
-	private void Do () {
+	private void UpdateAspectRatio () {
 
 		fitter = GetComponent<AspectRatioFitter> ();
 		img = GetComponent<Image> ();
@@ -32,7 +32,7 @@ public class AspectRatioHelper : MonoBehaviour {
 	void Update () {
 		if(Application.isEditor)
 		{
-			Do ();	
+			UpdateAspectRatio ();	
 		}
 	}
 
