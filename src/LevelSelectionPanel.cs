@@ -57,8 +57,8 @@ public class LevelSelectionPanel : MonoBehaviour
             location[i].stars.text = starsF.ToString();
 
             // Progress treats 25 stars as 100%, so 10 stars gives 40%.
-            float temp = Mathf.Round(starsF * 100 / 25f);
-            location[i].progress.text = temp.ToString() + "%";
+            float percent = Mathf.Round(starsF * 100 / 25f);
+            location[i].progress.text = percent.ToString() + "%";
 
             PlayerPrefsHelper.SetInt("AllStart" + i, (int)starsF);
             // The mission panel is turned off after its stars are read.

@@ -25,7 +25,7 @@ public class ProgressLocation : MonoBehaviour
         progressStars.text = stars.ToString();
         // Integer division, so the result is stars × 4. For example, 10 stars gives 40%. The
         // rounding has nothing left to round.
-        float pt = Mathf.Round(stars * 100 / 25);
-        progressText.text = pt.ToString() + "%";
+        float percent = Mathf.Round(stars * 100 / 25);
+        progressText.text = percent.ToString() + "%";
     }
 }
