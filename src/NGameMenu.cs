@@ -172,13 +172,12 @@ public class NGameMenu : MonoBehaviour
 	{
 		get
 		{
-			bool standalone = Application.platform == RuntimePlatform.WindowsEditor ||
+			return Application.platform == RuntimePlatform.WindowsEditor ||
 				Application.platform == RuntimePlatform.WindowsPlayer ||
 				Application.platform == RuntimePlatform.OSXEditor ||
 				Application.platform == RuntimePlatform.OSXPlayer ||
 				Application.platform == RuntimePlatform.OSXWebPlayer ||
 			    Application.platform == RuntimePlatform.WindowsWebPlayer;
-			return standalone;
 		}
 	}
 	
@@ -579,8 +578,8 @@ public class NGameMenu : MonoBehaviour
             }
         }
 
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on during play.
-        Screen.sleepTimeout = -1;
+        // NeverSleep keeps the screen on during play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         if (NMenu.AutoUnlock)
         {
@@ -809,28 +808,28 @@ public class NGameMenu : MonoBehaviour
     }
 
 	/// <summary>
-	/// The parameter is inverted: true hides every panel, false activates them. The pause button
+	/// True hides every panel, false activates them. The pause button
 	/// and playback buttons are always hidden. Each energy button is activated while its parent is
 	/// hidden, so the Show methods only need to reactivate the parent.
 	/// </summary>
-	void DisableAllControls(bool enabled = true)
+	void DisableAllControls(bool disable = true)
 	{
         pauseButton.SetActive(false);
 
-        winPanel.SetActive(!enabled);
-        lossLabel.SetActive(!enabled);
+        winPanel.SetActive(!disable);
+        lossLabel.SetActive(!disable);
 
-        controlWidget.SetActive(!enabled);
-        notifyWidget.SetActive(!enabled);
+        controlWidget.SetActive(!disable);
+        notifyWidget.SetActive(!disable);
 
         if (pausePanel != null)
         {
-            pausePanel.SetActive(!enabled);
+            pausePanel.SetActive(!disable);
         }
 
         if (energyPanel != null)
         {
-            energyPanel.SetActive(!enabled);
+            energyPanel.SetActive(!disable);
         }
 
         for (int i = 0; i < energyPlayBackButton.Length; i++)
