@@ -1,11 +1,11 @@
 using UnityEngine;
 
 public class kostil : MonoBehaviour {
-public static bool kostilinakostilinaeuuu = false;
+public static bool destroyNewInstances = false;
 	// Use this for initialization
 	void Awake () {
 	 // When the static flag is set, any new instance is destroyed as soon as it wakes.
-	 if(kostilinakostilinaeuuu)
+	 if(destroyNewInstances)
 	     Destroy(gameObject);
 	}
 	

@@ -156,13 +156,13 @@ public class LevelMenuTests : GameTest
 	{
 		kostil kept = null, late = null;
 		Host.Build(() => kept = new GameObject("Kostil").AddComponent<kostil>());
-		kostil.kostilinakostilinaeuuu = true;
+		kostil.destroyNewInstances = true;
 		try
 		{
 			Host.Build(() => late = new GameObject("Kostil2").AddComponent<kostil>());
 			Host.Step();
 		}
-		finally { kostil.kostilinakostilinaeuuu = false; }
+		finally { kostil.destroyNewInstances = false; }
 		Assert.True(kept);
 		Assert.False(late);
 	}
