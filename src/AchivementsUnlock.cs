@@ -17,7 +17,7 @@ public class AchivementsUnlock : MonoBehaviour
     [Header("Награда за ачивки")]
     public Button getPrize;
     public int value=100;
-    internal int i;
+    internal int prizeReady;
   
     public void Check()
     {
@@ -27,9 +27,9 @@ public class AchivementsUnlock : MonoBehaviour
 
     void OnEnable()
     {
-        float value = (PlayerPrefsHelper.GetFloat(key, 0)); //get achivment value
-        // Percent of goal, e.g. value 3 with count 4 gives 75; count must be non-zero.
-        float progress = (value) * 100 / count;
+        float achieved = (PlayerPrefsHelper.GetFloat(key, 0)); //get achivment value
+        // Percent of goal, e.g. achieved 3 with count 4 gives 75; count must be non-zero.
+        float progress = (achieved) * 100 / count;
         // The claim flag is key plus count plus "istaken", e.g. "kills10istaken".
         if (PlayerPrefsHelper.GetBool(key + count + "istaken"))
         {
@@ -37,27 +37,27 @@ public class AchivementsUnlock : MonoBehaviour
             if (getPrize.gameObject != null)
             {
                 getPrize.gameObject.SetActive(false);
-                i = 0;
+                prizeReady = 0;
             }
         }
         else if(getPrize.gameObject != null)
         {
             getPrize.gameObject.SetActive(true);
-            // this.value is the coin reward; the local value is the achievement progress.
+            // this.value is the coin reward; achieved is the achievement progress.
             getPrize.gameObject.transform.GetChild(1).GetComponentInChildren<Text>().text = this.value + "G";
         }
-        if (value >= count)
+        if (achieved >= count)
         {
             DesableObject.SetActive(false);
             ProgressBar.fillAmount = 1;
             Progress.text = Localizator.isInited ? Localizator.GetString("done") : "Done";
             Progress.color = DoneColor;
-            // The button is enabled only when the goal is reached and the reward is unclaimed; i
+            // The button is enabled only when the goal is reached and the reward is unclaimed; prizeReady
             // is 1 then.
             if (getPrize.gameObject != null&& getPrize.gameObject.activeSelf == true)
             {
                 getPrize.interactable = true;
-                i = 1;
+                prizeReady = 1;
             }
         }
         else
@@ -78,7 +78,7 @@ public class AchivementsUnlock : MonoBehaviour
         BraviLinetting.SetMoney(money);
         // Saving the flag after paying makes the reward claimable only once.
         PlayerPrefsHelper.SetBool(key + count + "istaken", true);
-        i = 0;
+        prizeReady = 0;
     }
 
 }
