@@ -243,26 +243,26 @@ public class BHGameLogics : MonoBehaviour
 	/// <summary>
 	/// The first parameter is the task index and the second the amount added.
 	/// </summary>
-	void PointsCount (int value, int count)
+	void PointsCount (int index, int amount)
 	{		
-		mission.task[value].value+=count;
+		mission.task[index].value+=amount;
 		// A task counts as done once value reaches count; going back below clears it again.
-		if (mission.task [value].value >= mission.task [value].count) {
-			mission.task [value].done = true;
-			FlagsActive (value);
-			StartCoroutine (FlagsActiveE (value));
+		if (mission.task [index].value >= mission.task [index].count) {
+			mission.task [index].done = true;
+			FlagsActive (index);
+			StartCoroutine (FlagsActiveE (index));
 		} else {
-			mission.task [value].done = false;
-			FlagsInActive(value);
+			mission.task [index].done = false;
+			FlagsInActive(index);
 		}
-		if (!mission.task [value].toggleType) {
-			missionText [value].text = mission.task [value].value.ToString () + "/" + mission.task [value].count.ToString ();			
+		if (!mission.task [index].toggleType) {
+			missionText [index].text = mission.task [index].value.ToString () + "/" + mission.task [index].count.ToString ();			
 		}
 	}
-	void FlagsActive (int value)
+	void FlagsActive (int index)
 	{
-		if (mission.task [value].toggleType) {
-			GameObject flag = missionPanels [value].GetComponentInChildren<flag> ().gameObject;
+		if (mission.task [index].toggleType) {
+			GameObject flag = missionPanels [index].GetComponentInChildren<flag> ().gameObject;
 			Image flagImg = flag.gameObject.GetComponent<Image> ();
 			flagImg.fillAmount = 1;
 			CheckComplitedMission ();
@@ -273,14 +273,14 @@ public class BHGameLogics : MonoBehaviour
 	/// After a three second wait the flag fills over about one second, then the panel fades out
 	/// over about two seconds and is hidden.
 	/// </summary>
-	IEnumerator FlagsActiveE (int value)
+	IEnumerator FlagsActiveE (int index)
 	{
-		if (missionPanels [value].gameObject.activeSelf) {
-			GameObject flag = missionPanels [value].GetComponentInChildren<flag> ().gameObject;
+		if (missionPanels [index].gameObject.activeSelf) {
+			GameObject flag = missionPanels [index].GetComponentInChildren<flag> ().gameObject;
 			Image flagImg = flag.gameObject.GetComponent<Image> ();
 			// A new CanvasGroup is added on each call, so repeated completions stack groups on the
 			// same panel.
-			CanvasGroup Sl = missionPanels [value].gameObject.AddComponent<CanvasGroup> ();
+			CanvasGroup Sl = missionPanels [index].gameObject.AddComponent<CanvasGroup> ();
 			float elapsedTime = 0;
 			float alpha = 0;
 			bool checkedMission = false;
@@ -298,7 +298,7 @@ public class BHGameLogics : MonoBehaviour
 						Sl.alpha = Mathf.MoveTowards (1, 0, alpha / 2);
 						alpha += Time.deltaTime*Time.timeScale;
 						if (Sl.alpha == 0) {
-							missionPanels [value].gameObject.SetActive (false);
+							missionPanels [index].gameObject.SetActive (false);
 							yield break;
 						}
 					}
@@ -309,9 +309,9 @@ public class BHGameLogics : MonoBehaviour
 		yield return null;
 	}
 
-	void FlagsInActive (int value)
+	void FlagsInActive (int index)
 	{
-		GameObject flag = missionPanels [value].GetComponentInChildren<flag> ().gameObject;
+		GameObject flag = missionPanels [index].GetComponentInChildren<flag> ().gameObject;
 		Image flagImg = flag.gameObject.GetComponent<Image> ();
 		flagImg.fillAmount = 0;
 		CheckComplitedMission ();
