@@ -173,7 +173,7 @@ public class BHGameLogic : MonoBehaviour
 
                     int indexpoint = UnityEngine.Random.Range(0, normalPoints.Count);
                     int indexobject = UnityEngine.Random.Range(0, spawnLogic.objects.Length);
-                    GameObject a = Instantiate(spawnLogic.objects[indexobject], normalPoints[indexpoint].position, normalPoints[indexpoint].rotation) as GameObject;
+                    GameObject a = Instantiate(spawnLogic.objects[indexobject], normalPoints[indexpoint].position, normalPoints[indexpoint].rotation);
 
                     enemyScene.Add(a);
                     if (typeGame == TypeGame.Time)

@@ -122,7 +122,7 @@ public class BHGameLogics : MonoBehaviour
 			GameObject thing = BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].objectSpawn [i].spawnObject;
 			for (int j = 0; j < BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].objectSpawn [i].count; j++) {
 				int x = Random.Range (0, respawns.Length);
-				GameObject Go = Instantiate (thing, new Vector3 (respawns [x].transform.position.x+Random.Range(0,2), respawns [x].transform.position.y, respawns [x].transform.position.z+Random.Range(0,2)), respawns [x].transform.rotation) as GameObject;
+				GameObject Go = Instantiate (thing, new Vector3 (respawns [x].transform.position.x+Random.Range(0,2), respawns [x].transform.position.y, respawns [x].transform.position.z+Random.Range(0,2)), respawns [x].transform.rotation);
 				Go.transform.parent = spawnSlot;
 				Go.name = thing.name;
 			}
@@ -135,7 +135,7 @@ public class BHGameLogics : MonoBehaviour
 			// Spawn then TrophySpawn order, so Spawn runs first.
 			int x = Random.Range (0, respawns.Length);
 			GameObject thing = BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].trophyObject.trophyObject;
-			GameObject Go = Instantiate (thing, respawns [x].transform.position, respawns [x].transform.rotation) as GameObject;
+			GameObject Go = Instantiate (thing, respawns [x].transform.position, respawns [x].transform.rotation);
 			Go.transform.parent = spawnSlot;
 			Go.name = thing.name;
 			Go.GetComponent<BHAnimalsLogic> ().trophy = true;
@@ -195,7 +195,7 @@ public class BHGameLogics : MonoBehaviour
 			mission.task[i].value=0;
 			mission.task[i].done=false;
 
-			GameObject mis = Instantiate(missionSpecimen,missionSpecimen.transform.position,missionSpecimen.transform.rotation) as GameObject;
+			GameObject mis = Instantiate(missionSpecimen,missionSpecimen.transform.position,missionSpecimen.transform.rotation);
 			missionPanels.Add(mis);
 			mis.transform.parent=missionSlot;
 			mis.transform.localScale = new Vector3(1,1,1);
@@ -342,7 +342,7 @@ public class BHGameLogics : MonoBehaviour
 		if (doneProgres >= all) {
 			// exit keeps the extra completion panel from being added more than once.
 			if (!exit) {
-				GameObject mis = Instantiate (missionSpecimen, missionSpecimen.transform.position, missionSpecimen.transform.rotation) as GameObject;
+				GameObject mis = Instantiate (missionSpecimen, missionSpecimen.transform.position, missionSpecimen.transform.rotation);
 				missionPanels.Add (mis);
 				mis.transform.parent = missionSlot;
 				mis.transform.localScale = new Vector3 (1, 1, 1);

@@ -37,7 +37,7 @@ public class BHStartPoint : MonoBehaviour {
             {
                 // spawnObject must name a prefab under Resources/Prefabs/Player, or the load
                 // yields null and instantiation fails.
-                GameObject player = Instantiate(Resources.Load("Prefabs/Player/" + spawnObject) as GameObject, transform.position, transform.rotation) as GameObject;
+                Instantiate(Resources.Load("Prefabs/Player/" + spawnObject) as GameObject, transform.position, transform.rotation);
             }
         }
     }

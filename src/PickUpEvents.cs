@@ -61,9 +61,9 @@ public class PickUpEvents : MonoBehaviour
     //активация конпки правая дверь
     public void ShowBackHUD(bool value) { (value ? (System.Action)hud.backDorHUD.Show : hud.backDorHUD.Hide)(); }
     //открыть левую дверь
-    public void LeftDoor(bool value) { (value ? (UnityEvent)events.openLeftDoor : events.closeLeftDoor).Invoke(); }
+    public void LeftDoor(bool value) { (value ? events.openLeftDoor : events.closeLeftDoor).Invoke(); }
     //открыть правую дверь
-    public void BackDoor(bool value) { (value ? (UnityEvent)events.openBackDoor : events.closeBackDoor).Invoke(); }
+    public void BackDoor(bool value) { (value ? events.openBackDoor : events.closeBackDoor).Invoke(); }
 
     public void EventLeftDoor(bool value)
     {
