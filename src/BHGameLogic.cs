@@ -173,16 +173,16 @@ public class BHGameLogic : MonoBehaviour
 
                     int indexpoint = UnityEngine.Random.Range(0, normalPoints.Count);
                     int indexobject = UnityEngine.Random.Range(0, spawnLogic.objects.Length);
-                    GameObject a = Instantiate(spawnLogic.objects[indexobject], normalPoints[indexpoint].position, normalPoints[indexpoint].rotation);
+                    GameObject enemy = Instantiate(spawnLogic.objects[indexobject], normalPoints[indexpoint].position, normalPoints[indexpoint].rotation);
 
-                    enemyScene.Add(a);
+                    enemyScene.Add(enemy);
                     if (typeGame == TypeGame.Time)
                     {
-                        a.GetComponent<ZombieControl>().zombieTypeLogic = ZombieControl.ZombieTypeLogic.GoPlayer;
+                        enemy.GetComponent<ZombieControl>().zombieTypeLogic = ZombieControl.ZombieTypeLogic.GoPlayer;
                     }
                     if (typeGame == TypeGame.NumberMurders)
                     {
-                        a.GetComponent<ZombieControl>().zombieTypeLogic = ZombieControl.ZombieTypeLogic.PlayerToDistance;
+                        enemy.GetComponent<ZombieControl>().zombieTypeLogic = ZombieControl.ZombieTypeLogic.PlayerToDistance;
                     }
                 }
             }
