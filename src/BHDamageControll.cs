@@ -63,8 +63,7 @@ public class BHDamageControll : MonoBehaviour {
 		healthBarForeground.color = healthBarGradient.Evaluate(healthBar.value);
 		// The animator speed is 1.5 - health/100: 1.0 at 50 health, 1.5 at 0 and 0.5 at 100.
 		float f = 0.5f - health/100;
-		float b = 1+f;
-		healthAnimator.speed = b;
+		healthAnimator.speed = 1+f;
 		if(health <= 0){
 			OnLoss();
 		}

@@ -176,8 +176,7 @@ public class BHGameLogics : MonoBehaviour
 		// mission has no tasks when BHLevelInfo is absent, so MissionInformaion makes no panels.
 		mission = new Mission();
 		if (BHLevelInfo.instance) {
-			Mission Mis = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission;
-			mission = Mis;
+			mission = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission;
 			// Without level data there is nothing to spawn.
 			Invoke("Spawn",0);
 			Invoke("TrophySpawn",0);
