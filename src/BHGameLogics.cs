@@ -279,7 +279,7 @@ public class BHGameLogics : MonoBehaviour
 			Image flagImg = flag.gameObject.GetComponent<Image> ();
 			// A new CanvasGroup is added on each call, so repeated completions stack groups on the
 			// same panel.
-			CanvasGroup Sl = missionPanels [index].gameObject.AddComponent<CanvasGroup> ();
+			CanvasGroup panelGroup = missionPanels [index].gameObject.AddComponent<CanvasGroup> ();
 			float elapsedTime = 0;
 			float alpha = 0;
 			bool checkedMission = false;
@@ -293,10 +293,10 @@ public class BHGameLogics : MonoBehaviour
 					if (!checkedMission)
 						CheckComplitedMission ();
 					checkedMission = true;
-					if (Sl != null) {
-						Sl.alpha = Mathf.MoveTowards (1, 0, alpha / 2);
+					if (panelGroup != null) {
+						panelGroup.alpha = Mathf.MoveTowards (1, 0, alpha / 2);
 						alpha += Time.deltaTime*Time.timeScale;
-						if (Sl.alpha == 0) {
+						if (panelGroup.alpha == 0) {
 							missionPanels [index].gameObject.SetActive (false);
 							yield break;
 						}
