@@ -122,7 +122,7 @@ public class BHGameLogics : MonoBehaviour
 			GameObject thing = BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].objectSpawn [i].spawnObject;
 			for (int j = 0; j < BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].objectSpawn [i].count; j++) {
 				int x = Random.Range (0, respawns.Length);
-				GameObject Go = Instantiate (thing, new Vector3 (respawns [x].transform.position.x+Random.Range(0,2), respawns [x].transform.position.y, respawns [x].transform.position.z+Random.Range(0,2)), respawns [x].transform.rotation) as GameObject;
+				GameObject Go = Instantiate (thing, new Vector3 (respawns [x].transform.position.x+Random.Range(0,2), respawns [x].transform.position.y, respawns [x].transform.position.z+Random.Range(0,2)), respawns [x].transform.rotation);
 				Go.transform.parent = spawnSlot;
 				Go.name = thing.name;
 			}
@@ -135,7 +135,7 @@ public class BHGameLogics : MonoBehaviour
 			// Spawn then TrophySpawn order, so Spawn runs first.
 			int x = Random.Range (0, respawns.Length);
 			GameObject thing = BHLevelInfo.instance.location [BraviLinetting.Map].mission [BraviLinetting.ThisLevel].trophyObject.trophyObject;
-			GameObject Go = Instantiate (thing, respawns [x].transform.position, respawns [x].transform.rotation) as GameObject;
+			GameObject Go = Instantiate (thing, respawns [x].transform.position, respawns [x].transform.rotation);
 			Go.transform.parent = spawnSlot;
 			Go.name = thing.name;
 			Go.GetComponent<BHAnimalsLogic> ().trophy = true;
@@ -176,8 +176,7 @@ public class BHGameLogics : MonoBehaviour
 		// mission has no tasks when BHLevelInfo is absent, so MissionInformaion makes no panels.
 		mission = new Mission();
 		if (BHLevelInfo.instance) {
-			Mission Mis = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission;
-			mission = Mis;
+			mission = BHLevelInfo.instance.location[BraviLinetting.Map].mission[BraviLinetting.ThisLevel].mission;
 			// Without level data there is nothing to spawn.
 			Invoke("Spawn",0);
 			Invoke("TrophySpawn",0);
@@ -195,7 +194,7 @@ public class BHGameLogics : MonoBehaviour
 			mission.task[i].value=0;
 			mission.task[i].done=false;
 
-			GameObject mis = Instantiate(missionSpecimen,missionSpecimen.transform.position,missionSpecimen.transform.rotation) as GameObject;
+			GameObject mis = Instantiate(missionSpecimen,missionSpecimen.transform.position,missionSpecimen.transform.rotation);
 			missionPanels.Add(mis);
 			mis.transform.parent=missionSlot;
 			mis.transform.localScale = new Vector3(1,1,1);
@@ -243,26 +242,26 @@ public class BHGameLogics : MonoBehaviour
 	/// <summary>
 	/// The first parameter is the task index and the second the amount added.
 	/// </summary>
-	void PointsCount (int value, int count)
+	void PointsCount (int index, int amount)
 	{		
-		mission.task[value].value+=count;
+		mission.task[index].value+=amount;
 		// A task counts as done once value reaches count; going back below clears it again.
-		if (mission.task [value].value >= mission.task [value].count) {
-			mission.task [value].done = true;
-			FlagsActive (value);
-			StartCoroutine (FlagsActiveE (value));
+		if (mission.task [index].value >= mission.task [index].count) {
+			mission.task [index].done = true;
+			FlagsActive (index);
+			StartCoroutine (FlagsActiveE (index));
 		} else {
-			mission.task [value].done = false;
-			FlagsInActive(value);
+			mission.task [index].done = false;
+			FlagsInActive(index);
 		}
-		if (!mission.task [value].toggleType) {
-			missionText [value].text = mission.task [value].value.ToString () + "/" + mission.task [value].count.ToString ();			
+		if (!mission.task [index].toggleType) {
+			missionText [index].text = mission.task [index].value.ToString () + "/" + mission.task [index].count.ToString ();			
 		}
 	}
-	void FlagsActive (int value)
+	void FlagsActive (int index)
 	{
-		if (mission.task [value].toggleType) {
-			GameObject flag = missionPanels [value].GetComponentInChildren<flag> ().gameObject;
+		if (mission.task [index].toggleType) {
+			GameObject flag = missionPanels [index].GetComponentInChildren<flag> ().gameObject;
 			Image flagImg = flag.gameObject.GetComponent<Image> ();
 			flagImg.fillAmount = 1;
 			CheckComplitedMission ();
@@ -273,14 +272,14 @@ public class BHGameLogics : MonoBehaviour
 	/// After a three second wait the flag fills over about one second, then the panel fades out
 	/// over about two seconds and is hidden.
 	/// </summary>
-	IEnumerator FlagsActiveE (int value)
+	IEnumerator FlagsActiveE (int index)
 	{
-		if (missionPanels [value].gameObject.activeSelf) {
-			GameObject flag = missionPanels [value].GetComponentInChildren<flag> ().gameObject;
+		if (missionPanels [index].gameObject.activeSelf) {
+			GameObject flag = missionPanels [index].GetComponentInChildren<flag> ().gameObject;
 			Image flagImg = flag.gameObject.GetComponent<Image> ();
 			// A new CanvasGroup is added on each call, so repeated completions stack groups on the
 			// same panel.
-			CanvasGroup Sl = missionPanels [value].gameObject.AddComponent<CanvasGroup> ();
+			CanvasGroup panelGroup = missionPanels [index].gameObject.AddComponent<CanvasGroup> ();
 			float elapsedTime = 0;
 			float alpha = 0;
 			bool checkedMission = false;
@@ -294,11 +293,11 @@ public class BHGameLogics : MonoBehaviour
 					if (!checkedMission)
 						CheckComplitedMission ();
 					checkedMission = true;
-					if (Sl != null) {
-						Sl.alpha = Mathf.MoveTowards (1, 0, alpha / 2);
+					if (panelGroup != null) {
+						panelGroup.alpha = Mathf.MoveTowards (1, 0, alpha / 2);
 						alpha += Time.deltaTime*Time.timeScale;
-						if (Sl.alpha == 0) {
-							missionPanels [value].gameObject.SetActive (false);
+						if (panelGroup.alpha == 0) {
+							missionPanels [index].gameObject.SetActive (false);
 							yield break;
 						}
 					}
@@ -309,9 +308,9 @@ public class BHGameLogics : MonoBehaviour
 		yield return null;
 	}
 
-	void FlagsInActive (int value)
+	void FlagsInActive (int index)
 	{
-		GameObject flag = missionPanels [value].GetComponentInChildren<flag> ().gameObject;
+		GameObject flag = missionPanels [index].GetComponentInChildren<flag> ().gameObject;
 		Image flagImg = flag.gameObject.GetComponent<Image> ();
 		flagImg.fillAmount = 0;
 		CheckComplitedMission ();
@@ -342,7 +341,7 @@ public class BHGameLogics : MonoBehaviour
 		if (doneProgres >= all) {
 			// exit keeps the extra completion panel from being added more than once.
 			if (!exit) {
-				GameObject mis = Instantiate (missionSpecimen, missionSpecimen.transform.position, missionSpecimen.transform.rotation) as GameObject;
+				GameObject mis = Instantiate (missionSpecimen, missionSpecimen.transform.position, missionSpecimen.transform.rotation);
 				missionPanels.Add (mis);
 				mis.transform.parent = missionSlot;
 				mis.transform.localScale = new Vector3 (1, 1, 1);
