@@ -34,9 +34,9 @@ public class BHDeer : BHAnimalsLogic
         Init();
         // The materials are copied half a second after Start, so the ragdoll mesh shows the same
         // materials as the live mesh at that time.
-        Invoke("invoke_nahui", 0.5f);
+        Invoke("CopyMaterialsToDeadBody", 0.5f);
     }
-    void invoke_nahui()
+    void CopyMaterialsToDeadBody()
     {
         deadbodyMesh.materials = deerMesh.materials;
     }
