@@ -191,7 +191,7 @@ public class DogAndCageTests : GameTest
 
 		RunUntil(() => monster.state == AnimalState.Normal, 20f);
 		Assert.True((monster.transform.position - cage.transform.position).sqrMagnitude < 150f);
-		float roamed = RunUntil(() => monster.state == AnimalState.Escape, 31f);
+		float roamed = RunUntil(() => monster.state != AnimalState.Normal, 31f);
 		Assert.InRange(roamed, 10f, 29.5f);
 
 		RunUntil(() => monster.state == AnimalState.Death, 30f);

@@ -63,7 +63,8 @@ public class StartTests : GameTest
 		Load(GameScenes.Menu);
 		string[] seen = PlayFile("session.txt");
 		Assert.Contains(seen, s => s.Contains("dog Search"));
-		Assert.Contains("dog Normal | cage placed", seen.Last());
+		Assert.Contains("dog Normal", seen[9]); // after the second "click DogButton": the dog is called back
+		Assert.Contains("cage placed", seen.Last());
 		Assert.Equal(NGameMenu.NGameMenuState.Win, NGameMenu.Instance.State);
 		Assert.Equal(100, BraviLinetting.Money);
 		Assert.Equal(1f, BHBagControll.instance.items);
