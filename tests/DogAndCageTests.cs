@@ -282,16 +282,4 @@ public class DogAndCageTests : GameTest
 		RunUntil(() => One<BHMonster>(), 0.5f);
 		return One<BHMonster>();
 	}
-
-	// Runs frames until done holds; the seconds it took.
-	static float RunUntil(Func<bool> done, float seconds)
-	{
-		float t = 0f;
-		for (; !done(); t += Host.FrameTime)
-		{
-			Assert.True(t < seconds, "not within " + seconds + " s");
-			Host.Step();
-		}
-		return t;
-	}
 }

@@ -50,6 +50,18 @@ public abstract class GameTest : IDisposable
 		Host.Run(seconds);
 	}
 
+	/// <summary>Runs frames until done holds; the seconds it took.</summary>
+	protected static float RunUntil(Func<bool> done, float seconds)
+	{
+		float t = 0f;
+		for (; !done(); t += Host.FrameTime)
+		{
+			Assert.True(t < seconds, "not within " + seconds + " s");
+			Host.Step();
+		}
+		return t;
+	}
+
 	/// <summary>From the main menu: choose the location and mission, press Play, and wait for the level.</summary>
 	protected static void PlayLevel(int location = 0, int mission = 0)
 	{

@@ -60,11 +60,11 @@ public class ZombieAndTutorialTests : GameTest
 		Assert.Equal(3, Logic.enemyScene.Count);
 	}
 
-	/// <summary>Runs frames until the player's health changes, as a bite lands (at most 10 s).</summary>
+	/// <summary>Runs frames until the player's health changes, as a bite lands (within 10 s).</summary>
 	static void RunUntilBitten()
 	{
 		float health = Health.health;
-		for (float t = 0f; t < 10f && Health.health == health; t += Host.FrameTime) Host.Step();
+		RunUntil(() => Health.health != health, 10f);
 	}
 
 	[Fact]
